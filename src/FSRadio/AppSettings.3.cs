@@ -1,7 +1,4 @@
-using Telvatix.Modules.FSRadio.Tallavan;
-using Telvatix.Modules.FSRadio.SolviVan;
 using Newtonsoft.Json;
-using Stable;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;

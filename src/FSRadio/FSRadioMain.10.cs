@@ -1,7 +1,6 @@
 using FSRadio.Properties;
 using FSUIPC;
 using Microsoft.FlightSimulator.SimConnect;
-using SharpDX.DirectInput;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,13 +1,9 @@
-using DirectOutput;
 using FSRadio.Properties;
 using GMap.NET;
-using GMap.NET.Internals;
 using GMap.NET.WindowsForms;
-using GMap.NET.WindowsForms.Markers;
 using Microsoft.FlightSimulator.SimConnect;
 using Microsoft.VisualBasic;
 using Microsoft.Win32;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Microsoft.WindowsAPICodePack.Taskbar;
 using Newtonsoft.Json;
 using RestSharp;
@@ -30,7 +26,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using Unosquare.Labs.EmbedIO;
 using Unosquare.Labs.EmbedIO.Constants;
-using Unosquare.Labs.EmbedIO.Log;
 using Unosquare.Labs.EmbedIO.Modules;
 using Point = System.Drawing.Point;
 

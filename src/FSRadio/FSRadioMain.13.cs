@@ -22,14 +22,10 @@ namespace FSRadio
     using System.Windows.Forms;
     using System.Windows.Forms.DataVisualization.Charting;
     using System.Xml.Serialization;
-    using DirectOutput;
-    using FSRadio.Compression;
     using FSRadio.Properties;
     using GMap.NET;
     using GMap.NET.ObjectModel;
     using GMap.NET.WindowsForms;
-    using GMap.NET.WindowsForms.Markers;
-    using GMap.NET.WindowsForms.ToolTips;
     using LibVLCSharp.Shared;
     using Microsoft.FlightSimulator.SimConnect;
     using Microsoft.Web.WebView2.Core;
@@ -37,7 +33,6 @@ namespace FSRadio
     using Microsoft.WindowsAPICodePack.Taskbar;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
-    using SharpDX.DirectInput;
     using Svg;
     using SpotifyAPI.Web;
     using SpotifyAPI.Web.Auth;
@@ -45,11 +40,9 @@ namespace FSRadio
     using SpotifyAPI.Web.Models;
     using Unosquare.Labs.EmbedIO;
     using Microsoft.VisualBasic;
-    using SimConnectMessageBox;
     using System.Windows.Forms.Design;
     using ExtensionMethods = FSRadio.ExtensionMethods;
     using Label = System.Windows.Forms.Label;
-    using LogManager = GMap.NET.LogManager;
     using PlaybackContext = SpotifyAPI.Web.Models.PlaybackContext;
     using Point = System.Drawing.Point;
     using Rectangle = System.Drawing.Rectangle;

@@ -1,5 +1,3 @@
-using DirectOutputNet;
-using fsuipcClient;
 using LibVLCSharp.Shared;
 using MarkdownDeep;
 using Microsoft.FlightSimulator.SimConnect;
@@ -13,7 +11,6 @@ using SpotifyAPI.Web;
 using SpotifyAPI.Web.Enums;
 using SpotifyAPI.Web.Models;
 using System;
-using System.Data.SQLite;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Media;
@@ -26,7 +23,6 @@ using System.Windows.Forms;
 using Unosquare.Labs.EmbedIO;
 using Unosquare.Labs.EmbedIO.Constants;
 using Unosquare.Labs.EmbedIO.Modules;
-using Util = SpotifyAPI.Web.Util;
 
 namespace FSRadio
 {

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Data.SQLite;
 using System.Drawing;
 using System.Linq;
 using System.Web;
@@ -10,7 +9,6 @@ using GMap.NET.WindowsForms;
 using Microsoft.VisualBasic;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
-using ReadWriteCsv;
 
 namespace FSRadio
 {

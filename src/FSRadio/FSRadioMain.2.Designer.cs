@@ -1,5 +1,4 @@
 using FSRadio.Properties;
-using GMap.NET.WindowsForms.Markers;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

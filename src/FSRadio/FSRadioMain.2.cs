@@ -5,9 +5,8 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Text;
-using FSRadio.ExtensionMethods;
+using static FSRadio.ExtensionMethods;
 using Microsoft.FlightSimulator.SimConnect;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System.IO;
 using Newtonsoft.Json;
 using System.Net.NetworkInformation;
@@ -25,19 +24,15 @@ using System.Net.Http;
 using System.Runtime;
 using LibVLCSharp.Shared;
 using System.Web.UI.WebControls;
-using FSRadio.UI;
 using Monitor = System.Threading.Monitor;
 using Newtonsoft.Json.Converters;
 using System.Runtime.Remoting.Messaging;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
 using Microsoft.Web.WebView2.Core;
-using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Web.WebView2.WinForms;
-using GMap.NET.WindowsForms.Markers;
 using GMap.NET;
 using GMap.NET.WindowsForms;
 using System.Speech.Synthesis;
-using FSRadio.FlightPlan;
 
 namespace FSRadio
 {

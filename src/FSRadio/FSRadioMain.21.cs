@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Runtime.Versioning;
 using System.Reflection;
-using System.Data.SQLite;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.NetworkInformation;
@@ -20,14 +19,12 @@ using GMap.NET;
 using GMap.NET.ObjectModel;
 using GMap.NET.MapProviders;
 using GMap.NET.WindowsForms;
-using GMap.NET.WindowsForms.Markers;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Svg;
-using ICSharpCode.SharpZipLib.Zip;
 
 namespace FSRadio
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using DirectOutput;
 using GMap.NET;
 using GMap.NET.WindowsForms;
 using SpotifyAPI.Web.Auth;

@@ -1,4 +1,3 @@
-using NetworkTest;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -9,20 +9,15 @@ using System.Runtime.InteropServices;
 using System.Web;
 using System.Windows.Forms;
 
-using DirectOutput;
-using DirectOutput.General.Generic;
-using ICSharpCode.SharpZipLib.Zip;
 using LibVLCSharp.Shared;
 using MarkdownDeep;
 using Microsoft.FlightSimulator.SimConnect;
 using Microsoft.Web.WebView2.Core;
-using Microsoft.WindowsAPICodePack.Shell;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using RestSharp;
 
-using SharpDX.DirectInput;
 
 namespace FSRadio {
     public partial class FSRadioMain : Form {

@@ -1,9 +1,6 @@
-using FSRadio.Lib;
 using GMap.NET;
 using GMap.NET.MapProviders;
 using GMap.NET.WindowsForms;
-using GMap.NET.WindowsForms.ToolTips;
-using GMap.NET.WindowsForms.Markers;
 using Microsoft.VisualBasic;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;
@@ -17,7 +14,6 @@ using System.Drawing;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data.SQLite;
 using System.Timers;
 using System.Windows.Forms;
 using Unosquare.Labs.EmbedIO.Modules;
@@ -26,8 +22,6 @@ using System.Speech.Synthesis;
 using System.Xml.Serialization;
 using LibVLCSharp.Shared;
 using LibVLCSharp.Shared.Structures;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using SimConnect = Microsoft.FlightSimulator.SimConnect.SimConnect;
 using FSRadio.Properties;
 using Microsoft.Web.WebView2.WinForms;
 

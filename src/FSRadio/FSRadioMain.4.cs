@@ -1,5 +1,3 @@
-using FSRadio.Controls;
-using FSRadio.Databases;
 using Microsoft.FlightSimulator.SimConnect;
 using Microsoft.Win32;
 using Newtonsoft.Json;

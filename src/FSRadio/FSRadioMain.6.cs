@@ -12,7 +12,6 @@ using System.Security.Cryptography;
 using System.Speech.Synthesis;
 using System.Web;
 using System.Windows.Forms;
-using System.Windows.Media.Media3D;
 using System.Xml.Serialization;
 
 namespace FSRadio

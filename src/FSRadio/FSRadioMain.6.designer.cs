@@ -1,5 +1,3 @@
-using ICSharpCode.SharpZipLib.Core;
-using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.FlightSimulator.SimConnect;
 using Microsoft.Web.WebView2.WinForms;
 using System;

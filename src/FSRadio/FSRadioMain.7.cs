@@ -1,5 +1,3 @@
-using FSRadio.Simconnect;
-using FSRadio.Utility;
 using Microsoft.FlightSimulator.SimConnect;
 using Newtonsoft.Json;
 using RestSharp;

@@ -1,8 +1,6 @@
 using GMap.NET;
 using GMap.NET.MapProviders;
 using GMap.NET.WindowsForms;
-using GMap.NET.WindowsForms.Markers;
-using GMap.NET.WindowsForms.ToolTips;
 using Microsoft.FlightSimulator.SimConnect;
 using Microsoft.VisualBasic;
 using Newtonsoft.Json;

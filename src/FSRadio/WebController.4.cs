@@ -11,8 +11,6 @@ using Unosquare.Labs.EmbedIO.Constants;
 using Unosquare.Labs.EmbedIO.Modules;
 
 using GMap.NET.WindowsForms;
-using GMap.NET.WindowsForms.Markers;
-using GMap.NET.WindowsForms.ToolTips;
 using GMap.NET;
 using GMap.NET.MapProviders;
 using System.Web;

@@ -1,6 +1,3 @@
-using GMap.NET.Internals;
-using GMap.NET.MapProviders.OpenAIP;
-using GMap.NET.MapProviders.OpenWeatherMaps;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using GMap.NET.Internals;
 using FSRadio;
 using static FSRadio.Tools;
 using System.Threading;

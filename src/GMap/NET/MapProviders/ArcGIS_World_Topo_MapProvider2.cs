@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using FSRadio;
 using static FSRadio.Tools;
-using GMap.NET.Internals;
 using System.Threading;
 
 namespace GMap.NET.MapProviders

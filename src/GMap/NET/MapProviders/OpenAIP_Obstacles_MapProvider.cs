@@ -1,4 +1,3 @@
-using GMap.NET.Internals;
 using GMap.NET.Projections;
 using System;
 using System.IO;

@@ -1,5 +1,3 @@
-using DirectOutputNet.Device;
-using Maidenhead;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
