@@ -11,7 +11,7 @@ namespace FSRadio
     /// setter reopens the key, so nothing is cached and a value changed elsewhere is seen on the
     /// next read. A missing value yields the default in that getter; a setter always writes it.
     /// </summary>
-    public class AppSettings
+    public partial class AppSettings
     {
         /// <summary>
         /// The main form is needed only by the Callsign and Location getters, for the tail-number

@@ -523,7 +523,7 @@ namespace FSRadio {
             favoriteToolStripMenuItem.Visible = station != null;
 
             contextMenuStripStations.Tag = station;
-            contextMenuStripStations.Show(Cursor.Position);
+            contextMenuStripStations.Show(System.Windows.Forms.Cursor.Position);
         }
 
         private void ShowFavoritesContextMenu(RadioStation station) {
@@ -532,7 +532,7 @@ namespace FSRadio {
             deleteToolStripMenuItem.Visible = station != null;
 
             contextMenuStripFavorites.Tag = station;
-            contextMenuStripFavorites.Show(Cursor.Position);
+            contextMenuStripFavorites.Show(System.Windows.Forms.Cursor.Position);
         }
 
         private void btnSaveStation_Click(object sender, EventArgs e) {

@@ -220,7 +220,7 @@ namespace FSRadio
                 SetSpotifyArtist($"Retrying in {formatted}");
                 SetSpotifyTitle("Please Wait");
                 SetSpotifyDescription(string.Empty);
-                SetSpotifyButtons();
+                SetSpotifyButtons(RadioStatus);
                 SetMetaGps();
             }
         }
@@ -616,7 +616,7 @@ namespace FSRadio
                                 //this way it keeps it's position in the playlist
                                 if (!RadioStatus.spotify.contextname.Equals(likedSongsUri.Equals(playing.Context.Uri) ? "Liked Songs" : string.Empty) || !RadioStatus.spotify.contexttype.Equals(playing.Context.Type))
                                 {
-                                    FillSpotifyQueue();
+                                    FillSpotifyQueue(null);
                                 }
 
                                 RadioStatus.spotify.contextname = likedSongsUri.Equals(playing.Context.Uri) ? "Liked Songs" : string.Empty;

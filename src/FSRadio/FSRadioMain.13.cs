@@ -41,7 +41,7 @@ namespace FSRadio
     using Unosquare.Labs.EmbedIO;
     using Microsoft.VisualBasic;
     using System.Windows.Forms.Design;
-    using ExtensionMethods = FSRadio.ExtensionMethods;
+    using static FSRadio.ExtensionMethods;
     using Label = System.Windows.Forms.Label;
     using PlaybackContext = SpotifyAPI.Web.Models.PlaybackContext;
     using Point = System.Drawing.Point;

@@ -308,7 +308,7 @@ namespace FSRadio
                         // nm range that means anything beyond 120 nm.
                         if (RadioStatus.radio.station.distance > lineOfSight * 1.20)
                         {
-                            SetRadioMute();
+                            SetRadioMute(true);
                         }
                         else
                         {

@@ -69,7 +69,7 @@ namespace FSRadio
             catch (Exception) { }
         }
 
-        private async void ShowWeather(Demo.WindowsForms.PlaceMarker.LatLong latLong)
+        private async void ShowWeather(LatLong latLong)
         {
             btnSearchGps.Checked = false;
             tbSearchGps.Text = string.Empty;
@@ -103,7 +103,7 @@ namespace FSRadio
         {
             // The context menu's Tag carries the clicked map point. If Tag is not a LatLong, null
             // is passed on.
-            var latLong = contextMenuStripMap2.Tag as Demo.WindowsForms.PlaceMarker.LatLong;
+            var latLong = contextMenuStripMap2.Tag as LatLong;
             ShowWeather(latLong);
         }
 

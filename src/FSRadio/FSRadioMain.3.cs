@@ -295,7 +295,7 @@ namespace FSRadio
 
                     if (sendNotification)
                     {
-                        SendSocketData(favorite ? EventType.AddFavorite : EventType.RemoveFavorite);
+                        SendSocketData(favorite ? EventType.AddFavorite : EventType.RemoveFavorite, station.stationuuid);
                     }
 
                     try

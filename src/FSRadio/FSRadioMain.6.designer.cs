@@ -400,7 +400,7 @@ namespace FSRadio
             this.pnlMetaSpotify.OwnerId = null;
             this.pnlMetaSpotify.Power = true;
             this.pnlMetaSpotify.Size = new System.Drawing.Size(486, 58);
-            this.pnlMetaSpotify.SpotifyItemType = FSRadio.SpotifyItemType.Track;
+            this.pnlMetaSpotify.SpotifyItemType = LibFSRadio.SpotifyItemType.Track;
             this.pnlMetaSpotify.TabIndex = 43;
             this.pnlMetaSpotify.Tags = "";
             this.pnlMetaSpotify.TagsFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));

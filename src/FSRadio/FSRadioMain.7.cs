@@ -47,7 +47,7 @@ namespace FSRadio
         // Simconnect client will send a win32 message when there is 
         // a packet to process. ReceiveMessage must be called to 
         // trigger the events. This model keeps simconnect processing on the main thread.
-        protected override void DefWndProc(ref Message m)
+        protected override void DefWndProc(ref System.Windows.Forms.Message m)
         {
             // The SimConnect message is consumed here and never passed to base; every other
             // message falls through.
@@ -85,7 +85,7 @@ namespace FSRadio
         /// Close and minimize only hide the form, so the window is never destroyed or shown
         /// minimized.
         /// </summary>
-        protected override void WndProc(ref Message m)
+        protected override void WndProc(ref System.Windows.Forms.Message m)
         {
             if (m.Msg == 0x0112)
             { // WM_SYSCOMMAND

@@ -230,13 +230,13 @@ namespace FSRadio
                 {
                     if (activeFlight.PlayHistory.Type.Equals(SPOTIFY, StringComparison.OrdinalIgnoreCase))
                     {
-                        SpotifyAPI.Web.Auth.AuthUtil.OpenBrowser($"https://open.spotify.com/track/{activeFlight.PlayHistory.Id}");
+                        global::SpotifyAPI.Web.Auth.AuthUtil.OpenBrowser($"https://open.spotify.com/track/{activeFlight.PlayHistory.Id}");
                     }
                     else
                     {
                         if (activeFlight.PlayHistory.Station != null && !string.IsNullOrEmpty(activeFlight.PlayHistory.Station.homepage))
                         {
-                            SpotifyAPI.Web.Auth.AuthUtil.OpenBrowser(activeFlight.PlayHistory.Station.homepage);
+                            global::SpotifyAPI.Web.Auth.AuthUtil.OpenBrowser(activeFlight.PlayHistory.Station.homepage);
                         }
                     }
                 }

@@ -220,14 +220,15 @@ namespace FSRadio
         {
             try
             {
-                Core.Initialize(Tools.GetExecutingDirectory() + @"\libvlc\win-x64");
+                // Off Windows, the system libvlc is found by its default search.
+                Core.Initialize(Environment.OSVersion.Platform == PlatformID.Win32NT ? Tools.GetExecutingDirectory() + @"\libvlc\win-x64" : null);
 
                 // The options are a 50 ms network cache, no video stream output, and quiet
                 // logging.
                 _libVLC = new LibVLC(enableDebugLogs: true, options: new[] { "--network-caching", "50", "--no-sout-video", "--quiet" });
                 CreateMediaPlayer();
                 RadioStatus.radio.status = GetPlayerStatusText();
-                SetPower(Settings.Power && btnPowerSpotify.Enabled, forceApply: true, pauseSpotify: true);
+                SetPower(Settings.Power && btnPowerSpotify.Enabled, true, true);
                 SendRadioStatus();
             }
             catch (Exception)
@@ -467,7 +468,7 @@ namespace FSRadio
                             SetCurrentStation(station, true);
                             if (station != null && ConnectionId != 0 && (FlightId > 0) && (sendPlay || force))
                             {
-                                if (AddPlay(new Play() { FlightId = FlightId, Id = station.stationuuid, Latitude = GeoLocation.Latitude.Value, Longitude = GeoLocation.Longitude.Value, Name = station.name, Station = station, Type = RadioStatus.type }, save: true, force))
+                                if (AddPlay(new Play() { FlightId = FlightId, Id = station.stationuuid, Latitude = GeoLocation.Latitude.Value, Longitude = GeoLocation.Longitude.Value, Name = station.name, Station = station, Type = RadioStatus.type }, true, force))
                                 {
                                     // The play is sent to the server only when AddPlay accepted it
                                     // locally.
@@ -741,7 +742,7 @@ namespace FSRadio
                     {
                         try
                         {
-                            RemoveAiTraffic(aircraft, withSocket: true, force: true);
+                            RemoveAiTraffic(aircraft, true, true);
 
                             // remove all AI Aircraft markers
                             var marker = aircraftOverlay.Markers.Cast<GAircraftMarker>().FirstOrDefault(m => m.AircraftType == AircraftType.AiAircraft && m.Aircraft.Id == aircraft.Id);
@@ -759,14 +760,14 @@ namespace FSRadio
                                     {
                                         FollowFlightId = FlightId.ToString();
                                         FollowFlightType = AircraftType.Self;
-                                        SetSelectedFlight(Flight, preservePosition: true);
+                                        SetSelectedFlight(Flight, true);
                                         SendSocketData(EventType.FollowFlight, $"self_{FlightId}", true);
                                     }
                                     else
                                     {
                                         FollowFlightId = null;
                                         FollowFlightType = AircraftType.None;
-                                        ClearSelectedFlight(preservePosition: true);
+                                        ClearSelectedFlight(true);
                                         SendSocketData(EventType.FollowFlight, null, true);
                                     }
 

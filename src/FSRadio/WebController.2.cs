@@ -86,8 +86,8 @@ namespace FSRadio
         private string InitAdmin()
         {
             StringBuilder builder = new StringBuilder();
-            builder.AppendLine(string.Format("\tshowFlightShare: {0},", FSRadioMain.Instance.Settings.ShowVatSimAircraft.ToString().ToLower()));
-            builder.AppendLine(string.Format("\tshowVatSim: {0},", FSRadioMain.Instance.Settings.ShowFlightShareAircraft.ToString().ToLower()));
+            builder.AppendLine(string.Format("\tshowFlightShare: {0},", FSRadioMain.Instance.Settings.ShowFlightShareAircraft.ToString().ToLower()));
+            builder.AppendLine(string.Format("\tshowVatSim: {0},", FSRadioMain.Instance.Settings.ShowVatSimAircraft.ToString().ToLower()));
             builder.AppendLine("\tflightShareAircraft: null,");
             builder.AppendLine("\tvatSimAircraft: null,");
             builder.AppendLine("\tloadingFlightShare: false,");
@@ -401,6 +401,19 @@ namespace FSRadio
             data = data.Replace("{Admin}", FSRadioMain.Instance.User.IsAdmin ? GetCommonAdminScript() : string.Empty);
             data = data.Replace("{InitButtons}", GetInitButtonScript());
             return this.StringResponseAsync(data, "text/javascript");
+        }
+
+        /// <summary>
+        /// Draws every button image of the page that names its button in data-button, in the
+        /// theme colour, from getButton.html.
+        /// </summary>
+        private string GetInitButtonScript()
+        {
+            StringBuilder builder = new StringBuilder();
+            builder.AppendLine("document.querySelectorAll('img[data-button]').forEach(function (img) {");
+            builder.AppendLine("	img.src = '/getButton.html?name=' + img.dataset.button + '&on=' + (img.dataset.on === 'true') + '&color=' + encodeURIComponent(theme);");
+            builder.AppendLine("});");
+            return builder.ToString();
         }
         #endregion
     }

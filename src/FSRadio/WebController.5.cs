@@ -32,7 +32,7 @@ namespace FSRadio
         /// Returns a base64-encoded icon recoloured for the aircraft type, or an empty string when
         /// the name is not recognised. Types not listed below keep AppSettings.ButtonColor.
         /// </summary>
-        public static string GetMarker(string name, AircraftType type)
+        public static string GetMarker(string name, AircraftType type = AircraftType.None)
         {
             var color = AppSettings.ButtonColor;
 

@@ -1,0 +1,76 @@
+using System.Collections.ObjectModel;
+using System.Drawing;
+using System.Windows.Forms;
+using VLCState = LibVLCSharp.Shared.VLCState;
+using FullAlbum = SpotifyAPI.Web.Models.FullAlbum;
+using PlaybackContext = SpotifyAPI.Web.Models.PlaybackContext;
+using SimplePlaylist = SpotifyAPI.Web.Models.SimplePlaylist;
+
+namespace FSRadio
+{
+    // The shapes of the methods the form runs on its UI thread with Invoke, named for what they do.
+
+    public delegate void VoidDelegate();
+    public delegate bool BooleanPropertyGetDelegate();
+    public delegate void BooleanPropertySetDelegate(bool value);
+    public delegate void BooleanBooleanPropertySetDelegate(bool value1, bool value2);
+    public delegate int IntPropertyGetDelegate();
+    public delegate void IntPropertySetDelegate(int value);
+    public delegate void IntBoolPropertySetDelegate(int value, bool flag);
+    public delegate void UintPropertySetDelegate(uint value);
+    public delegate void DoublePropertySetDelegate(double value);
+    public delegate void DoubleBoolPropertySetDelegate(double value, bool flag);
+    public delegate string StringPropertyGetDelegate();
+    public delegate void StringPropertySetDelegate(string value);
+    public delegate void AirspeedTruePropertySetDelegate(double airspeedTrue, double groundSpeed, bool onGround);
+    public delegate void ComStatusPropertySetDelegate(ComStatus status);
+    public delegate void SetVolumePropertySetDelegate(int volume, bool sendNotification, double rotation);
+    public delegate void SetPowerDelegate(bool power, bool startMusic, bool sendNotification);
+    public delegate void SetRadioMuteDelegate(bool mute, bool sendNotification);
+    public delegate void SetFavoriteDelegate(bool favorite, bool sendNotification);
+    public delegate void StartInternetPlayerDelegate(bool addPlay, bool force);
+    public delegate VLCState PlayStateGetDelegate();
+    public delegate RadioStatus PlayStationDelegate(RadioStation station, bool addPlay, bool ignoreStop, bool force);
+    public delegate RadioStatus PlayStationByStationIdDelegate(string stationId, bool addPlay, bool ignoreStop, bool force);
+    public delegate void RadioStatusDelegate(RadioStatus status);
+    public delegate void SetMetaRadioDelegate(RadioStation station);
+    public delegate void SetPlayingDelegate(RadioStation station, bool playing);
+    public delegate void PlaybackContextDelegate(PlaybackContext context, bool playing);
+    public delegate void ImagePropertySetDelegate(string url, string id, ArtworkType type);
+    public delegate void SetSpotifyArtworkDelegate(string url, string id, ArtworkType type);
+    public delegate Image GetImageDelegate();
+    public delegate void SetCurrentDeviceDelegate(string name, Image image);
+    public delegate void SetDeviceListSizeDelegate(Point location, Size size);
+    public delegate void ProgressBarSetDelegate(NewProgressBar progressBar, int value);
+    public delegate bool IsButtonCheckedDelegate(LedButton button);
+    public delegate void FIPEngineEventDelegate(object sender, FIPEngineEventArgs e);
+    public delegate void JoystickEventDelegate(object sender, JoystickEventArgs e);
+    public delegate Control.ControlCollection GetControlsDelegate();
+    public delegate bool ListContainsDelegate(string id);
+    public delegate void AddDeviceItemDelegate(DeviceItem item);
+    public delegate void RemoveDeviceItemDelegate(DeviceItem item);
+    public delegate void AddQueueItemDelegate(MetaPanel2 item, int index);
+    public delegate void RemoveQueueItemDelegate(MetaPanel2 item);
+    public delegate void AddSearchItemDelegate(MetaPanel2 item);
+    public delegate void AddSearchResultDelegate(Control result);
+    public delegate ObservableRangeCollection<ActiveFlightsListBoxItem> GetFlightItemsDelegate();
+    public delegate void AddImageToListDelegate(ImageList imageList, string key, Image image);
+    public delegate void RemoveImageFromListDelegate(ImageList imageList, string key);
+    public delegate bool ImageListContainsKeyDelegate(ImageList imageList, string key);
+    public delegate void SetImageListKeyDelegate(ListViewItem item, string key);
+    public delegate void SetItemTextDelegate(ListViewItem item, string text, double distance);
+    public delegate void RemoveRadioItemDelegate(ListViewItem item);
+    public delegate ListView.ListViewItemCollection GetRadioItemsDelegate();
+    public delegate RadioListViewItem AddStationToListViewDelegate(ListView listView, RadioStation station, double distance);
+    public delegate RadioListViewItem AddStationToRadioListViewDelegate(RadioStation station, double distance);
+    public delegate RadioListViewItem GetRadioItemDelegate(RadioStation station);
+    public delegate RadioListViewItem GetRadioListViewItemDelegate(ListView listView, RadioStation station);
+    public delegate RadioListViewItem GetRadioItemByIndexDelegate(int index);
+    public delegate RadioListViewItem GetFocusedItemDelegate(ListView listView);
+    public delegate RadioListViewItem GetFocusedRadioItemDelegate();
+    public delegate SpotifyListViewItem GetSpotifyItemDelegate(SpotifyItemType type, string id);
+    public delegate SpotifyListViewItem GetSpotifyItemByIndexDelegate(int index);
+    public delegate SpotifyListViewItem AddAlbumToListViewDelegate(FullAlbum album, int index);
+    public delegate SpotifyListViewItem AddPlaylistToListViewDelegate(SimplePlaylist playlist, int index);
+    public delegate SpotifyListViewItem AddLikedSongsToListViewDelegate(string name);
+}
