@@ -939,10 +939,10 @@ namespace FSRadio
                                 SpotifyAPI.FollowPlaylist(item.KeyId);
 
                                 var playlist = new SimplePlaylist();
-                                // Playlist search results hold a FullPlaylist in Tag. Its
-                                // properties are copied into a SimplePlaylist, the shape the list
+                                // Playlist search results hold a SimplePlaylist in Tag. Its
+                                // properties are copied into a new SimplePlaylist, the shape the list
                                 // view takes.
-                                PropertyCopier<FullPlaylist, SimplePlaylist>.Copy(item.Tag as FullPlaylist, playlist);
+                                PropertyCopier<SimplePlaylist, SimplePlaylist>.Copy(item.Tag as SimplePlaylist, playlist);
                                 AddPlaylistToListView(playlist, 0);
                             }
                             else

@@ -7,8 +7,9 @@ namespace FSRadio
     {
         public GpsRoute()
         {
-            // New routes count as user-defined and start with an empty waypoint list, never null.
-            UserDefined = true;
+            // A new route is not user-defined until the user adds a waypoint, so the sim's flight
+            // plan may fill it; its waypoint list starts empty, never null.
+            UserDefined = false;
             Waypoints = new List<Waypoint>();
         }
 
