@@ -164,7 +164,7 @@ namespace FSRadio {
       // A missing or empty isFlightSim means false. Convert.ToBoolean accepts only "true" or
       // "false", in any letter case.
       bool isFlightSim = !string.IsNullOrEmpty(Request.QueryString["isFlightSim"]) ? Convert.ToBoolean(Request.QueryString["isFlightSim"]) : false;
-      return this.StringResponseAsync(GetDefault(isFlightSim));
+      return this.StringResponseAsync(GetDefault(isFlightSim), "text/html");
     }
 
     /// <summary>

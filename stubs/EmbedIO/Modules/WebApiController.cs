@@ -39,6 +39,14 @@ namespace Unosquare.Labs.EmbedIO.Modules
             {
                 buffer.Position = 0;
             }
+            // The type is told from the image's own signature: the controllers send PNG and JPEG.
+            var head = new byte[2];
+            var read = buffer.CanSeek ? buffer.Read(head, 0, 2) : 0;
+            var contentType = read < 2 ? null : head[0] == 0x89 && head[1] == (byte)'P' ? "image/png" : head[0] == 0xFF && head[1] == 0xD8 ? "image/jpeg" : null;
+            if (buffer.CanSeek)
+            {
+                buffer.Position = 0;
+            }
             if (useGzip && (Request.Headers["Accept-Encoding"] ?? string.Empty).Contains("gzip"))
             {
                 Response.AddHeader("Content-Encoding", "gzip");
@@ -51,7 +59,7 @@ namespace Unosquare.Labs.EmbedIO.Modules
             {
                 buffer.CopyTo(body);
             }
-            ListenerContext.Send(Response, body.ToArray(), null);
+            ListenerContext.Send(Response, body.ToArray(), contentType);
             return Task.FromResult(true);
         }
     }
