@@ -59,12 +59,13 @@ namespace FSRadio
 
         /// <summary>
         /// Lights the LEDs of the active page's soft buttons in the colour, dimmed to the
-        /// brightness (0..100).
+        /// brightness (0..100). An X56 stick or throttle has one light, LED 0 of page 0.
         /// </summary>
         public void SetLedColor(Color color, int brightness)
         {
-            if (ActivePage == null) return;
             int value = Color.FromArgb(color.R * brightness / 100, color.G * brightness / 100, color.B * brightness / 100).ToArgb() & 0xFFFFFF;
+            if (DeviceType != DeviceType.Fip) client.SetLed(Handle, 0, 0, value);
+            if (ActivePage == null) return;
             for (int led = 1; led <= 6; led++) client.SetLed(Handle, ActivePage.PageId, led, value);
         }
 

@@ -51,8 +51,8 @@ namespace FSRadio
 
         private void Client_DeviceAdded(IntPtr handle)
         {
-            if (client.GetDeviceType(handle) != DirectOutputClient.DeviceTypeFip) return;
-            var device = new FIPDevice(client, handle, DeviceType.Fip);
+            var type = client.GetDeviceType(handle);
+            var device = new FIPDevice(client, handle, type == DirectOutputClient.DeviceTypeX56Stick ? DeviceType.X56RhinoStick : type == DirectOutputClient.DeviceTypeX56Throttle ? DeviceType.X56RhinoThrottle : DeviceType.Fip);
             lock (devices) devices.Add(device);
             OnDeviceAdded?.Invoke(this, new FIPEngineEventArgs(device));
         }

@@ -15,7 +15,7 @@ namespace FSRadio
     /// Spotify, the right knob sets the volume and the left knob zooms the map. The map is drawn
     /// north up around the last position given, at the main map's zoom: the flight plan, the
     /// flown track with its plays, the other aircraft, this aircraft and, when the main map
-    /// shows it, a scale bar.
+    /// shows them, the wind and temperature indicators and a scale bar.
     /// </summary>
     public class FIPRadio
     {
@@ -207,6 +207,11 @@ namespace FSRadio
             g.TranslateTransform(self.X, self.Y);
             g.RotateTransform((float)main.HeadingTrue);
             g.FillPolygon(Brushes.Yellow, new[] { new PointF(0, -10), new PointF(7, 8), new PointF(0, 4), new PointF(-7, 8) });
+            g.ResetTransform();
+
+            // The wind and temperature panels sit in the top right corner, clear of the MODE label.
+            g.TranslateTransform(PageWidth - 100, 0);
+            foreach (var marker in main.FIPWeatherMarkers) marker.OnRender(g);
             g.ResetTransform();
 
             if (AppSettings.ScaleVisible) DrawScale(g, font, center.Lat);

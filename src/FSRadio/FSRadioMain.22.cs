@@ -954,6 +954,11 @@ namespace FSRadio
             }
         }
 
+        /// <summary>
+        /// The wind and temperature indicators shown on the map, which the FIP maps draw too.
+        /// </summary>
+        internal IEnumerable<GMapMarker> FIPWeatherMarkers => weatherOverlay.Markers.ToList();
+
         private void UpdateFIPWeatherOverlay()
         {
             if (FIPEngine != null)

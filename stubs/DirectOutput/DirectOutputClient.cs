@@ -1,6 +1,6 @@
 // Stand-in for the Saitek/Logitech DirectOutput SDK: each folder under the virtual-device root
 // is one plugged-in Flight Instrument Panel; page images go there as PNGs and soft-button
-// presses come from a text file in it.
+// presses come from a text file in it. A type.txt in the folder can make it an X56 stick or throttle.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -35,11 +35,14 @@ namespace DirectOutput
     /// a folder made there is a FIP plugged in, with the folder name as its serial number, and
     /// removing it unplugs it. Every 500 ms the root is scanned, and each device's buttons.txt,
     /// one button name per line (S1..S6, RightKnobClockwise, ...), is read, deleted and reported
-    /// as a press followed by a release. Events are raised on a worker thread.
+    /// as a press followed by a release. Events are raised on a worker thread. A folder with a
+    /// type.txt saying X56Stick or X56Throttle is that device instead of a FIP.
     /// </summary>
     public class DirectOutputClient : IDisposable
     {
         public static readonly Guid DeviceTypeFip = new Guid("f1b00000-0000-4000-8000-000000000001");
+        public static readonly Guid DeviceTypeX56Stick = new Guid("f1b00000-0000-4000-8000-000000000002");
+        public static readonly Guid DeviceTypeX56Throttle = new Guid("f1b00000-0000-4000-8000-000000000003");
 
         public event Action<IntPtr> DeviceAdded;
         public event Action<IntPtr> DeviceRemoved;
@@ -61,7 +64,12 @@ namespace DirectOutput
             timer = new Timer(Poll, null, 500, Timeout.Infinite);
         }
 
-        public Guid GetDeviceType(IntPtr device) => DeviceTypeFip;
+        public Guid GetDeviceType(IntPtr device)
+        {
+            string file = Path.Combine(Folder(device), "type.txt");
+            string type = File.Exists(file) ? File.ReadAllText(file).Trim() : string.Empty;
+            return type == "X56Stick" ? DeviceTypeX56Stick : type == "X56Throttle" ? DeviceTypeX56Throttle : DeviceTypeFip;
+        }
 
         public string GetSerialNumber(IntPtr device) => Path.GetFileName(Folder(device));
 
