@@ -363,7 +363,8 @@ namespace FSRadio
                 else if (e.EventType == JoystickEventType.AxisChange)
                 {
                     // Axis handlers are separate ifs, not else-if, so one physical axis bound to
-                    // several functions drives all of them on each move.
+                    // several functions drives all of them on each move. The three slots of a
+                    // function share one Reverse box, so the first bound slot tells the direction.
                     if (IsJoystickAxis(Settings.VolumeAxisBinding, e) || IsJoystickAxis(Settings.VolumeAxisBinding2, e) || IsJoystickAxis(Settings.VolumeAxisBinding3, e))
                     {
                         if (btnSpotifyVolume.Enabled || btnRadioVolume.Enabled)
@@ -371,7 +372,7 @@ namespace FSRadio
                             // This maps 0..65535 onto 0..100 and truncates. Example: 32767 * 100 /
                             // 65535 = 49.99, which becomes 49.
                             int value = (int)((e.Value * 100.0) / ushort.MaxValue);
-                            if (Settings.VolumeAxisBinding.ReverseAxis) value = (int)(((ushort.MaxValue - e.Value) * 100.0) / ushort.MaxValue);
+                            if ((Settings.VolumeAxisBinding ?? Settings.VolumeAxisBinding2 ?? Settings.VolumeAxisBinding3).ReverseAxis) value = (int)(((ushort.MaxValue - e.Value) * 100.0) / ushort.MaxValue);
                             SetRadioVolume(value, true);
                         }
                     }
@@ -385,7 +386,7 @@ namespace FSRadio
                             // The Count > 0 check above keeps this from dividing by zero.
                             var range = ushort.MaxValue / lstRadio.Items.Count;
                             var index = e.Value / range;
-                            if (Settings.TunerAxisBinding.ReverseAxis) index = (ushort.MaxValue - e.Value) / range;
+                            if ((Settings.TunerAxisBinding ?? Settings.TunerAxisBinding2 ?? Settings.TunerAxisBinding3).ReverseAxis) index = (ushort.MaxValue - e.Value) / range;
                             TuneRadio(Math.Min(index, lstRadio.Items.Count - 1));
                         }
                     }
@@ -399,7 +400,7 @@ namespace FSRadio
                             // 100.
                             var range = ushort.MaxValue / 3;
                             var index = e.Value / range;
-                            if (Settings.RangeAxisBinding.ReverseAxis) index = (ushort.MaxValue - e.Value) / range;
+                            if ((Settings.RangeAxisBinding ?? Settings.RangeAxisBinding2 ?? Settings.RangeAxisBinding3).ReverseAxis) index = (ushort.MaxValue - e.Value) / range;
                             var newRange = Math.Min(index + 1, 3) * 50;
                             SetRange(newRange, true);
                         }
@@ -414,7 +415,7 @@ namespace FSRadio
                             double zoomRange = GetMaxZoom() - GetMinZoom();
                             double zoomValue = ushort.MaxValue / zoomRange;
                             double newZoomValue = e.Value / zoomValue;
-                            if (Settings.ZoomAxisBinding.ReverseAxis) newZoomValue = (ushort.MaxValue - e.Value) / zoomValue;
+                            if ((Settings.ZoomAxisBinding ?? Settings.ZoomAxisBinding2 ?? Settings.ZoomAxisBinding3).ReverseAxis) newZoomValue = (ushort.MaxValue - e.Value) / zoomValue;
                             double newZoom = newZoomValue + GetMinZoom();
                             SetZoom(newZoom, true);
                         }
