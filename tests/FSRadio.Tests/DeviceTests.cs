@@ -225,7 +225,7 @@ namespace FSRadio.Tests
             var settings = program.Get<AppSettings>("Settings");
             settings.VolumeUpBinding2 = new JoystickBinding { DeviceType = BindingDeviceType.Keyboard, ButtonOrKey = (int)Keys.F9 };
             settings.ToggleModeBinding3 = new JoystickBinding { DeviceType = BindingDeviceType.JoystickButton, JoystickGuid = guid, Name = stick, ButtonOrKey = 7, Direction = -1 };
-            settings.VolumeAxisBinding2 = new JoystickBinding { DeviceType = BindingDeviceType.JoystickAxis, JoystickGuid = guid, Name = stick, ButtonOrKey = 1 };
+            settings.VolumeAxisBinding2 = new JoystickBinding { DeviceType = BindingDeviceType.JoystickAxis, JoystickGuid = guid, Name = stick, ButtonOrKey = 1, ReverseAxis = true };
             var socket = new ClientWebSocket();
             try
             {
@@ -256,7 +256,8 @@ namespace FSRadio.Tests
                 }
                 Assert.Equal((int)EventButtonType.ToggleMode, (int)press["name"]);
 
-                SetJoystick(stick, "Y=65535");
+                // The axis in the second slot, reversed: pulled fully back is full volume.
+                SetJoystick(stick, "Y=0");
                 Assert.True(program.WaitUntil(() => settings.Volume == 100), "the bound axis did not set the volume");
             }
             finally
