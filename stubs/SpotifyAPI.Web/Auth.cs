@@ -11,8 +11,12 @@ namespace SpotifyAPI.Web.Auth
 {
     public static class AuthUtil
     {
-        /// <summary>Opens url in the system's web browser.</summary>
-        public static void OpenBrowser(string url) => Process.Start(url);
+        /// <summary>
+        /// Opens url in the system's web browser; on Linux through xdg-open, as the library does
+        /// (Mono cannot start a URL itself).
+        /// </summary>
+        public static void OpenBrowser(string url) =>
+            Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", url) : new ProcessStartInfo(url));
     }
 
     public class AuthorizationCode
