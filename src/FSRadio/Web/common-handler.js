@@ -11,6 +11,7 @@ function LockCallback(name, callback) {
 
 var commonHandler = {
 	socket: null,
+	status: null,
 	volume: "{Volume}",
 	scale: "{Scale}",
 
@@ -41,11 +42,20 @@ var commonHandler = {
 		fetch('/radio-control.html?' + query, { method: 'POST' }).then(r => r.json()).then(callback);
 	},
 
+	// Applies a change the program sends to the last status and shows that status again.
+	update: function (apply) {
+		if (commonHandler.status !== null) {
+			apply(commonHandler.status);
+			commonHandler.receive({ type: 0, data: JSON.stringify(commonHandler.status) });
+		}
+	},
+
 	receive: function (msg) {
 		var data = msg.data === null || msg.data === undefined ? null : JSON.parse(msg.data);
 		switch (msg.type) {
 		case 0: // RadioStatus
 			if (data !== null) {
+				commonHandler.status = data;
 				radioHandler.setStatus(data);
 				spotifyHandler.setStatus(data.spotify);
 			}
@@ -59,6 +69,23 @@ var commonHandler = {
 			break;
 		case 3: // TogglePower
 			radioHandler.setPower(data);
+			break;
+		case 4: // ToggleBattery
+			commonHandler.update(s => s.battery = data);
+			break;
+		case 6: // AddFavorite
+		case 7: // RemoveFavorite
+			commonHandler.update(s => s.radio.station.favorite = s.radio.station.stationuuid === data ? msg.type === 6 : s.radio.station.favorite);
+			break;
+		case 13: // SetSpotifyRepeat
+			commonHandler.update(s => s.spotify.repeat = data);
+			break;
+		case 14: // SetSpotifyShuffle
+			commonHandler.update(s => s.spotify.shuffle = data);
+			break;
+		case 15: // LikeSpotify
+		case 16: // UnlikeSpotify
+			commonHandler.update(s => s.spotify.track && (s.spotify.track.liked = msg.type === 15));
 			break;
 		case 27: // Weather
 			radioHandler.showWeather(data);

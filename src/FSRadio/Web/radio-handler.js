@@ -11,7 +11,7 @@ var radioHandler = {
 	setStatus: function (status) {
 		radioHandler.status = status;
 		var station = status.radio.station;
-		document.getElementById('stationName').textContent = station.name;
+		document.getElementById('stationName').textContent = (station.name || '') + (station.favorite ? ' (favourite)' : '');
 		document.getElementById('radioStatus').textContent = status.radio.status + (station.name ? ' (' + Math.round(station.distance) + ' NM)' : '');
 		document.getElementById('stationLogo').src = '/getImage.html?type=4&url=' + encodeURIComponent(station.favicon) + '&uuid=' + station.stationuuid;
 		document.getElementById('simStatus').textContent = (status.flightSimConnected ? 'Simulator connected' : 'No simulator') + ', battery ' + (status.battery ? 'on' : 'off');

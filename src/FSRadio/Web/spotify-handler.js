@@ -15,8 +15,9 @@ var spotifyHandler = {
 		spotifyHandler.accessToken = spotify.accesstoken;
 		spotifyHandler.expires = spotify.expires;
 		var track = spotify.track || {};
+		spotifyHandler.liked = track.liked === true;
 		document.getElementById('trackTitle').textContent = track.title ? track.title + ' - ' + track.artist : '';
-		document.getElementById('spotifyStatus').textContent = spotifyHandler.configured ? 'Spotify ' + spotify.status + ', shuffle ' + (spotify.shuffle ? 'on' : 'off') + ', repeat ' + spotify.repeat : 'Spotify not set up';
+		document.getElementById('spotifyStatus').textContent = spotifyHandler.configured ? 'Spotify ' + spotify.status + ', shuffle ' + (spotify.shuffle ? 'on' : 'off') + ', repeat ' + spotify.repeat + (spotifyHandler.liked ? ', liked' : '') : 'Spotify not set up';
 		if (track.favicon) {
 			document.getElementById('trackImage').src = '/getImage.html?type=0&url=' + encodeURIComponent(track.favicon) + '&uuid=' + track.id;
 		}
