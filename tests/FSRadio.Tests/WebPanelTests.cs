@@ -175,7 +175,9 @@ namespace FSRadio.Tests
                 Assert.Equal((int)EventType.RadioStatus, (int)Receive(panel, (int)EventType.RadioStatus)["type"]);
                 Assert.Equal(power.ToString().ToLower(), (string)Receive(panel, (int)EventType.TogglePower)["data"]);
                 Receive(panel, (int)EventType.SetRange);
-                Receive(other, (int)EventType.SetRange);
+                // Broadcasts reach a client once the form has sent it the whole snapshot.
+                var clients = (System.Collections.Generic.List<SocketListener>)ProgramFixture.Get(program.Get<SocketController>("SocketController"), "clients");
+                Assert.True(program.WaitUntil(() => { lock (clients) return clients.Count == 2 && clients.All(c => c.InitialPacketsSent); }));
 
                 // Volume from the panel: the program takes it and tells every panel.
                 int volume = program.Run(() => program.Form.GetRadioVolume()) == 37 ? 38 : 37;
