@@ -350,7 +350,9 @@ namespace FSRadio
                             SetMapPosition(new PointLatLng(center.Latitude, center.Longitude), true);
                             break;
                         case EventType.SetMapOptions:
-                            UpdateMapSettings(JsonConvert.DeserializeObject<GpsInfo>(json));
+                            var gps = JsonConvert.DeserializeObject<GpsInfo>(json);
+                            UpdateMapSettings(gps);
+                            RadioStatus.gps = gps;
                             SendSocketData(EventType.SetMapOptions, RadioStatus.gps, true);
                             break;
                         case EventType.FollowFlight:

@@ -185,6 +185,16 @@ namespace FSRadio.Tests
                 Assert.True(program.WaitUntil(() => program.Form.Settings.Volume == volume));
                 Receive(other, (int)EventType.SetVolume, volume.ToString());
 
+                // Map options from the panel: the program takes them and every panel gets them back.
+                var options = JObject.Parse((string)Receive(panel, (int)EventType.SetMapOptions)["data"]);
+                options["mapType"] = (int)MapType.OpenTopoMap;
+                Send(panel, EventType.SetMapOptions, options.ToString());
+                Assert.True(program.WaitUntil(() => program.Form.Settings.MapType == MapType.OpenTopoMap));
+                Assert.Equal((int)MapType.OpenTopoMap, (int)JObject.Parse((string)Receive(other, (int)EventType.SetMapOptions)["data"])["mapType"]);
+                options["mapType"] = (int)MapType.OpenStreetMap;
+                Send(panel, EventType.SetMapOptions, options.ToString());
+                Assert.True(program.WaitUntil(() => program.Form.Settings.MapType == MapType.OpenStreetMap));
+
                 // Power from the panel, and back.
                 Send(panel, EventType.TogglePower, "true");
                 Assert.True(program.WaitUntil(() => program.Form.Settings.Power == !power));
