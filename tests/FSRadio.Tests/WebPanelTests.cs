@@ -180,7 +180,8 @@ namespace FSRadio.Tests
                 Assert.True(program.WaitUntil(() => { lock (clients) return clients.Count == 2 && clients.All(c => c.InitialPacketsSent); }));
 
                 // Volume from the panel: the program takes it and tells every panel.
-                int volume = program.Run(() => program.Form.GetRadioVolume()) == 37 ? 38 : 37;
+                int before = program.Run(() => program.Form.GetRadioVolume());
+                int volume = before == 37 ? 38 : 37;
                 Send(panel, EventType.SetVolume, volume.ToString());
                 Assert.True(program.WaitUntil(() => program.Form.Settings.Volume == volume));
                 Receive(other, (int)EventType.SetVolume, volume.ToString());
@@ -208,6 +209,7 @@ namespace FSRadio.Tests
                 Receive(panel, (int)EventType.SetRange, range.ToString());
                 Receive(other, (int)EventType.SetRange, range.ToString());
                 program.Run(() => program.Form.SetRange(100, true));
+                program.Run(() => program.Form.SetRadioVolume(before, true));
             }
         }
     }
