@@ -10,6 +10,7 @@ using Xunit;
 namespace FSRadio.Tests
 {
     /// <summary>Flight plan loading (job 32), tile URLs (jobs 29/30) and the tile cache (job 37).</summary>
+    [Collection("Program")]
     public class MapTests
     {
         private static string TileUrl(object provider, long x, long y, int zoom)

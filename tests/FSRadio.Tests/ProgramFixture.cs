@@ -11,6 +11,10 @@ using Xunit;
 
 namespace FSRadio.Tests
 {
+    /// <summary>
+    /// Every test class is in this collection, so the program starts before any test runs: under Mono, once
+    /// System.Web's HttpUtility has been used, the configuration no longer gives the program its BackendUrl.
+    /// </summary>
     [CollectionDefinition("Program")]
     public class ProgramCollection : ICollectionFixture<ProgramFixture> { }
 

@@ -3,6 +3,7 @@ using Xunit;
 
 namespace FSRadio.Tests
 {
+    [Collection("Program")]
     public class PropertyCopierTests
     {
         public class Source

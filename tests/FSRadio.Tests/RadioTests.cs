@@ -3,6 +3,7 @@ using Xunit;
 namespace FSRadio.Tests
 {
     /// <summary>The range rules of the station list (job 1) and the distance-failure effect (job 13).</summary>
+    [Collection("Program")]
     public class RadioTests
     {
         [Fact]

@@ -7,11 +7,8 @@ namespace FSRadio.Tests
 {
     /// <summary>
     /// The settings key in a test registry (HOME is set by test.runsettings); every test that reads
-    /// settings uses this collection so they do not run at the same time.
+    /// settings is in the Program collection so they do not run at the same time.
     /// </summary>
-    [CollectionDefinition("Registry")]
-    public class RegistryCollection : ICollectionFixture<RegistryFixture> { }
-
     public class RegistryFixture
     {
         public RegistryFixture()
@@ -28,8 +25,8 @@ namespace FSRadio.Tests
         }
     }
 
-    [Collection("Registry")]
-    public class SettingsTests
+    [Collection("Program")]
+    public class SettingsTests : IClassFixture<RegistryFixture>
     {
         private readonly AppSettings settings;
 

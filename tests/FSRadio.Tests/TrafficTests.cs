@@ -4,6 +4,7 @@ using Xunit;
 namespace FSRadio.Tests
 {
     /// <summary>The copies the traffic loops store and push to clients (jobs 45 and 46).</summary>
+    [Collection("Program")]
     public class TrafficTests
     {
         [Fact]

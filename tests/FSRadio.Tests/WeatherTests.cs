@@ -5,8 +5,8 @@ using Xunit;
 namespace FSRadio.Tests
 {
     /// <summary>The weather panel HTML (job 38) and the spoken weather (job 40).</summary>
-    [Collection("Registry")]
-    public class WeatherTests
+    [Collection("Program")]
+    public class WeatherTests : IClassFixture<RegistryFixture>
     {
         public WeatherTests(RegistryFixture fixture)
         {
