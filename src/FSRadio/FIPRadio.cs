@@ -134,9 +134,14 @@ namespace FSRadio
             if (Mode == FIPRadioMode.Gps) UpdatePage();
         }
 
+        /// <summary>
+        /// A page whose Mode is not among its Modes (a new FIP tab row saves Mode None) first
+        /// moves on to an enabled one.
+        /// </summary>
         public void UpdatePage()
         {
             if (Device == null) return;
+            if ((Modes & Mode) == 0) SetNextMode();
             var main = FSRadioMain.Instance;
             using (var image = new Bitmap(PageWidth, PageHeight))
             using (var g = Graphics.FromImage(image))

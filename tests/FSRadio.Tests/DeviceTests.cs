@@ -77,7 +77,7 @@ namespace FSRadio.Tests
         {
             string serial = NewName("FIP");
             var settings = program.Get<AppSettings>("Settings");
-            settings.FIPBinding = new List<FIPBinding> { new FIPBinding { SerialNumber = serial, Radio = true, Gps = true, Mode = FIPRadioMode.Radio } };
+            settings.FIPBinding = new List<FIPBinding> { new FIPBinding { SerialNumber = serial, Radio = true, Gps = true } };
             var engine = program.Get<FIPEngine>("FIPEngine");
             string folder = Path.Combine(FipRoot, serial), image = Path.Combine(folder, "page0.png");
             Directory.CreateDirectory(folder);
@@ -86,6 +86,7 @@ namespace FSRadio.Tests
                 Assert.True(program.WaitUntil(() => engine.Devices.Any(d => d.SerialNumber == serial && d.Pages.Count == 1) && File.Exists(image)), "the FIP got no page");
                 var page = engine.Devices.First(d => d.SerialNumber == serial).Pages[0];
                 Assert.Equal(FIPRadioMode.Radio | FIPRadioMode.Gps, page.Modes);
+                Assert.Equal(FIPRadioMode.Radio, page.Mode);
                 Assert.True(program.Run(() => Control<Panel>("pnlFIP").Controls.ContainsKey(serial) && Control<TabControl>("tabControlSettings").TabPages.Contains(Control<TabPage>("tabFIP"))), "no FIP tab row");
                 var radioPage = File.ReadAllBytes(image);
 
