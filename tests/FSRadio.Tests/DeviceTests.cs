@@ -11,27 +11,9 @@ using System.Windows.Forms;
 using FSRadio.Data;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using Xunit.Abstractions;
-using Xunit.Sdk;
-
-[assembly: TestFramework("FSRadio.Tests.OwnDeviceFolders", "FSRadio.Tests")]
 
 namespace FSRadio.Tests
 {
-    /// <summary>
-    /// xunit's own test framework, which first gives this test run virtual device folders of its own (before the
-    /// program starts), so no other program running here takes the virtual FIPs' button presses.
-    /// </summary>
-    public class OwnDeviceFolders : XunitTestFramework
-    {
-        public OwnDeviceFolders(IMessageSink sink) : base(sink)
-        {
-            string root = Path.Combine(Path.GetTempPath(), "fsradio-tests-devices-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("DIRECTOUTPUT_VIRTUAL_DIR", Path.Combine(root, "fip"));
-            Environment.SetEnvironmentVariable("DIRECTINPUT_VIRTUAL_DIR", Path.Combine(root, "joy"));
-        }
-    }
-
     /// <summary>
     /// Flight Instrument Panels, X56 lights, key and joystick bindings, through the device stand-ins: a FIP is a
     /// folder under $DIRECTOUTPUT_VIRTUAL_DIR, a joystick a file under $DIRECTINPUT_VIRTUAL_DIR.
