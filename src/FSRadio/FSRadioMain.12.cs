@@ -695,7 +695,7 @@ namespace FSRadio
                             {
                                 if (FlightId > 0 && !IsSpotifyResumingFromMenus)
                                 {
-                                    // The stored track is assigned only on this path, before the
+                                    // The stored track is assigned before the
                                     // play is recorded.
                                     RadioStatus.spotify.track = spotifyTrack;
                                     // The server call is made only when AddPlay returns true.
@@ -714,6 +714,8 @@ namespace FSRadio
                                 }
                             }
                         }
+                        // Stored in every case, so the panel shows the track outside a flight too.
+                        RadioStatus.spotify.track = spotifyTrack;
                     }
                     SendRadioStatus();
                     // The menu-resume suppression lasts for exactly one full refresh after

@@ -8,7 +8,8 @@ namespace FSRadio
     public class SpotifyTrack
     {
         public string id { get; set; }
-        public string uri { get; set; }
+        /// <summary>Empty, not null, on a new track: the playback check compares it with the playing one.</summary>
+        public string uri { get; set; } = string.Empty;
         public string title { get; set; }
         public string artist { get; set; }
         public string album { get; set; }
