@@ -550,7 +550,7 @@ namespace FSRadio
         {
             var hit = lstPlaylists.HitTest(e.Location);
             // The menu target depends on the row type. Playlists and albums pass their model,
-            // Collection rows pass the list item itself, and DJ passes the DJ string. Anything
+            // The Liked Songs row passes the list item itself, and DJ passes the DJ string. Anything
             // else passes null, which hides the Play entry.
             if (e.Button == MouseButtons.Right)
             {
@@ -564,7 +564,7 @@ namespace FSRadio
                 {
                     FullAlbum album = hit.Location == ListViewHitTestLocations.None ? null : (FullAlbum)(object)((SpotifyListViewItem)(object)hit.Item).SpotifyItem;
                     this.ShowPlaylistsContextMenu(album);
-                }else if (item != null && item.SpotifyItemType == SpotifyItemType.Collection)
+                }else if (item != null && item.SpotifyItemType == SpotifyItemType.Liked)
                 {
                     ShowPlaylistsContextMenu(item);
                 }
@@ -992,7 +992,7 @@ namespace FSRadio
         }
 
         /// <summary>
-        /// Loads liked songs, then featured playlists, then the user's playlists, then saved
+        /// Loads liked songs and the DJ row, then featured playlists, then the user's playlists, then saved
         /// albums, page by page. Clearing IsFetchingPlaylists from another thread stops it after
         /// the current item or page.
         /// </summary>
@@ -1024,6 +1024,7 @@ namespace FSRadio
                     SpotifyLikedTrackCount = likedTracks.Total;
                     AddLIkedSongsToListView(currentUser.DisplayName);
                 }
+                AddDJToListView(currentUser.DisplayName);
 
                 if (featured != null && featured.Playlists != null && (Settings.FeaturedPlaylists) && IsFetchingPlaylists)
                 {
