@@ -224,7 +224,7 @@ namespace FSRadio
 
         public void AddSearchItem(MetaPanel2 item)
         {
-            if (this.pnlQueueItems.InvokeRequired)
+            if (this.pnlSearchItems.InvokeRequired)
             {
                 try
                 {
@@ -867,8 +867,9 @@ namespace FSRadio
             {
                 LastPlayer = StationType.None;
                 var item = contextMenuStripSearch.Tag as MetaPanel2;
-                // Search results without a context play with an empty context Uri.
-                SpotifyAPI.ResumePlayback(RadioStatus.spotify.deviceid, item.ContextUri ?? string.Empty, null, item.Uri);
+                // As a double-click: search results without a context play their own Uri as the
+                // context.
+                SpotifyAPI.ResumePlayback(RadioStatus.spotify.deviceid, item.ContextUri ?? item.Uri, null, item.ContextUri != null ? item.Uri : null);
             }
         }
 
