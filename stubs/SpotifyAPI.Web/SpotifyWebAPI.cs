@@ -1,5 +1,7 @@
 // Stand-in for SpotifyAPI.Web: the Web API client. Each call goes to the in-memory service
 // (Catalogue, Player) with the access token, and a missing or expired token answers an Error.
+// Like the service, it limits the calls in each 30 s window, to $SPOTIFY_RATE_LIMIT calls (no
+// limit when unset).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,14 +19,48 @@ namespace SpotifyAPI.Web
         static Catalogue Catalogue => Catalogue.Current;
         static Player Player => Player.Current;
 
-        /// <summary>The reply to a call: the Error for a bad token, or what the service makes of it ("Not found" when it finds nothing).</summary>
+        static readonly int RateLimit = int.TryParse(Environment.GetEnvironmentVariable("SPOTIFY_RATE_LIMIT"), out int limit) ? limit : int.MaxValue;
+        static readonly TimeSpan RateWindow = TimeSpan.FromSeconds(30);
+        static DateTime windowStart;
+        static int windowCalls;
+
+        /// <summary>
+        /// The reply to a call: the Error for a bad token, "API rate limit exceeded" past the rate
+        /// limit (a playback reply also carries the seconds to wait), or what the service makes of
+        /// it ("Not found" when it finds nothing).
+        /// </summary>
         T Call<T>(Func<T> call) where T : BasicModel, new()
         {
             var error = SignIn.Check(AccessToken);
             if (error != null)
                 return new T { Error = error };
             lock (Catalogue)
+            {
+                int wait = RetryAfter();
+                if (wait > 0)
+                {
+                    var limited = new T { Error = new Error { Message = "API rate limit exceeded" } };
+                    if (limited is PlaybackContext playback)
+                        playback.RetryAfter = wait;
+                    return limited;
+                }
                 return call() ?? new T { Error = new Error { Message = "Not found" } };
+            }
+        }
+
+        /// <summary>Whole seconds until the next window when this one is used up; 0 counts this call in.</summary>
+        static int RetryAfter()
+        {
+            var now = DateTime.UtcNow;
+            if (now - windowStart >= RateWindow)
+            {
+                windowStart = now;
+                windowCalls = 0;
+            }
+            if (windowCalls >= RateLimit)
+                return Math.Max(1, (int)Math.Ceiling((windowStart + RateWindow - now).TotalSeconds));
+            windowCalls++;
+            return 0;
         }
 
         BasicModel Command(Func<Error> command) => Call(() => new BasicModel { Error = command() });
