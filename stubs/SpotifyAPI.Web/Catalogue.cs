@@ -28,7 +28,8 @@ namespace SpotifyAPI.Web
 
         static Catalogue Load()
         {
-            var file = Path.Combine(Path.GetDirectoryName(typeof(Catalogue).Assembly.Location), "catalogue.json");
+            // Beside the assembly where it was built to, also when the runner runs a shadow copy of it.
+            var file = Path.Combine(Path.GetDirectoryName(new Uri(typeof(Catalogue).Assembly.CodeBase).LocalPath), "catalogue.json");
             var catalogue = JsonConvert.DeserializeObject<Catalogue>(File.ReadAllText(file));
             catalogue.Artists.ForEach(a => a.Uri = "spotify:artist:" + a.Id);
             foreach (var album in catalogue.Albums)
