@@ -755,7 +755,7 @@ namespace FSRadio
             }
             else
             {
-                lblFlightSimStatus.Text = IsConnected ? "Connected" : "Wiating To Connect...";
+                lblFlightSimStatus.Text = IsConnected ? "Connected" : "Waiting To Connect...";
                 lblFlightSimStatus.ForeColor = IsConnected ? AppSettings.ButtonColor : Color.Red;
 
                 lblXpdr.Text = IsRunning &&

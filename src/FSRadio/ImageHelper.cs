@@ -93,10 +93,13 @@ namespace FSRadio
         }
 
         /// <summary>
-        /// The image as a PNG data URI ("data:image/png;base64,...").
+        /// The image as a PNG data URI ("data:image/png;base64,..."); null for no image, as ToBitmap
+        /// gives for empty text.
         /// </summary>
         public static string ToBase64String(Image image)
         {
+            if (image == null)
+                return null;
             return new Base64Image { ContentType = "image/png", FileContents = ImageToByteArray(image) }.ToString();
         }
 
