@@ -274,6 +274,7 @@ namespace FSRadio
             this.lstActiveFlights.ValueMember = "";
             this.lstActiveFlights.MouseDown +=
                 new System.Windows.Forms.MouseEventHandler(this.lstActiveFlights_MouseDown);
+            this.lstActiveFlights.SelectedIndexChanged += new System.EventHandler(this.lstActiveFlights_SelectedIndexChanged);
             this.gMapControl1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
                     | System.Windows.Forms.AnchorStyles.Left) 
                     | System.Windows.Forms.AnchorStyles.Right)));
