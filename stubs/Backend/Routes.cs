@@ -174,6 +174,7 @@ namespace Backend
             aircraft["EngineType"] = aircraft["EngineType"] ?? "Unknown";
             var flight = new JObject { ["FlightId"] = id, ["ConnectionId"] = connectionId, ["StartTime"] = DateTime.UtcNow, ["Aircraft"] = aircraft, ["FlightData"] = new JArray(), ["PlayHistory"] = new JArray() };
             flights.Add(flight);
+            Save("flights");
             return WithUser(flight);
         }
 
@@ -196,6 +197,7 @@ namespace Backend
             }
             aircraft["LastUpdateTime"] = DateTime.UtcNow;
             ((JArray)flight["FlightData"]).Add(sample);
+            Save("flights");
             return true;
         }
 
@@ -212,6 +214,7 @@ namespace Backend
                 play[field] = a[field];
             play["Station"] = List("stations").FirstOrDefault(s => Same(s["stationuuid"], a["Id"]));
             ((JArray)flight["PlayHistory"]).Add(play);
+            Save("flights");
             return true;
         }
 

@@ -251,7 +251,12 @@ namespace FSRadio.Tests
             WaitForFlight();
             int flightId = program.Form.FlightId, connectionId = Get<int>("ConnectionId");
             Assert.Contains(program.BackendCalls("flights/add"), c => c.Contains($"\"ConnectionId\":{connectionId}") && c.Contains("\"AtcModel\":\"C172\""));
-            Assert.True(program.WaitUntil(() => program.BackendCalls("flights/data").Any(c => c.Contains($"\"FlightId\":{flightId},"))), "no flight data sent");
+            // The backend rewrites flights.json on every sample, so a read may catch it half written.
+            Assert.True(program.WaitUntil(() =>
+            {
+                try { return program.Data("flights").Any(f => (int)f["FlightId"] == flightId && f["FlightData"].Any(d => (double)d["Latitude"] == 47.3)); }
+                catch (Newtonsoft.Json.JsonException) { return false; }
+            }), "no flight data stored");
 
             simulator.Edit(s => s["SimVars"]["ELECTRICAL MASTER BATTERY:1"] = 0);
             Assert.True(program.WaitUntil(() => !Get<bool>("BatteryMaster") && Text("lblXpdr") == "----"), "battery off not handled");
