@@ -178,6 +178,8 @@ namespace FSRadio.Tests
                 program.Call("btnSettings_Click", null, EventArgs.Empty);
                 program.Run(() => Get<CheckBox>("chkShowFlightShareAircraft").Checked = false);
                 program.Call("btnSaveSettings_Click", null, EventArgs.Empty);
+                program.Run(() => program.Form.User.IsAdmin = false);
+                Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\FlightShare");
             }
             Assert.True(program.WaitUntil(() => Item("FS-PILOT-ALPHA", AircraftType.FlightShareAircraft) == null), "FlightShare traffic not hidden");
         }
@@ -204,6 +206,7 @@ namespace FSRadio.Tests
                 program.Call("btnSettings_Click", null, EventArgs.Empty);
                 program.Run(() => Get<CheckBox>("chkShowVatSimAircraft").Checked = false);
                 program.Call("btnSaveSettings_Click", null, EventArgs.Empty);
+                program.Run(() => program.Form.User.IsAdmin = false);
             }
             Assert.False(program.Run(() => Get<TextBox>("tbVatSimId").Enabled));
         }
