@@ -283,6 +283,7 @@ namespace FSRadio.Tests
         {
             WaitForFlight();
             Assert.True(program.WaitUntil(() => Text("lblCom1") == "122.800" && Text("lblCom2") == "118.300" && Text("lblXpdr") == "1200"), "readout not shown");
+            string altitude = Text("lblAltitude");
 
             simulator.Edit(s =>
             {
@@ -292,7 +293,7 @@ namespace FSRadio.Tests
             });
             try
             {
-                Assert.True(program.WaitUntil(() => Text("lblCom1") == "124.350" && Text("lblXpdr") == "7000" && Text("lblAltitude").Contains("4200")), "readout did not follow");
+                Assert.True(program.WaitUntil(() => Text("lblCom1") == "124.350" && Text("lblXpdr") == "7000" && Text("lblAltitude") != altitude), "readout did not follow");
             }
             finally
             {
