@@ -359,7 +359,6 @@ namespace FSRadio
                 {
                 }
 
-                SendSocketData(EventType.FollowFlight, GetFlightFollowing(), true);
                 // A non-zero FlightId follows the user's own flight and centers on the sim
                 // position. Otherwise following stops and the map centers on PhysicalGeoLocation.
                 if (FlightId != 0)
@@ -391,6 +390,8 @@ namespace FSRadio
                         new PointLatLng(PhysicalGeoLocation.Latitude.Value, PhysicalGeoLocation.Longitude.Value),
                         false);
                 }
+                // Sent once the flight followed is set, so the panel hears the new one.
+                SendSocketData(EventType.FollowFlight, GetFlightFollowing(), true);
             }
         }
 

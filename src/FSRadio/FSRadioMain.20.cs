@@ -281,6 +281,8 @@ namespace FSRadio {
                     // Settings.GpsRoute.Waypoints must stay in the same order, one to one.
                     route.Waypoints[markerDrag].Latitude = waypointsOverlay.Markers[markerDrag].Position.Lat;
                     route.Waypoints[markerDrag].Longitude = waypointsOverlay.Markers[markerDrag].Position.Lng;
+                    // The marker keeps the moved waypoint, so the eraser finds it in the route.
+                    waypointsOverlay.Markers[markerDrag].Tag = route.Waypoints[markerDrag];
                     Settings.GpsRoute = route;
                     SendSocketData(EventType.SetFlightPlan, route);
                     isDragging = false;

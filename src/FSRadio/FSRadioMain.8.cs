@@ -686,6 +686,8 @@ namespace FSRadio
                 GMap.NET.MapProviders.OpenAIP_Navaids_MapProvider.Instance.OpenAIPClientIDToken                 = Settings.OpenAIPClientIDToken;
                 GMap.NET.MapProviders.OpenAIP_Obstacles_MapProvider.Instance.OpenAIPClientIDToken               = Settings.OpenAIPClientIDToken;
                 GMap.NET.MapProviders.OpenAIP_ReportingPoints_MapProvider.Instance.OpenAIPClientIDToken         = Settings.OpenAIPClientIDToken;
+                // The layers chosen above are shown only once their providers have the token.
+                RefreshMapLayers();
 
                 updateFipMap = true;
             }
@@ -746,6 +748,7 @@ namespace FSRadio
                 GMap.NET.MapProviders.OpenWeather_Precipitation_MapProvider.Instance.OpenWeatherAPIKey       = Settings.OpenWeatherAPIKey;
                 GMap.NET.MapProviders.OpenWeather_Wind_MapProvider.Instance.OpenWeatherAPIKey                = Settings.OpenWeatherAPIKey;
                 GMap.NET.MapProviders.OpenWeather_Radar_MapProvider.Instance.OpenWeatherAPIKey               = Settings.OpenWeatherAPIKey;
+                RefreshMapLayers();
 
                 updateFipMap = true;
             }
@@ -831,6 +834,8 @@ namespace FSRadio
                 {
                     GMap.NET.GMaps.Instance.MemoryCache.Clear();
                 }
+                // Radar is shown only with maps 2.0, and the other layers come from the new hosts.
+                RefreshMapLayers();
             }
             // Applied once for every map-affecting change gathered above.
             if (updateFipMap)

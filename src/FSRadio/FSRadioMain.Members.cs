@@ -258,7 +258,15 @@ namespace FSRadio
             {
                 set(provider);
             }
+            RefreshMapLayers();
+        }
 
+        /// <summary>
+        /// Rebuilds the current map's layer set (a layer shows only with its key) and redraws the
+        /// map, the history window and the FIP pages.
+        /// </summary>
+        private void RefreshMapLayers()
+        {
             try
             {
                 (gMapControl1.MapProvider as OverlayProvider)?.RefreshOverlays();
@@ -276,6 +284,30 @@ namespace FSRadio
         /// </summary>
         private void ApplyMapLayerSettings()
         {
+            // The map options the remote panel gets (SetMapOptions), and that Settings OK compares
+            // with, start from the saved choices; a layer counts only with its key.
+            var gps = RadioStatus.gps;
+            gps.mapType = Settings.MapType;
+            gps.showAiTraffic = Settings.ShowAiAircraft;
+            gps.showFlightShare = Settings.ShowFlightShareAircraft;
+            gps.showVatSim = Settings.ShowVatSimAircraft;
+            gps.avwxAvailable = !string.IsNullOrEmpty(Settings.AviationWeatherAPIToken);
+            gps.oaip.available = !string.IsNullOrEmpty(Settings.OpenAIPClientIDToken);
+            gps.oaip.airports = gps.oaip.available && Settings.OpenAIPAirports;
+            gps.oaip.airspaces = gps.oaip.available && Settings.OpenAIPAirspaces;
+            gps.oaip.reportingPoints = gps.oaip.available && Settings.OpenAIPReportingPoints;
+            gps.oaip.navaids = gps.oaip.available && Settings.OpenAIPNavaids;
+            gps.oaip.obstacles = gps.oaip.available && Settings.OpenAIPObstacles;
+            gps.oaip.hangGlidings = gps.oaip.available && Settings.OpenAIPHangGlidings;
+            gps.oaip.hotspots = gps.oaip.available && Settings.OpenAIPHotspots;
+            gps.owm.available = !string.IsNullOrEmpty(Settings.OpenWeatherAPIKey);
+            gps.owm.clouds = gps.owm.available && Settings.OpenWeatherClouds;
+            gps.owm.pressure = gps.owm.available && Settings.OpenWeatherPressure;
+            gps.owm.wind = gps.owm.available && Settings.OpenWeatherWind;
+            gps.owm.temperature = gps.owm.available && Settings.OpenWeatherTemperature;
+            gps.owm.precipitation = gps.owm.available && Settings.OpenWeatherPrecipitation;
+            gps.owm.radar = gps.owm.available && Settings.OpenWeatherRadar;
+
             OpenAIP_All_MapProvider.Instance.OpenAIPClientIDToken = Settings.OpenAIPClientIDToken;
             OpenAIP_Airports_MapProvider.Instance.OpenAIPClientIDToken = Settings.OpenAIPClientIDToken;
             OpenAIP_Airspaces_MapProvider.Instance.OpenAIPClientIDToken = Settings.OpenAIPClientIDToken;

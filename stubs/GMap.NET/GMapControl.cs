@@ -317,6 +317,11 @@ namespace GMap.NET.WindowsForms
                 var layers = new List<Bitmap>();
                 foreach (var layer in provider.Overlays)
                 {
+                    // A load the map has since dropped (new zoom, provider or reload) is not fetched.
+                    if (loadGeneration != generation)
+                    {
+                        break;
+                    }
                     try
                     {
                         var data = GMaps.Instance.GetImageFrom(layer, new GPoint(x, y), level);

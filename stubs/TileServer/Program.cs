@@ -134,7 +134,9 @@ namespace TileServer
             if (z > 22 || x >= 1L << z || y >= 1L << z)
                 return Text("404 Not Found", "text/plain", "Tile out of range\n");
             int size = match.Groups["r"].Success ? 512 : 256;
-            return ("200 OK", layer.Jpeg ? "image/jpeg" : "image/png", Draw(layer, z, x, y, size, query["day"]));
+            // libgdiplus draws text from one thread at a time.
+            lock (Layer.All)
+                return ("200 OK", layer.Jpeg ? "image/jpeg" : "image/png", Draw(layer, z, x, y, size, query["day"]));
         }
 
         /// <summary>
