@@ -1,10 +1,20 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Net.WebSockets;
 using System.Reflection;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
 using GMap.NET;
 using GMap.NET.MapProviders;
+using GMap.NET.WindowsForms;
+using Microsoft.FlightSimulator.SimConnect;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace FSRadio.Tests
@@ -89,6 +99,355 @@ namespace FSRadio.Tests
                 if (Directory.Exists(dir))
                     Directory.Delete(dir, true);
             }
+        }
+    }
+
+    /// <summary>
+    /// The map jobs (24 to 37) through the running program: its own handlers, as a click or the
+    /// remote panel calls them, checked on the form, in the saved settings and on the panel socket.
+    /// </summary>
+    [Collection("Program")]
+    public class MapProgramTests
+    {
+        private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
+        private static readonly MouseEventArgs LeftClick = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
+        private readonly ProgramFixture f;
+
+        public MapProgramTests(ProgramFixture fixture)
+        {
+            f = fixture;
+            f.Run(() =>
+            {
+                if (!f.Form.Settings.Power)
+                {
+                    f.Call("TogglePower");
+                }
+            });
+        }
+
+        private T Get<T>(string member) => f.Get<T>(member);
+
+        private GMapControl Map => Get<GMapControl>("gMapControl1");
+
+        private GMapOverlay Waypoints => Get<GMapOverlay>("waypointsOverlay");
+
+        /// <summary>Clicks a button whose handler asks "Are you sure" and answers Yes.</summary>
+        private void ConfirmYes(string handler, object sender, object args)
+        {
+            f.Form.BeginInvoke(new Action(() => ProgramFixture.Call(f.Form, handler, sender, args)));
+            Form box = null;
+            Assert.True(f.WaitUntil(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(w => w != f.Form && w.Modal)) != null, 10000));
+            f.Run(() => ProgramFixture.Call(box.Controls.OfType<Button>().First(b => b.Text == "Yes"), "OnClick", EventArgs.Empty));
+            Assert.True(f.WaitUntil(() => !box.Visible, 10000));
+        }
+
+        [Fact]
+        public void Job24_ModeKnobShowsRadioSpotifyAndGps()
+        {
+            var knob = Get<LibFSRadio.RotatablePictureBox>("btnRadioSelect");
+            foreach (var (rotation, panel) in new[] { (60d, "pnlGps"), (0d, "pnlSpotify"), (-60d, "pnlRadio") })
+            {
+                f.Run(() => knob.Rotation = rotation);
+                Assert.True(f.WaitUntil(() => Get<Panel>(panel).Visible));
+                Assert.Equal(new[] { panel }, new[] { "pnlGps", "pnlSpotify", "pnlRadio" }.Where(p => Get<Panel>(p).Visible));
+            }
+        }
+
+        [Fact]
+        public void Job25_PowerButtonSwitchesTheUnitAndTellsThePanel()
+        {
+            using (var panel = new PanelSocket())
+            {
+                f.Call("btnPower_MouseUp", Get<Control>("btnPowerGps"), LeftClick);
+                Assert.False(f.Form.Settings.Power);
+                Assert.False(Get<Control>("btnRadioSelect").Enabled);
+                Assert.Equal("false", panel.Next(EventType.TogglePower));
+                f.Call("btnPower_MouseUp", Get<Control>("btnPowerGps"), LeftClick);
+                Assert.True(f.Form.Settings.Power);
+                Assert.Equal("true", panel.Next(EventType.TogglePower));
+            }
+        }
+
+        [Fact]
+        public void Job28_ZoomStepsStayWithinTheMapsLimits()
+        {
+            using (var panel = new PanelSocket())
+            {
+                f.Call("SetZoom", 17d, true);
+                f.Call("ZoomMapIn");
+                f.Call("ZoomMapIn");
+                Assert.Equal(18d, f.Run(() => Map.Zoom));
+                Assert.Equal(18d, f.Form.Settings.GpsZoom);
+                f.Call("SetZoom", 2d, true);
+                f.Call("ZoomMapOut");
+                Assert.Equal(2d, f.Run(() => Map.Zoom));
+                Assert.Contains("18.0", panel.All(EventType.SetZoomLevel));
+                Assert.DoesNotContain("19.0", panel.All(EventType.SetZoomLevel));
+                Assert.DoesNotContain("1.0", panel.All(EventType.SetZoomLevel));
+            }
+        }
+
+        [Fact]
+        public void Job29_SettingsOkShowsTheChosenBaseMapAndKeepsTheTrafficChoice()
+        {
+            Assert.True(f.Form.Settings.ShowAiAircraft);
+            f.Call("btnSettings_Click", null, EventArgs.Empty);
+            f.Run(() => Get<RadioButton>("btnESRITopo").Checked = true);
+            f.Call("btnSaveSettings_Click", null, EventArgs.Empty);
+            Assert.Same(ArcGIS_World_Topo_MapProvider2.Instance, f.Run(() => Map.MapProvider));
+            Assert.Equal(MapType.EsriTopo, f.Form.Settings.MapType);
+            Assert.Equal(MapType.EsriTopo, f.Form.RadioStatus.gps.mapType);
+            // Nothing about traffic was changed, so it stays on.
+            Assert.True(f.Form.Settings.ShowAiAircraft);
+            Assert.True(f.Form.RadioStatus.gps.showAiTraffic);
+        }
+
+        [Fact]
+        public void Job30_OverlaysChosenWithANewKeyShowOnOkAndNeedTheirKey()
+        {
+            string[] layers = { "chkOAIPAirports", "chkOAIPAirspaces", "chkOAIPHangGlidings", "chkOAIPHotspots", "chkOAIPNavaids", "chkOAIPObstacles", "chkOAIPReportingPoints" };
+            f.Call("btnSettings_Click", null, EventArgs.Empty);
+            f.Run(() => Get<RadioButton>("btnOSM").Checked = true);
+            f.Run(() => Get<TextBox>("txtOAIPClientID").Text = string.Empty);
+            Assert.All(layers, l => Assert.False(f.Run(() => Get<CheckBox>(l).Enabled)));
+            f.Call("btnSaveSettings_Click", null, EventArgs.Empty);
+
+            f.Call("btnSettings_Click", null, EventArgs.Empty);
+            f.Run(() => Get<TextBox>("txtOAIPClientID").Text = "TOKEN");
+            foreach (var layer in layers)
+            {
+                f.Run(() => Get<CheckBox>(layer).Checked = true);
+            }
+            f.Call("btnSaveSettings_Click", null, EventArgs.Empty);
+            Assert.Contains(OpenAIP_All_MapProvider.Instance, f.Run(() => Map.MapProvider.Overlays));
+            Assert.True(f.Form.RadioStatus.gps.oaip.all);
+
+            f.Call("btnSettings_Click", null, EventArgs.Empty);
+            f.Run(() => Get<TextBox>("txtOAIPClientID").Text = string.Empty);
+            Assert.False(f.Run(() => Get<CheckBox>("chkOAIPAirports").Enabled));
+            f.Call("btnSaveSettings_Click", null, EventArgs.Empty);
+            Assert.DoesNotContain(OpenAIP_All_MapProvider.Instance, f.Run(() => Map.MapProvider.Overlays));
+            Assert.False(f.Form.Settings.OpenAIPAirports);
+        }
+
+        /// <summary>Starts a new route of the user's: the waypoint tool on and two map clicks.</summary>
+        private void AddTwoWaypoints()
+        {
+            f.Run(() => f.Form.Settings.GpsRoute = new GpsRoute());
+            f.Call("LoadGpsRoute");
+            f.Call("SetZoom", 8d, false);
+            f.Run(() => Map.Position = new PointLatLng(47.3, -122.4));
+            f.Run(() => Get<LedButton>("btnWaypointTool").Checked = true);
+            f.Call("gMapControl1_OnMapClick", new PointLatLng(47.5, -122.5), LeftClick);
+            f.Call("gMapControl1_OnMapClick", new PointLatLng(47.2, -122.2), LeftClick);
+        }
+
+        [Fact]
+        public void Job31_MapClicksAddWaypointsAndDeleteAllClearsThem()
+        {
+            using (var panel = new PanelSocket())
+            {
+                AddTwoWaypoints();
+                var route = f.Form.Settings.GpsRoute;
+                Assert.True(route.UserDefined);
+                Assert.Equal(new[] { 47.5, 47.2 }, route.Waypoints.Select(w => w.Latitude));
+                Assert.Equal(2, f.Run(() => Waypoints.Markers.Count));
+                Assert.Contains("Distance:", f.Run(() => Waypoints.Markers[1].ToolTipText));
+                Assert.Contains("47.2", panel.All(EventType.SetFlightPlan).Last());
+
+                ConfirmYes("btnDeleteAllWaypoints_MouseUp", null, LeftClick);
+                Assert.Empty(f.Form.Settings.GpsRoute.Waypoints);
+                Assert.Equal(0, f.Run(() => Waypoints.Markers.Count));
+                Assert.Equal("null", panel.Next(EventType.DeleteAllWaypoints));
+            }
+        }
+
+        [Fact]
+        public void Job31_ADraggedWaypointIsSavedAndTheEraserRemovesIt()
+        {
+            AddTwoWaypoints();
+            var from = f.Run(() =>
+            {
+                var marker = Waypoints.Markers[1];
+                var p = Map.FromLatLngToLocal(marker.Position);
+                return new System.Drawing.Point((int)p.X + marker.Offset.X + marker.Size.Width / 2, (int)p.Y + marker.Offset.Y + marker.Size.Height / 2);
+            });
+            f.Call("gMapControl1_MouseDown", null, new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+            f.Call("gMapControl1_MouseMove", null, new MouseEventArgs(MouseButtons.Left, 0, from.X + 40, from.Y + 30, 0));
+            f.Call("gMapControl1_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, from.X + 40, from.Y + 30, 0));
+            var moved = f.Form.Settings.GpsRoute.Waypoints[1];
+            Assert.True(moved.Latitude < 47.2 && moved.Longitude > -122.2);
+
+            f.Run(() => Get<LedButton>("btnWaypointTool").Checked = false);
+            f.Run(() => Get<LedButton>("btnEraserTool").Checked = true);
+            f.Call("gMapControl1_OnMarkerClick", f.Run(() => Waypoints.Markers[1]), LeftClick);
+            f.Run(() => Get<LedButton>("btnEraserTool").Checked = false);
+            Assert.Equal(new[] { 47.5 }, f.Form.Settings.GpsRoute.Waypoints.Select(w => w.Latitude));
+            Assert.Equal(1, f.Run(() => Waypoints.Markers.Count));
+        }
+
+        [Fact]
+        public void Job32_SimFlightPlanIsLoadedOnActivationAndClearedOnDeactivation()
+        {
+            f.Run(() => f.Form.Settings.GpsRoute = new GpsRoute());
+            var plan = new SIMCONNECT_RECV_EVENT_FILENAME { uEventID = (uint)EVENT_ID.FLIGHTPLANACTIVATED, szFileName = Path.Combine(Root, "stubs/FlightSimulator/sample.PLN") };
+            f.Call("MicrosoftSimConnect_OnRecvEvent", null, plan);
+            var route = f.Form.Settings.GpsRoute;
+            Assert.False(route.UserDefined);
+            Assert.Equal(3, route.Waypoints.Count);
+            Assert.Equal(new[] { true, false, false }, route.Waypoints.Select(w => w.Active));
+            Assert.Equal(45.58861, route.Waypoints[2].Latitude, 4);
+            Assert.Equal(3, f.Run(() => Waypoints.Markers.Count));
+
+            f.Call("MicrosoftSimConnect_OnRecvEvent", null, new SIMCONNECT_RECV_EVENT_FILENAME { uEventID = (uint)EVENT_ID.FLIGHTPLANDEACTIVATED });
+            Assert.Empty(f.Form.Settings.GpsRoute.Waypoints);
+        }
+
+        [Fact]
+        public void Job35_PlaceSearchListsBackendPlacesAndPinAddsAWaypoint()
+        {
+            f.Run(() => f.Form.Settings.GpsRoute = new GpsRoute());
+            f.Call("LoadGpsRoute");
+            f.Call("SearchGps", new GpsSearchRequest { Query = "seattle" });
+            var items = Get<Panel>("pnlSearchGpsItems");
+            Assert.True(f.WaitUntil(() => items.Controls.OfType<GpsSearchResult>().Count() == 3));
+            Assert.NotEmpty(f.BackendCalls("places"));
+            var seattle = f.Run(() => items.Controls.OfType<GpsSearchResult>().Single(r => r.SearchResult.display_name.StartsWith("Seattle,")));
+            f.Run(() => ProgramFixture.Call(seattle.Controls.OfType<Button>().Single(b => b.Text == "Pin"), "OnClick", EventArgs.Empty));
+            var waypoint = f.Form.Settings.GpsRoute.Waypoints.Single();
+            Assert.Equal(47.6038, waypoint.Latitude, 4);
+            Assert.Equal(-122.3301, waypoint.Longitude, 4);
+        }
+
+        [Fact]
+        public void Job36_IndicatorsAndAltitudeUnitFollowSettings()
+        {
+            using (var panel = new PanelSocket())
+            {
+                f.Call("btnSettings_Click", null, EventArgs.Empty);
+                f.Run(() =>
+                {
+                    Get<CheckBox>("chkScaleIndicator").Checked = false;
+                    Get<CheckBox>("chkWindIndicator").Checked = false;
+                    Get<ComboBox>("lstAltitude").SelectedItem = "Meters";
+                });
+                f.Call("btnSaveSettings_Click", null, EventArgs.Empty);
+                Assert.DoesNotContain(Get<GMapMarker>("scaleMarker"), f.Run(() => Get<GMapOverlay>("scaleOverlay").Markers.ToList()));
+                Assert.DoesNotContain(Get<GMapMarker>("windMarker"), f.Run(() => Get<GMapOverlay>("weatherOverlay").Markers.ToList()));
+                Assert.Equal("Meters", AppSettings.AltitudeScale);
+                Assert.Equal("false", panel.Next(EventType.ShowScale));
+                var weather = JObject.Parse(panel.Next(EventType.Weather));
+                Assert.Equal("C", (string)weather["TemperatureScale"]);
+                Assert.False((bool)weather["WindIndicatorVisible"]);
+
+                f.Call("btnSettings_Click", null, EventArgs.Empty);
+                f.Run(() =>
+                {
+                    Get<CheckBox>("chkScaleIndicator").Checked = true;
+                    Get<CheckBox>("chkWindIndicator").Checked = true;
+                    Get<ComboBox>("lstAltitude").SelectedItem = "Feet";
+                });
+                f.Call("btnSaveSettings_Click", null, EventArgs.Empty);
+                Assert.Contains(Get<GMapMarker>("scaleMarker"), f.Run(() => Get<GMapOverlay>("scaleOverlay").Markers.ToList()));
+                Assert.Equal("Feet", AppSettings.AltitudeScale);
+            }
+        }
+
+        [Fact]
+        public void Job37_ClearMapTileCacheAndClearArtworkCacheEmptyTheirCaches()
+        {
+            var local = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            var cache = $"Data Source=\"{Path.Combine(local, "GMap.NET", "TileDBv5", GMapProvider.LanguageStr, "Data.gmdb")}\";Page Size=32768;Pooling=True";
+            var provider = f.Run(() => Map.MapProvider);
+            Tools.PutImageToCache(cache, new byte[] { 1, 2, 3 }, provider.DbId, 5, 6, 7);
+            Tools.PutImageToCache(cache, new byte[] { 4 }, OpenWeather_Clouds_MapProvider.Instance.DbId, 5, 6, 7);
+            ConfirmYes("btnDeleteMapTileCache_Click", null, EventArgs.Empty);
+            Assert.Null(Tools.GetImageFromCache(cache, provider.DbId, 5, 6, 7));
+            Assert.Null(Tools.GetImageFromCache(cache, OpenWeather_Clouds_MapProvider.Instance.DbId, 5, 6, 7));
+
+            var artwork = Path.Combine(local, "FSRadio", "Artwork", "Station");
+            Directory.CreateDirectory(artwork);
+            File.WriteAllBytes(Path.Combine(artwork, "logo.png"), new byte[] { 1 });
+            ConfirmYes("btnDeleteArtworkCache_Click", null, EventArgs.Empty);
+            Assert.False(Directory.Exists(artwork));
+        }
+    }
+
+    /// <summary>
+    /// A remote panel on the program's socket: it keeps every message the program sends.
+    /// </summary>
+    internal sealed class PanelSocket : IDisposable
+    {
+        private readonly ClientWebSocket socket = new ClientWebSocket();
+        private readonly List<(EventType Type, string Data)> messages = new List<(EventType, string)>();
+        private int read;
+
+        public PanelSocket()
+        {
+            socket.ConnectAsync(new Uri($"ws://127.0.0.1:{FSRadioMain.SocketPort}/"), CancellationToken.None).Wait(10000);
+            new Thread(Receive) { IsBackground = true }.Start();
+            // The program sends its state on connecting; later messages are the ones a test causes.
+            Thread.Sleep(1500);
+            lock (messages) read = messages.Count;
+        }
+
+        private void Receive()
+        {
+            var buffer = new byte[1 << 20];
+            try
+            {
+                while (socket.State == WebSocketState.Open)
+                {
+                    int length = 0;
+                    WebSocketReceiveResult result;
+                    do
+                    {
+                        result = socket.ReceiveAsync(new ArraySegment<byte>(buffer, length, buffer.Length - length), CancellationToken.None).Result;
+                        length += result.Count;
+                    } while (!result.EndOfMessage);
+                    var message = JObject.Parse(Encoding.UTF8.GetString(buffer, 0, length));
+                    lock (messages) messages.Add(((EventType)(int)message["type"], (string)message["data"]));
+                }
+            }
+            catch (Exception) { }
+        }
+
+        /// <summary>The data of the next message of that type since the last one read.</summary>
+        public string Next(EventType type)
+        {
+            var watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 10000)
+            {
+                lock (messages)
+                {
+                    for (int i = read; i < messages.Count; i++)
+                    {
+                        if (messages[i].Type == type)
+                        {
+                            read = i + 1;
+                            return messages[i].Data;
+                        }
+                    }
+                }
+                Thread.Sleep(50);
+            }
+            return null;
+        }
+
+        /// <summary>The data of every message of that type sent since connecting (after a short wait).</summary>
+        public string[] All(EventType type)
+        {
+            Thread.Sleep(300);
+            lock (messages) return messages.Where(m => m.Type == type).Select(m => m.Data).ToArray();
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                socket.Abort();
+            }
+            catch (Exception) { }
         }
     }
 }
