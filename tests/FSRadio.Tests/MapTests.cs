@@ -131,8 +131,10 @@ namespace FSRadio.Tests
 
         private GMapOverlay Waypoints => Get<GMapOverlay>("waypointsOverlay");
 
+        private void ConfirmYes(string handler, object sender, object args) => ConfirmYes(f, handler, sender, args);
+
         /// <summary>Clicks a button whose handler asks "Are you sure" and answers Yes.</summary>
-        private void ConfirmYes(string handler, object sender, object args)
+        internal static void ConfirmYes(ProgramFixture f, string handler, object sender, object args)
         {
             f.Form.BeginInvoke(new Action(() => ProgramFixture.Call(f.Form, handler, sender, args)));
             Form box = null;
@@ -370,6 +372,185 @@ namespace FSRadio.Tests
             File.WriteAllBytes(Path.Combine(artwork, "logo.png"), new byte[] { 1 });
             ConfirmYes("btnDeleteArtworkCache_Click", null, EventArgs.Empty);
             Assert.False(Directory.Exists(artwork));
+        }
+    }
+
+    /// <summary>
+    /// The simulator stand-in on a copy of its sample scenario (a Cessna near Seattle with the
+    /// sample flight plan); the program finds it by its process name and starts a flight.
+    /// </summary>
+    public sealed class SimulatorRun : IDisposable
+    {
+        private static readonly string Bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/FlightSimulator"));
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "fsradio-sim-" + Guid.NewGuid().ToString("N"));
+        private readonly Process process;
+        private readonly List<string> log = new List<string>();
+
+        public SimulatorRun()
+        {
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(Bin, "sample.json"), Scenario);
+            File.Copy(Path.Combine(Bin, "sample.PLN"), Path.Combine(dir, "sample.PLN"));
+            process = Process.Start(new ProcessStartInfo(Path.Combine(Bin, "bin/Debug/net48/FlightSimulator"), $"\"{Path.Combine(Bin, "bin/Debug/net48/FlightSimulator.exe")}\" \"{Scenario}\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            process.OutputDataReceived += (s, e) => { lock (log) log.Add(e.Data); };
+            process.BeginOutputReadLine();
+        }
+
+        public string Scenario => Path.Combine(dir, "scenario.json");
+
+        /// <summary>Moves the aircraft; the simulator rereads its scenario when it changes.</summary>
+        public void Edit(Func<string, string> change)
+        {
+            int loads = Loads;
+            File.WriteAllText(Scenario, change(File.ReadAllText(Scenario)));
+            var watch = Stopwatch.StartNew();
+            while (Loads == loads && watch.ElapsedMilliseconds < 10000)
+            {
+                Thread.Sleep(50);
+            }
+        }
+
+        private int Loads
+        {
+            get
+            {
+                lock (log) return log.Count(l => l != null && l.StartsWith("Loaded "));
+            }
+        }
+
+        public void MoveTo(double lat, double lng) => Edit(json => Regex.Replace(Regex.Replace(json,
+            "\"PLANE LATITUDE\": [-0-9.]+", "\"PLANE LATITUDE\": " + lat.ToString(CultureInfo.InvariantCulture)),
+            "\"PLANE LONGITUDE\": [-0-9.]+", "\"PLANE LONGITUDE\": " + lng.ToString(CultureInfo.InvariantCulture)));
+
+        /// <summary>The headings the program set the autopilot bug to, oldest first.</summary>
+        public int[] HeadingBugs
+        {
+            get
+            {
+                lock (log) return log.Where(l => l != null && l.StartsWith("HEADING_BUG_SET ")).Select(l => int.Parse(l.Substring(16))).ToArray();
+            }
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                process.Kill();
+            }
+            catch (Exception) { }
+            Thread.Sleep(2000);
+            try
+            {
+                Directory.Delete(dir, true);
+            }
+            catch (Exception) { }
+        }
+    }
+
+    /// <summary>
+    /// The moving map during a flight (jobs 26, 27, 33 and 34), with the simulator stand-in
+    /// moving the aircraft.
+    /// </summary>
+    [Collection("Program")]
+    public class MapFlightTests : IClassFixture<SimulatorRun>
+    {
+        private readonly ProgramFixture f;
+        private readonly SimulatorRun sim;
+
+        public MapFlightTests(ProgramFixture fixture, SimulatorRun simulator)
+        {
+            f = fixture;
+            sim = simulator;
+            f.Run(() =>
+            {
+                if (!f.Form.Settings.Power)
+                {
+                    f.Call("TogglePower");
+                }
+            });
+            Assert.True(f.WaitUntil(() => f.Form.FlightId != 0, 60000), "no flight started with the simulator");
+        }
+
+        private GMapControl Map => f.Get<GMapControl>("gMapControl1");
+
+        private GMapMarker Aircraft => f.Get<GMapMarker>("airplaneMarker");
+
+        private static bool Near(PointLatLng p, double lat, double lng) => Math.Abs(p.Lat - lat) < 1e-6 && Math.Abs(p.Lng - lng) < 1e-6;
+
+        /// <summary>Moves the aircraft and waits for the program to show it there.</summary>
+        private void Fly(double lat, double lng)
+        {
+            sim.MoveTo(lat, lng);
+            Assert.True(f.WaitUntil(() => Near(Aircraft.Position, lat, lng)), $"the aircraft did not reach {lat} {lng}");
+        }
+
+        [Fact]
+        public void Job26_SimulatorPositionMovesMarkerTrailAndMap()
+        {
+            f.Call("FollowFlight");
+            Fly(47.31, -122.39);
+            Fly(47.32, -122.38);
+            var trail = f.Run(() => f.Get<GMapRoute>("aircraftRoute").Points.ToList());
+            Assert.True(Near(trail.Last(), 47.32, -122.38));
+            Assert.Contains(trail, p => Near(p, 47.31, -122.39));
+            Assert.True(f.WaitUntil(() => Near(Map.Position, 47.32, -122.38)));
+            Assert.Contains("Altitude", f.Run(() => Aircraft.ToolTipText));
+        }
+
+        [Fact]
+        public void Job27_DraggingStopsFollowingAndRecenterFollowsTheFlightAgain()
+        {
+            f.Call("FollowFlight");
+            Fly(47.33, -122.37);
+            f.Call("gMapControl1_OnMapDrag");
+            Assert.Null(f.Form.FollowFlightId);
+            var dragged = f.Run(() => Map.Position);
+            Fly(47.34, -122.36);
+            Assert.Equal(dragged, f.Run(() => Map.Position));
+
+            using (var panel = new PanelSocket())
+            {
+                f.Call("btnFollowFlight_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                Assert.True(Near(f.Run(() => Map.Position), 47.34, -122.36));
+                Assert.Equal($"\"self_{f.Form.FlightId}\"", panel.Next(EventType.FollowFlight));
+                Assert.NotEmpty(panel.All(EventType.RecenterMap));
+            }
+            Fly(47.35, -122.35);
+            Assert.True(f.WaitUntil(() => Near(Map.Position, 47.35, -122.35)));
+        }
+
+        [Fact]
+        public void Job33_HeadingBugSteersToTheActiveWaypoint()
+        {
+            // The simulator's plan (KSEA first) comes in when the plan is activated again.
+            f.Run(() => f.Form.Settings.GpsRoute = new GpsRoute());
+            sim.Edit(json => json.Replace("\"FlightPlan\": \"sample.PLN\"", "\"FlightPlan\": \"\""));
+            Assert.True(f.WaitUntil(() => f.Form.Settings.GpsRoute.Waypoints.Count == 0));
+            sim.Edit(json => json.Replace("\"FlightPlan\": \"\"", "\"FlightPlan\": \"sample.PLN\""));
+            Assert.True(f.WaitUntil(() => f.Form.Settings.GpsRoute.Waypoints.Count == 3));
+            var ksea = f.Form.Settings.GpsRoute.Waypoints.Single(w => w.Active);
+            Fly(47.2, -122.5);
+            var expected = (int)Math.Round(Tools.DegreeBearing(47.2, -122.5, ksea.Latitude, ksea.Longitude));
+            Assert.True(f.WaitUntil(() => sim.HeadingBugs.LastOrDefault() == expected), $"bug {string.Join(",", sim.HeadingBugs)}, expected {expected}");
+            Assert.InRange(expected, 20, 40);
+        }
+
+        [Fact]
+        public void Job34_ClearTrackEmptiesTheTrailAndTellsThePanel()
+        {
+            Fly(47.36, -122.34);
+            Fly(47.37, -122.33);
+            Assert.NotEmpty(f.Run(() => f.Get<GMapRoute>("aircraftRoute").Points.ToList()));
+            using (var panel = new PanelSocket())
+            {
+                MapProgramTests.ConfirmYes(f, "btnDeleteTrack_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                Assert.Empty(f.Run(() => f.Get<GMapRoute>("aircraftRoute").Points.ToList()));
+                Assert.Equal("null", panel.Next(EventType.DeleteFlightTrail));
+            }
         }
     }
 
