@@ -136,9 +136,10 @@ namespace FSRadio.Tests
         /// <summary>Clicks a button whose handler asks "Are you sure" and answers Yes.</summary>
         internal static void ConfirmYes(ProgramFixture f, string handler, object sender, object args)
         {
+            var before = f.Run(() => Application.OpenForms.Cast<Form>().ToList());
             f.Form.BeginInvoke(new Action(() => ProgramFixture.Call(f.Form, handler, sender, args)));
             Form box = null;
-            Assert.True(f.WaitUntil(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(w => w != f.Form && w.Modal)) != null, 10000));
+            Assert.True(f.WaitUntil(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(w => !before.Contains(w) && w.Modal)) != null, 10000));
             f.Run(() => ProgramFixture.Call(box.Controls.OfType<Button>().First(b => b.Text == "Yes"), "OnClick", EventArgs.Empty));
             Assert.True(f.WaitUntil(() => !box.Visible, 10000));
         }
@@ -467,6 +468,8 @@ namespace FSRadio.Tests
             sim = simulator;
             f.Run(() =>
             {
+                // The program stays for the other tests when this simulator quits.
+                f.Form.Settings.ShutDownWithMSFS = false;
                 if (!f.Form.Settings.Power)
                 {
                     f.Call("TogglePower");
