@@ -201,6 +201,7 @@ namespace FSRadio
                         route.Waypoints.Clear();
                         Settings.GpsRoute = route;
                         SendSocketData(EventType.SetFlightPlan, route, true);
+                        LoadGpsRoute();
                     }
                 }
             }

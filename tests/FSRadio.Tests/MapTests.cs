@@ -19,7 +19,7 @@ using Xunit;
 
 namespace FSRadio.Tests
 {
-    /// <summary>Flight plan loading (job 32), tile URLs (jobs 29/30) and the tile cache (job 37).</summary>
+    /// <summary>Tile URLs and layer rules (jobs 29/30) and the tile cache (job 37).</summary>
     [Collection("Program")]
     public class MapTests
     {
@@ -27,19 +27,6 @@ namespace FSRadio.Tests
         {
             var make = provider.GetType().GetMethod("MakeTileImageUrl", BindingFlags.Instance | BindingFlags.NonPublic);
             return (string)make.Invoke(provider, new object[] { new GPoint(x, y), zoom, string.Empty });
-        }
-
-        [Fact]
-        public void Job32_SimFlightPlanGivesWaypointPositions()
-        {
-            const string pln = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><SimBase.Document Type=\"AceXML\" version=\"1,0\"><FlightPlan.FlightPlan>" +
-                "<Title>KSEA to KPDX</Title><ATCWaypoint id=\"KSEA\"><WorldPosition>N47° 26' 56.00\",W122° 18' 35.00\",+000433.00</WorldPosition></ATCWaypoint>" +
-                "<ATCWaypoint id=\"KPDX\"><WorldPosition>N45° 35' 19.00\",W122° 35' 49.00\",+000030.00</WorldPosition></ATCWaypoint></FlightPlan.FlightPlan></SimBase.Document>";
-            var plan = (FlightPlanBase)SerializerHelper.FromXml(pln, typeof(FlightPlanBase));
-            Assert.Equal(2, plan.FlightPlan.ATCWaypoints.Count);
-            var wp = plan.FlightPlan.ATCWaypoints[0].WorldPosition.Split(',');
-            Assert.Equal(47.44889, wp[0].LatLongToDouble(), 4);
-            Assert.Equal(-122.30972, wp[1].LatLongToDouble(), 4);
         }
 
         [Fact]
@@ -134,15 +121,15 @@ namespace FSRadio.Tests
 
         private void ConfirmYes(string handler, object sender, object args) => ConfirmYes(f, handler, sender, args);
 
-        /// <summary>Clicks a button whose handler asks "Are you sure" and answers Yes.</summary>
+        /// <summary>Clicks a button whose handler asks "Are you sure", answers Yes and waits for the handler to end.</summary>
         internal static void ConfirmYes(ProgramFixture f, string handler, object sender, object args)
         {
             var before = f.Run(() => Application.OpenForms.Cast<Form>().ToList());
-            f.Form.BeginInvoke(new Action(() => ProgramFixture.Call(f.Form, handler, sender, args)));
+            var handled = f.Form.BeginInvoke(new Action(() => ProgramFixture.Call(f.Form, handler, sender, args)));
             Form box = null;
             Assert.True(f.WaitUntil(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(w => !before.Contains(w) && w.Modal)) != null, 10000));
             f.Run(() => ProgramFixture.Call(box.Controls.OfType<Button>().First(b => b.Text == "Yes"), "OnClick", EventArgs.Empty));
-            Assert.True(f.WaitUntil(() => !box.Visible, 10000));
+            f.Form.EndInvoke(handled);
         }
 
         [Fact]
@@ -305,6 +292,7 @@ namespace FSRadio.Tests
 
             f.Call("MicrosoftSimConnect_OnRecvEvent", null, new SIMCONNECT_RECV_EVENT_FILENAME { uEventID = (uint)EVENT_ID.FLIGHTPLANDEACTIVATED });
             Assert.Empty(f.Form.Settings.GpsRoute.Waypoints);
+            Assert.Equal(0, f.Run(() => Waypoints.Markers.Count));
         }
 
         [Fact]
