@@ -170,10 +170,6 @@ namespace FSRadio
             Instance = this;
             Settings = new AppSettings(this);
             RadioStatus = new RadioStatus();
-            // The traffic the map shows, as the panels get it with the map options and send it back.
-            RadioStatus.gps.showAiTraffic = Settings.ShowAiAircraft;
-            RadioStatus.gps.showFlightShare = Settings.ShowFlightShareAircraft;
-            RadioStatus.gps.showVatSim = Settings.ShowVatSimAircraft;
             radioRanges = new Dictionary<int, int> { { 50, -60 }, { 100, 0 }, { 150, 60 } };
             GeoLocation = new LatLong(0, 0);
             PhysicalGeoLocation = new LatLong(0, 0);
