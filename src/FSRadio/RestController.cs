@@ -209,12 +209,13 @@ namespace FSRadio
         }
 
         /// <summary>
-        /// The weather and nearest METAR at the location, by default the current one.
+        /// The weather and nearest METAR at the location, by default the current one. The report
+        /// comes in the units WeatherReport labels it with: imperial (°F, mph) for "Feet".
         /// </summary>
         public WeatherResult GetWeather(LatLong location = null)
         {
             location = location ?? FSRadioMain.Instance.GeoLocation;
-            return Post<WeatherResult>("weather", new { Latitude = location.Latitude.Value, Longitude = location.Longitude.Value });
+            return Post<WeatherResult>("weather", new { Latitude = location.Latitude.Value, Longitude = location.Longitude.Value, Units = AppSettings.AltitudeScale == "Feet" ? "imperial" : "metric" });
         }
 
         public AppVersion GetLatestVersion(string version)

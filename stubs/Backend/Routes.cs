@@ -431,13 +431,21 @@ namespace Backend
         }
 
         /// <summary>
-        /// The nearest current-weather report of weather.json (position from "coord", lat/lon),
+        /// The nearest current-weather report of weather.json (position from "coord", lat/lon;
+        /// kept in metric units: °C, m/s), in "imperial" units (°F, mph) when "Units" asks for them,
         /// and the nearest METAR with its station and distance.
         /// </summary>
         private static object Weather(JObject a)
         {
             double latitude = (double)a["Latitude"], longitude = (double)a["Longitude"];
-            var report = Nearest(List("weather"), w => (double)w["coord"]["lat"], w => (double)w["coord"]["lon"], latitude, longitude);
+            var report = Nearest(List("weather"), w => (double)w["coord"]["lat"], w => (double)w["coord"]["lon"], latitude, longitude)?.DeepClone();
+            if (report != null && (string)a["Units"] == "imperial")
+            {
+                foreach (var t in new[] { "temp", "feels_like", "temp_min", "temp_max" })
+                    if (report["main"]?[t] != null) report["main"][t] = (double)report["main"][t] * 1.8 + 32;
+                foreach (var v in new[] { "speed", "gust" })
+                    if (report["wind"]?[v] != null) report["wind"][v] = (double)report["wind"][v] / 0.44704;
+            }
             var metar = NearestMetar(a);
             JObject reportingStation = null;
             if (metar != null)
