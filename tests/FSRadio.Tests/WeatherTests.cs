@@ -154,6 +154,7 @@ namespace FSRadio.Tests
                 program.Call("btnWeather_MouseUp", null, Left);
             });
             Assert.Contains("text=Broken+layer+at+4500ft%2c+Overcast+layer+at+7000ft&", Panel());
+            Assert.True(Speaking);
             Assert.True(Visible("pnlWeather"));
 
             program.Form.Settings.ToggleWeatherBinding = new JoystickBinding { DeviceType = BindingDeviceType.Keyboard, ButtonOrKey = (int)Keys.F9 };
