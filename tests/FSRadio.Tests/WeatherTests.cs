@@ -10,15 +10,11 @@ using Xunit;
 
 namespace FSRadio.Tests
 {
-    /// <summary>
-    /// The weather panel HTML (job 38) and the spoken weather (job 40). In the program's collection:
-    /// run before the program starts, the HTML's System.Web calls leave the form's RestController
-    /// without its BackendUrl under Mono's test host.
-    /// </summary>
+    /// <summary>The weather panel HTML (job 38) and the spoken weather (job 40).</summary>
     [Collection("Program")]
-    public class WeatherTests
+    public class WeatherTests : IClassFixture<RegistryFixture>
     {
-        public WeatherTests(ProgramFixture program)
+        public WeatherTests(RegistryFixture fixture)
         {
             AppSettings.AltitudeScale = "Meters";
             AppSettings.ButtonColor = System.Drawing.Color.FromArgb(0x12, 0x34, 0x56);
