@@ -38,9 +38,22 @@ namespace FSRadio
         /// </summary>
         public void RefreshOverlays() => map.ReloadMap();
 
-        protected override void OnShown(EventArgs e)
+        /// <summary>
+        /// The user's close only hides the window: the main window keeps it to show again and
+        /// disposes of it at the end. Each showing lists the flights as the server has them then.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            base.OnShown(e);
+            base.OnFormClosing(e);
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
+            Hide();
+        }
+
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (!Visible) return;
+            list.Items.Clear();
             map.Position = new PointLatLng(FSRadioMain.Instance.GeoLocation.Latitude.Value, FSRadioMain.Instance.GeoLocation.Longitude.Value);
             foreach (var flight in FSRadioMain.Instance.RestController.GetHistory(true) ?? new System.Collections.Generic.List<History>())
             {

@@ -1,27 +1,44 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
-using System.Threading;
 
 namespace FSRadio
 {
     /// <summary>
-    /// Holds a mutex named after the program and the user for as long as it lives, so a second
-    /// start by the same user finds it taken.
+    /// Keeps its process id in a file named after the program in the user's local application
+    /// data for as long as it lives, so a second start by the same user finds it taken (Mono's
+    /// named mutexes do not reach other processes). A file left by a process that has ended does
+    /// not count.
     /// </summary>
     public class SingleInstance : IDisposable
     {
-        private readonly Mutex mutex;
+        private readonly string pidFile;
 
         /// <summary>
-        /// False when another instance of the same user already holds the mutex.
+        /// False when another instance of the same user already holds the file.
         /// </summary>
         public bool IsSingleInstance { get; }
 
         public SingleInstance(string name)
         {
-            mutex = new Mutex(true, name + "." + Environment.UserName, out bool createdNew);
-            IsSingleInstance = createdNew;
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
+            pidFile = Path.Combine(folder, name + ".pid");
+            IsSingleInstance = !(File.Exists(pidFile) && int.TryParse(File.ReadAllText(pidFile), out int pid) && IsRunning(pid));
+            if (IsSingleInstance)
+                File.WriteAllText(pidFile, Process.GetCurrentProcess().Id.ToString());
+        }
+
+        private static bool IsRunning(int pid)
+        {
+            try
+            {
+                return !Process.GetProcessById(pid).HasExited;
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
         }
 
         /// <summary>
@@ -38,8 +55,7 @@ namespace FSRadio
         public void Dispose()
         {
             if (IsSingleInstance)
-                mutex.ReleaseMutex();
-            mutex.Dispose();
+                File.Delete(pidFile);
         }
     }
 }

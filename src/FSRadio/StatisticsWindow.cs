@@ -23,9 +23,22 @@ namespace FSRadio
             Controls.Add(list);
         }
 
-        protected override void OnShown(EventArgs e)
+        /// <summary>
+        /// The user's close only hides the window: the main window keeps it to show again and
+        /// disposes of it at the end. Each showing lists the flights as the server has them then.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            base.OnShown(e);
+            base.OnFormClosing(e);
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
+            Hide();
+        }
+
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (!Visible) return;
+            list.Items.Clear();
             var history = FSRadioMain.Instance.RestController.GetHistory(true);
             if (history == null) return;
             list.Items.Add(Row("All aircraft", history));
