@@ -50,6 +50,15 @@ namespace Backend
                     RadioStream.Serve(context, path.Substring("stream/".Length), dataDir);
                     return;
                 }
+                if (path.StartsWith("files/"))
+                {
+                    // The downloads versions.json offers (Url, UpdateUrl): a file of the data folder.
+                    var file = File.ReadAllBytes(Path.Combine(dataDir, Path.GetFileName(path)));
+                    context.Response.ContentLength64 = file.Length;
+                    context.Response.OutputStream.Write(file, 0, file.Length);
+                    context.Response.Close();
+                    return;
+                }
                 if (!Routes.TryGetValue(path, out var route))
                 {
                     context.Response.StatusCode = 404;
