@@ -328,9 +328,10 @@ namespace FSRadio.Tests
         public void Job67_CheckForNewVersionAsksTheBackendAndYesDownloadsTheOfferedFile()
         {
             var panel = Control<GroupBox>("pnlUpdate");
+            // The silent check at start asks the backend too; a check asked while it runs is dropped.
+            Assert.True(f.WaitUntil(() => f.BackendCalls("version").Length > 0 && !f.Get<BackgroundWorker>("versionBackgroundWorker").IsBusy));
             Click("checkForNewVersionToolStripMenuItem_Click");
             Assert.True(f.WaitUntil(() => panel.Visible && panel.Text == "No Updates Found"));
-            Assert.NotEmpty(f.BackendCalls("version"));
             Click("btnCloseUpdate_Click");
 
             // A newer build offered by the server, downloaded from it.
@@ -346,11 +347,15 @@ namespace FSRadio.Tests
             Click("btnCancelDownload_Click");
             Assert.False(f.Run(() => Control<GroupBox>("pnlDownloading").Visible));
 
-            // A .cab is unpacked (into the program's folder on an update).
+            // A .cab is unpacked the way the update worker unpacks it into the program's folder.
             string cab = Path.Combine(f.DataDir, "update.cab"), folder = Path.Combine(f.DataDir, "unpacked");
             File.WriteAllBytes(cab, offered);
             Directory.CreateDirectory(folder);
-            Assert.True((bool)ProgramFixture.Call(f.Form, "ExtractCab", cab, folder));
+            var extractor = new CabExtractor(cab, folder);
+            var progress = new System.Collections.Generic.List<string>();
+            extractor.FileExtracted += e => progress.Add(e.Index + "/" + e.TotalFiles);
+            Assert.True(extractor.ExtractCabFiles());
+            Assert.Equal(new[] { "1/2", "2/2" }, progress);
             Assert.Equal("FSRadio update 1.1 applied\n", File.ReadAllText(Path.Combine(folder, "update-note.txt")));
             Assert.True(File.Exists(Path.Combine(folder, "update-2.txt")));
             File.Delete(downloaded);
