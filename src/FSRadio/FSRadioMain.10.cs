@@ -262,11 +262,6 @@ namespace FSRadio
             // The handler is attached after the rotation is restored, so restoring it does not
             // raise btnRange_OnRotationChanged.
             btnRange.OnRotationChanged += btnRange_OnRotationChanged;
-            // The traffic switches of the status start as stored: saving the settings copies the
-            // status back into them (UpdateMapSettings).
-            RadioStatus.gps.showAiTraffic = Settings.ShowAiAircraft;
-            RadioStatus.gps.showFlightShare = Settings.ShowFlightShareAircraft;
-            RadioStatus.gps.showVatSim = Settings.ShowVatSimAircraft;
             LoadGpsRoute();
         }
 
