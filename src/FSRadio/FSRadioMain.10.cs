@@ -258,6 +258,10 @@ namespace FSRadio
             }
             // This snapshot lets the timer tick refilter the stations once the range changes.
             old_range = Settings.Range;
+            // The station lists show the views chosen last and are ordered by distance.
+            lstRadio.View = Settings.RadioListView;
+            lstFavorites.View = Settings.FavoritesListView;
+            lstRadio.ListViewItemSorter = lstFavorites.ListViewItemSorter = new StationDistanceComparer();
             SetRadioVolume(Settings.Volume, true, -1d);
             // The handler is attached after the rotation is restored, so restoring it does not
             // raise btnRange_OnRotationChanged.

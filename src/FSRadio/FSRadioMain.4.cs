@@ -127,9 +127,10 @@ namespace FSRadio
         private void Media_MetaChanged(object sender, MediaMetaChangedEventArgs e)
         {
             // "favicon" holds the value of whichever metadata field changed, not only the artwork
-            // URL.
-            string favicon = _playerVLC.Media.Meta(e.MetadataType);
-            string title = _playerVLC.Media.Meta(MetadataType.Title);
+            // URL. VLC raises this inside Play while holding the player's lock, so the media is read
+            // from _media: asking the player for it waits on that lock forever off Windows.
+            string favicon = _media.Meta(e.MetadataType);
+            string title = _media.Meta(MetadataType.Title);
 
             if (!string.IsNullOrEmpty(favicon))
             {

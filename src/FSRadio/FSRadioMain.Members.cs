@@ -36,6 +36,21 @@ namespace FSRadio
 
         #endregion
 
+        #region Station lists
+
+        /// <summary>
+        /// Orders the station lists by the unrounded distance kept in the distance column's Tag.
+        /// </summary>
+        private class StationDistanceComparer : System.Collections.IComparer
+        {
+            public int Compare(object x, object y)
+            {
+                return ((double)((ListViewItem)x).SubItems[1].Tag).CompareTo((double)((ListViewItem)y).SubItems[1].Tag);
+            }
+        }
+
+        #endregion
+
         #region Scale
 
         private void ScaleUp()

@@ -227,6 +227,8 @@ namespace FSRadio
                 // logging.
                 _libVLC = new LibVLC(enableDebugLogs: true, options: new[] { "--network-caching", "50", "--no-sout-video", "--quiet" });
                 CreateMediaPlayer();
+                // Cleared again on closing; the distance-effect loop runs while it is set.
+                IsPlaying = true;
                 RadioStatus.radio.status = GetPlayerStatusText();
                 SetPower(Settings.Power && btnPowerSpotify.Enabled, true, true);
                 SendRadioStatus();
