@@ -470,7 +470,7 @@ namespace FSRadio
             {
                 SocketController.Dispose();
             }
-            if (!IsClosing && _playerVLC != null)
+            if (_playerVLC != null)
             {
                 ThreadPool.QueueUserWorkItem(_ =>
                 {
