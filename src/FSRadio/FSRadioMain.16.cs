@@ -300,8 +300,7 @@ namespace FSRadio
                     // LineofSight has to return the same unit.
                     double lineOfSight = Tools.LineofSight(RadioStatus.radio.station.elevation, Altitude);
 
-                    // Out-of-range muting is skipped while the player is paused. The else branch
-                    // then unmutes, so this loop never leaves a paused station muted.
+                    // Out-of-range muting is skipped while the player is paused.
                     if (RadioStatus.radio.station.distance > lineOfSight && !IsPlayerPaused)
                     {
                         // More than 20% past line of sight, the station is always muted. For a 100
@@ -336,7 +335,8 @@ namespace FSRadio
                 }
                 else
                 {
-                    SetRadioMute(false, false);
+                    // A paused station stays muted: pausing the radio is muting it.
+                    SetRadioMute(IsPlayerPaused, false);
                 }
 
                 // Wait about a second, checking often so the loop can exit quickly
