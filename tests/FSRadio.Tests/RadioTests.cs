@@ -417,7 +417,13 @@ namespace FSRadio.Tests
         [Fact]
         public void Job13_DistanceEffectMutesAStationBeyondLineOfSight()
         {
-            Assert.True(Form.Settings.EnableRadioDistanceFailureEffect);
+            // The effect on, as the settings' OK does: the setting and its worker.
+            program.Run(() =>
+            {
+                Form.Settings.EnableRadioDistanceFailureEffect = true;
+                var worker = Get<System.ComponentModel.BackgroundWorker>("radioDistanceEffectBackgroundWorker");
+                if (!worker.IsBusy) worker.RunWorkerAsync(null);
+            });
             var station = NewStation("J13 Low", 431, 1, elevation: 0);
             Play(station);
             Assert.False(program.Run(() => Player.Mute));
@@ -488,7 +494,7 @@ namespace FSRadio.Tests
                 menu.Tag = item.RadioStation;
                 Call("playToolStripMenuItem_Click", Get<ToolStripMenuItem>("playToolStripMenuItem"), EventArgs.Empty);
             });
-            Assert.True(program.WaitUntil(() => string.IsNullOrEmpty(Form.RadioStatus.radio.station?.stationuuid) && Form.Settings.LastStation == string.Empty && !Get<System.Windows.Forms.Timer>("timerRadio").Enabled), "the error path did not drop the station");
+            Assert.True(program.WaitUntil(() => string.IsNullOrEmpty(Form.RadioStatus.radio.station?.stationuuid) && Form.Settings.LastStation == string.Empty && !Get<System.Windows.Forms.Timer>("timerRadio").Enabled && Player.Media == null), "the error path did not drop the station");
             Assert.Equal(StationType.None, Form.Settings.LastPlayedStationType);
             // The player is still usable.
             Play(NewStation("J2 After Error", 451, 1));
