@@ -83,6 +83,8 @@ namespace FSRadio.Tests
                 backend.Kill();
                 throw new InvalidOperationException("the main form did not start", error);
             }
+            // The tests start and stop simulators; the program stays up when one quits.
+            Run(() => Form.Settings.ShutDownWithMSFS = false);
         }
 
         /// <summary>Runs the code on the form's UI thread.</summary>
