@@ -253,8 +253,9 @@ namespace FSRadio
             }
 
             // LibVLC raises its events on its own threads, so each handler returns early during
-            // shutdown and marshals to the UI thread with a blocking Invoke.
-            Invoke(new MethodInvoker(() =>
+            // shutdown and marshals to the UI thread without waiting: LibVLC may hold the player's
+            // lock while it raises them, and the UI thread's calls into the player wait on that lock.
+            BeginInvoke(new MethodInvoker(() =>
             {
                 if (!IsPlayerPaused && Settings.EnableRadioDistanceFailureEffect)
                 {
@@ -270,7 +271,7 @@ namespace FSRadio
                 return;
             }
 
-            Invoke(new MethodInvoker(() =>
+            BeginInvoke(new MethodInvoker(() =>
             {
                 // The settings volume is forwarded to Spotify only when it differs from
                 // spotifyVolume and Spotify is in an active state.
@@ -288,7 +289,7 @@ namespace FSRadio
                 return;
             }
 
-            Invoke(new MethodInvoker(() =>
+            BeginInvoke(new MethodInvoker(() =>
             {
                 RadioStateChanged(VLCState.Stopped);
             }));
@@ -301,7 +302,7 @@ namespace FSRadio
                 return;
             }
 
-            Invoke(new MethodInvoker(() =>
+            BeginInvoke(new MethodInvoker(() =>
             {
                 // Starting the radio pauses Spotify so that only one source plays. The paused flag
                 // is cleared before the state change so the distance mute check applies.
@@ -318,7 +319,7 @@ namespace FSRadio
                 return;
             }
 
-            Invoke(new MethodInvoker(() =>
+            BeginInvoke(new MethodInvoker(() =>
             {
                 RadioStateChanged(VLCState.Opening);
             }));
@@ -331,7 +332,7 @@ namespace FSRadio
                 return;
             }
 
-            Invoke(new MethodInvoker(() =>
+            BeginInvoke(new MethodInvoker(() =>
             {
                 // A pause is reported as Stopped. IsPlayerPaused is set first so that
                 // RadioStateChanged skips the distance mute.
@@ -347,7 +348,7 @@ namespace FSRadio
                 return;
             }
 
-            Invoke(new MethodInvoker(() =>
+            BeginInvoke(new MethodInvoker(() =>
             {
                 RadioStatus.radio.station = new RadioStation();
                 RadioStatus.radio.nowPlaying = string.Empty;
@@ -395,7 +396,7 @@ namespace FSRadio
                 return;
             }
 
-            Invoke(new MethodInvoker(() =>
+            BeginInvoke(new MethodInvoker(() =>
             {
                 if (e.Cache < 100)
                 {

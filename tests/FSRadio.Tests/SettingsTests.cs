@@ -217,6 +217,7 @@ namespace FSRadio.Tests
                 Control<TextBox>("txtAWXToken").Text = "avwx-token";
                 Control<TextBox>("tbVatSimId").Text = "1234567";
             });
+            Settings.VatSimID = 0;
             Click("btnSaveSettings_Click");
             Assert.Equal("owm-key", Settings.OpenWeatherAPIKey);
             Assert.True(Settings.OpenWeatherMaps20);
