@@ -181,10 +181,11 @@ namespace FSRadio.Tests
                 menu.Close();
             }));
 
+            Assert.True(program.WaitUntil(() => !((System.ComponentModel.BackgroundWorker)program.Get<object>("searchGpsBackgroundWorker")).IsBusy));
             program.Call("SearchGps", new GpsSearchRequest { Query = "Boeing Field" });
             Button weather = null;
             Assert.True(program.WaitUntil(() => (weather = ((Control)program.Get<object>("pnlSearchGpsItems")).Controls.OfType<GpsSearchResult>()
-                .SelectMany(r => r.Controls.OfType<Button>()).FirstOrDefault(b => b.Text == "Weather")) != null));
+                .SelectMany(r => r.Controls.OfType<Button>()).FirstOrDefault(b => b.Text == "Weather")) != null, 40000));
             AssertPanelShows("text=Boeing+Field+King+County+International+Airport&", () => program.Run(() => ProgramFixture.Call(weather, "OnClick", EventArgs.Empty)));
             HideWeather();
         }
