@@ -457,8 +457,6 @@ namespace FSRadio.Tests
             sim = simulator;
             f.Run(() =>
             {
-                // The program stays for the other tests when this simulator quits.
-                f.Form.Settings.ShutDownWithMSFS = false;
                 if (!f.Form.Settings.Power)
                 {
                     f.Call("TogglePower");

@@ -25,8 +25,6 @@ namespace FSRadio.Tests
         {
             this.program = program;
             this.simulator = simulator;
-            // The shared form must outlive a simulator the tests stop.
-            program.Run(() => program.Form.Settings.ShutDownWithMSFS = false);
             simulator.Start();
         }
 
