@@ -23,6 +23,8 @@ namespace FSRadio
         public SingleInstance(string name)
         {
             string folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
+            // Mono does not create the folder for SpecialFolderOption.Create.
+            Directory.CreateDirectory(folder);
             pidFile = Path.Combine(folder, name + ".pid");
             IsSingleInstance = !(File.Exists(pidFile) && int.TryParse(File.ReadAllText(pidFile), out int pid) && IsRunning(pid));
             if (IsSingleInstance)

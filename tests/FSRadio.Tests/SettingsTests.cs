@@ -271,15 +271,26 @@ namespace FSRadio.Tests
             f.Call("notifyIcon1_MouseDoubleClick", null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
             Assert.True(f.Run(() => f.Form.Visible));
 
-            // A second start of the same user finds the first.
-            using (var first = new SingleInstance("FSRadioTest"))
+            // A second start of the same user finds the first, also for a new user whose local application data
+            // folder is missing (Mono reads XDG_DATA_HOME for it).
+            string data = Path.Combine(Path.GetTempPath(), "fsradio-share-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+            try
             {
-                Assert.True(first.IsSingleInstance);
-                using (var second = new SingleInstance("FSRadioTest"))
-                    Assert.False(second.IsSingleInstance);
+                using (var first = new SingleInstance("FSRadioTest"))
+                {
+                    Assert.True(first.IsSingleInstance);
+                    Assert.True(File.Exists(Path.Combine(data, "FSRadioTest.pid")));
+                    using (var second = new SingleInstance("FSRadioTest"))
+                        Assert.False(second.IsSingleInstance);
+                }
+                using (var again = new SingleInstance("FSRadioTest"))
+                    Assert.True(again.IsSingleInstance);
             }
-            using (var again = new SingleInstance("FSRadioTest"))
-                Assert.True(again.IsSingleInstance);
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+            }
         }
 
         [Fact]
