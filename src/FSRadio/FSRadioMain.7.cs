@@ -81,12 +81,22 @@ namespace FSRadio
             }
         }
 
+        // Off Windows, Mono's X11 driver follows the window manager's SC_CLOSE with a WM_CLOSE, and
+        // it hides a window that a window manager minimised only once that window is restored.
+        private bool closeHidden;
+        private bool hideRestored;
+
         /// <summary>
         /// Close and minimize only hide the form, so the window is never destroyed or shown
         /// minimized.
         /// </summary>
         protected override void WndProc(ref System.Windows.Forms.Message m)
         {
+            if (m.Msg == 0x0010 && closeHidden)
+            { // WM_CLOSE of a close that was hidden
+                closeHidden = false;
+                return;
+            }
             if (m.Msg == 0x0112)
             { // WM_SYSCOMMAND
                 if (m.WParam.ToInt32() == 0xF060)
@@ -95,6 +105,7 @@ namespace FSRadio
                     // keeps the default close from running.
                     m.Result = IntPtr.Zero;
                     Hide();
+                    closeHidden = Environment.OSVersion.Platform != PlatformID.Win32NT;
                     return;
                 }
                 else if (m.WParam.ToInt32() == 0xF020)
@@ -105,6 +116,19 @@ namespace FSRadio
                 }
             }
             base.WndProc(ref m);
+            if (m.Msg == 0x0047 && Environment.OSVersion.Platform != PlatformID.Win32NT)
+            { // WM_WINDOWPOSCHANGED: a window manager minimised the window without SC_MINIMIZE
+                if (WindowState == FormWindowState.Minimized && !hideRestored)
+                {
+                    hideRestored = true;
+                    WindowState = FormWindowState.Normal;
+                }
+                else if (WindowState == FormWindowState.Normal && hideRestored)
+                {
+                    hideRestored = false;
+                    Hide();
+                }
+            }
         }
 
         public bool IsConfigured

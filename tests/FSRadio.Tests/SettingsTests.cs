@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -95,6 +96,41 @@ namespace FSRadio.Tests
         private T Control<T>(string name) => f.Get<T>(name);
 
         private void Click(string handler) => f.Call(handler, null, EventArgs.Empty);
+
+        [DllImport("libX11")]
+        private static extern IntPtr XOpenDisplay(string name);
+
+        [DllImport("libX11")]
+        private static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+
+        [DllImport("libX11")]
+        private static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, ref ClientMessage message);
+
+        [DllImport("libX11")]
+        private static extern int XCloseDisplay(IntPtr display);
+
+        /// <summary>The X11 ClientMessage event (XEvent is 192 bytes), with the first long of its data.</summary>
+        [StructLayout(LayoutKind.Sequential, Size = 192)]
+        private struct ClientMessage
+        {
+            public int Type;
+            public IntPtr Serial;
+            public bool SendEvent;
+            public IntPtr Display;
+            public IntPtr Window;
+            public IntPtr MessageType;
+            public int Format;
+            public IntPtr Protocol;
+        }
+
+        /// <summary>Sends the window WM_DELETE_WINDOW, as a window manager's close button does.</summary>
+        private static void CloseByWindowManager(IntPtr window)
+        {
+            IntPtr display = XOpenDisplay(null);
+            var message = new ClientMessage { Type = 33, Window = window, MessageType = XInternAtom(display, "WM_PROTOCOLS", false), Format = 32, Protocol = XInternAtom(display, "WM_DELETE_WINDOW", false) };
+            XSendEvent(display, window, false, IntPtr.Zero, ref message);
+            XCloseDisplay(display);
+        }
 
         [Fact]
         public void Job60_OkSavesAndAppliesTheSettingsCancelDropsThem()
@@ -262,8 +298,9 @@ namespace FSRadio.Tests
                 ProgramFixture.Call(f.Form, "WndProc", message);
             });
             Click("openToolStripMenuItem_Click");
-            SysCommand(0xF060);
-            Assert.False(f.Run(() => f.Form.Visible || f.Form.IsDisposed));
+            CloseByWindowManager(f.Run(() => f.Form.Handle));
+            Assert.True(f.WaitUntil(() => !f.Form.Visible), "the close did not hide the window");
+            Assert.False(f.Run(() => f.Form.IsDisposed || f.Form.IsClosing), "the close ended the program");
             Click("openToolStripMenuItem_Click");
             Assert.True(f.Run(() => f.Form.Visible));
             SysCommand(0xF020);
