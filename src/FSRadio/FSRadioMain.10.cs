@@ -421,7 +421,6 @@ namespace FSRadio
             if (Settings != null)
             {
                 Settings.Location = Location;
-                Settings.Volume = GetRadioVolume();
             }
             CloseStatistics();
             CloseHistory();

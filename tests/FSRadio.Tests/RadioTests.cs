@@ -243,6 +243,40 @@ namespace FSRadio.Tests
         }
 
         [Fact]
+        public void Job6_FileExitKeepsTheVolumeThatWasSetForTheNextStart()
+        {
+            // The main form as a next start makes it, in a domain of its own (its own configuration and statics), with
+            // its devices looked for in an empty folder: the volume is set with the knob, then File > Exit.
+            var devices = Path.Combine(Path.GetTempPath(), "fsradio-no-devices-" + Guid.NewGuid().ToString("N"));
+            string fips = Environment.GetEnvironmentVariable("DIRECTOUTPUT_VIRTUAL_DIR"), sticks = Environment.GetEnvironmentVariable("DIRECTINPUT_VIRTUAL_DIR");
+            Environment.SetEnvironmentVariable("DIRECTOUTPUT_VIRTUAL_DIR", devices);
+            Environment.SetEnvironmentVariable("DIRECTINPUT_VIRTUAL_DIR", devices);
+            var next = AppDomain.CreateDomain("next start", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                next.DoCallBack(SetTheVolumeAndExit);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DIRECTOUTPUT_VIRTUAL_DIR", fips);
+                Environment.SetEnvironmentVariable("DIRECTINPUT_VIRTUAL_DIR", sticks);
+            }
+            Assert.Equal(true, next.GetData("closed"));
+            Assert.Equal(82, next.GetData("volume"));
+            AppDomain.Unload(next);
+        }
+
+        private static void SetTheVolumeAndExit()
+        {
+            var form = new FSRadioMain();
+            ProgramFixture.Call(form, "btnRadioVolume_OnRotationChanged", Turn(86.4, 1));
+            for (int i = 0; i < 100 && form.Settings.Volume != 82; i++) Thread.Sleep(100);
+            ProgramFixture.Call(form, "exitToolStripMenuItem_Click", null, EventArgs.Empty);
+            AppDomain.CurrentDomain.SetData("closed", form.IsClosing);
+            AppDomain.CurrentDomain.SetData("volume", new AppSettings(null).Volume);
+        }
+
+        [Fact]
         public void Job7_FavouriteButtonAndMenuSaveTheFavourite()
         {
             var playing = NewStation("J7 Playing", 371, 1);
