@@ -917,7 +917,7 @@ namespace FSRadio
 
         public void FSUIPCConnect()
         {
-            if (!IsFSUIPCConnected && !IsClosing)
+            if (!IsFSUIPCConnected && !IsClosing && !fsuipcBackgroundWorker.IsBusy)
             {
                 try
                 {
