@@ -171,6 +171,12 @@ namespace FSRadio
         }
 
         /// <summary>
+        /// Held while a text picture is made: libgdiplus (Mono) crashes when text is measured or
+        /// drawn on two threads at once, as the web server's parallel requests do.
+        /// </summary>
+        private static readonly object textLock = new object();
+
+        /// <summary>
         /// The text drawn in a sans-serif font of size points on backColor (transparent by
         /// default). With a width above 0 the picture is that wide and the text wraps in it;
         /// otherwise it is as wide as the text. Null for empty text.
@@ -180,6 +186,7 @@ namespace FSRadio
             if (string.IsNullOrEmpty(text))
                 return null;
 
+            lock (textLock)
             using (var font = new Font(FontFamily.GenericSansSerif, size, bold ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Point))
             using (var format = new StringFormat { Alignment = center ? StringAlignment.Center : StringAlignment.Near })
             {
