@@ -1,14 +1,16 @@
 // Stand-in for the FSRadio backend server: answers the client's RestController calls from the JSON
 // files in a data folder and serves a test radio stream, on 127.0.0.1 only.
-// Usage: mono Backend.exe [port=5090] [data folder=data beside the exe]
+// Usage: mono Backend.exe [port=5090] [data folder=data beside the exe] [process id: it ends when that process does]
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Backend
@@ -33,6 +35,11 @@ namespace Backend
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
             Console.WriteLine($"Backend listening on http://127.0.0.1:{port}/ with data from {dataDir}");
+            if (args.Length > 2)
+            {
+                var owner = Process.GetProcessById(int.Parse(args[2]));
+                Task.Run(() => { while (!owner.HasExited) Thread.Sleep(1000); Environment.Exit(0); });
+            }
             while (true)
             {
                 var context = listener.GetContext();

@@ -46,7 +46,7 @@ namespace FSRadio.Tests
             {
                 File.Copy(file, Path.Combine(DataDir, Path.GetFileName(file)));
             }
-            backend = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(Root, "stubs/Backend/bin/Debug/net48/Backend.exe")}\" 5091 \"{DataDir}\"")
+            backend = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(Root, "stubs/Backend/bin/Debug/net48/Backend.exe")}\" 5091 \"{DataDir}\" {Process.GetCurrentProcess().Id}")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true
