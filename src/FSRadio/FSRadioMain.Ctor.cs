@@ -243,7 +243,7 @@ namespace FSRadio
             updateBackgroundWorker = NewWorker(UpdateBackgroundWorker_DoWork, UpdateBackgroundWorker_RunWorkerCompleted, UpdateBackgroundWorker_ProgressChanged);
             updateBackgroundWorker.WorkerSupportsCancellation = true;
             updateThemeBackgroundWorker = NewWorker(updateThemeBackgroundWorker_DoWork);
-            checkSpotifyBackgroundWorker = NewWorker(CheckSpotifyBackgroundWorker_DoWork);
+            checkSpotifyBackgroundWorker = NewWorker(CheckSpotifyBackgroundWorker_DoWork, CheckSpotifyBackgroundWorker_RunWorkerCompleted);
             loadPlaylistsBackgroundWorker = NewWorker(LoadPlaylistsBackgroundWorker_DoWork, LoadPlaylistsBackgroundWorker_RunWorkerCompleted, LoadPlaylistsBackgroundWorker_ProgressChanged);
             loadQueueBackgroundWorker = NewWorker(LoadQueueBackgroundWorker_DoWork, LoadQueueBackgroundWorker_RunWorkerCompleted);
             showQueueBackgroundWorker = NewWorker(ShowQueueBackgroundWorker_DoWork);

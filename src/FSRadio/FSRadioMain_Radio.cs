@@ -828,9 +828,8 @@ namespace FSRadio
 
         private void CheckSpotifyBackgroundWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            // IsCheckingSpotify stays true while the loop runs and is cleared in finally, so
-            // setting it false stops the loop within about 100 ms, and a later start is not
-            // blocked.
+            // IsCheckingSpotify stays true while the loop runs, so setting it false stops the
+            // loop within about 100 ms; an error in the loop clears it.
             IsCheckingSpotify = true;
 
             try
@@ -841,9 +840,17 @@ namespace FSRadio
             {
                 return;
             }
-            finally
+        }
+
+        /// <summary>
+        /// A settings save clears IsCheckingSpotify and sets it again while this worker still
+        /// counts as busy, so the loop that saw it cleared is started again here.
+        /// </summary>
+        private void CheckSpotifyBackgroundWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        {
+            if (IsCheckingSpotify && !IsClosing)
             {
-                IsCheckingSpotify = false;
+                checkSpotifyBackgroundWorker.RunWorkerAsync(null);
             }
         }
 
@@ -910,6 +917,7 @@ namespace FSRadio
                 catch (Exception)
                 {
                     // Any error ends the whole polling loop, not just the current pass.
+                    IsCheckingSpotify = false;
                     break;
                 }
             }
