@@ -68,7 +68,7 @@ namespace Microsoft.Web.WebView2.WinForms
             {
                 if (!images.ContainsKey(src) && (src.StartsWith("http://") || src.StartsWith("https://")))
                 {
-                    Task.Run(() => LoadImage(src));
+                    Task.Factory.StartNew(() => LoadImage(src), TaskCreationOptions.LongRunning);
                 }
             }
             Invalidate();
