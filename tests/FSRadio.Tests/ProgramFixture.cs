@@ -42,6 +42,9 @@ namespace FSRadio.Tests
                 Directory.Delete(Path.Combine(home, ".mono"), true);
             }
             Directory.CreateDirectory(DataDir);
+            // VLC plays to ALSA's null device, as the README starts the program without a sound device.
+            File.WriteAllText(Path.Combine(DataDir, "alsa-null.conf"), "pcm.!default { type null }\n");
+            Environment.SetEnvironmentVariable("ALSA_CONFIG_PATH", Path.Combine(DataDir, "alsa-null.conf"));
             foreach (var file in Directory.GetFiles(Path.Combine(Root, "stubs/Backend/data")))
             {
                 File.Copy(file, Path.Combine(DataDir, Path.GetFileName(file)));
