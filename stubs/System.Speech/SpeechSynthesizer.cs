@@ -34,9 +34,16 @@ namespace System.Speech.Synthesis
         {
             if (process != null)
             {
-                if (!process.HasExited)
+                try
                 {
-                    process.Kill();
+                    if (!process.HasExited)
+                    {
+                        process.Kill();
+                    }
+                }
+                catch (ComponentModel.Win32Exception)
+                {
+                    // The speech ended between the check and the kill.
                 }
                 process.Dispose();
                 process = null;
