@@ -765,6 +765,10 @@ namespace FSRadio
         {
             if (!searchGpsBackgroundWorker.IsBusy)
             {
+                // A request still queued on the timer is older than this one: it is dropped, or it
+                // would run next and replace this one's results.
+                timerSearchGps.Enabled = false;
+
                 // The loading state and hidden list apply only to local searches. The completed
                 // handler shows the list again.
                 if (!request.SendNotification)
