@@ -68,17 +68,17 @@ namespace Microsoft.Web.WebView2.WinForms
             {
                 if (!images.ContainsKey(src) && (src.StartsWith("http://") || src.StartsWith("https://")))
                 {
-                    Task.Factory.StartNew(() => LoadImage(src), TaskCreationOptions.LongRunning);
+                    _ = LoadImage(src);
                 }
             }
             Invalidate();
         }
 
-        private void LoadImage(string src)
+        private async Task LoadImage(string src)
         {
             using (var client = new WebClient())
             {
-                images[src] = Image.FromStream(new MemoryStream(client.DownloadData(src)));
+                images[src] = Image.FromStream(new MemoryStream(await client.DownloadDataTaskAsync(src)));
             }
             Invalidate();
         }
