@@ -281,6 +281,7 @@ namespace FSRadio.Tests
         {
             var playing = NewStation("J7 Playing", 371, 1);
             var other = NewStation("J7 Other", 372, 1.5);
+            Refresh();
             Play(playing);
             program.Run(() => Call("btnFavorite_MouseUp", Get<Control>("btnFavorite"), new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
             Assert.Contains(playing.stationuuid, Favorites());
