@@ -335,18 +335,21 @@ namespace FSRadio.Tests
         {
             Assert.True(f.WaitUntil(() => f.Form.ConnectionId != 0));
             var rest = f.Form.RestController;
-            var flight = rest.AddFlightWithAircraft(f.Form.ConnectionId, "C172", "Cessna");
-            rest.AddFlightData(f.Form.ConnectionId, flight.FlightId, 47.0, -122.0, 3000, 110, 100, 0, "C172", "Cessna");
-            rest.AddFlightData(f.Form.ConnectionId, flight.FlightId, 48.0, -122.0, 3000, 110, 100, 0, "C172", "Cessna");
+            // An aircraft of the test's own: other tests' flights count in All aircraft too.
+            var flight = rest.AddFlightWithAircraft(f.Form.ConnectionId, "J66", "Test");
+            rest.AddFlightData(f.Form.ConnectionId, flight.FlightId, 47.0, -122.0, 3000, 110, 100, 0, "J66", "Test");
+            rest.AddFlightData(f.Form.ConnectionId, flight.FlightId, 48.0, -122.0, 3000, 110, 100, 0, "J66", "Test");
 
             // From the tray menu.
             Click("statisticsToolStripMenuItem1_Click");
             var statistics = f.Get<StatisticsWindow>("statisticsWindow");
             ListView Rows(Form window) => window.Controls.OfType<ListView>().First();
             Assert.True(f.WaitUntil(() => statistics.Visible && Rows(statistics).Items.Count >= 2));
-            var all = f.Run(() => Rows(statistics).Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(i => i.Text).ToArray());
-            Assert.Equal("All aircraft", all[0]);
-            Assert.Equal(60, double.Parse(all[3]), 0);
+            var rows = f.Run(() => Rows(statistics).Items.Cast<ListViewItem>().Select(r => r.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(i => i.Text).ToArray()).ToList());
+            Assert.Equal("All aircraft", rows[0][0]);
+            var own = rows.Single(r => r[0] == "J66");
+            Assert.Equal("1", own[1]);
+            Assert.Equal(60, double.Parse(own[3]), 0);
             // Closed by the user and opened again from the menu.
             f.Run(() => statistics.Close());
             Click("statisticsToolStripMenuItem_Click");
