@@ -168,8 +168,9 @@ namespace FSRadio.Tests
             program.Call("btnSaveSettings_Click", null, EventArgs.Empty);
             try
             {
-                Assert.True(program.WaitUntil(() => program.Form.FlightShareAircraft.ContainsKey("FS-Pilot-Alpha") && Item("FS-PILOT-ALPHA", AircraftType.FlightShareAircraft) != null), "no FlightShare traffic");
-                Assert.False(program.Run(() => program.Form.FlightShareAircraft.ContainsKey("FS-Pilot-Bravo")));
+                // The list, not the worker's dictionary, which the worker changes while it is read.
+                Assert.True(program.WaitUntil(() => Item("FS-PILOT-ALPHA", AircraftType.FlightShareAircraft) != null), "no FlightShare traffic");
+                Assert.Null(Item("FS-PILOT-BRAVO", AircraftType.FlightShareAircraft));
             }
             finally
             {
@@ -196,8 +197,8 @@ namespace FSRadio.Tests
             program.Call("btnSaveSettings_Click", null, EventArgs.Empty);
             try
             {
-                Assert.True(program.WaitUntil(() => program.Form.VatSimAircraft.ContainsKey("7654321") && Item("N45GA", AircraftType.VatSimAircraft) != null), "no VATSIM traffic");
-                Assert.False(program.Run(() => program.Form.VatSimAircraft.ContainsKey("1234567")));
+                Assert.True(program.WaitUntil(() => Item("N45GA", AircraftType.VatSimAircraft) != null), "no VATSIM traffic");
+                Assert.Null(Item("ASA123", AircraftType.VatSimAircraft));
             }
             finally
             {
