@@ -17,9 +17,9 @@ namespace FSRadio
         {
             get
             {
-                // Size is one less than the edge difference on each axis, e.g. left 10 and right
-                // 110 give a width of 99.
-                return new Size(right - left - 1, bottom - top - 1);
+                // Size is the edge difference on each axis, e.g. left 10 and right
+                // 110 give a width of 100.
+                return new Size(right - left, bottom - top);
             }
         }
     }
