@@ -55,7 +55,7 @@ namespace FSRadio.Tests
         });
 
         [Fact]
-        public void Job54_AFipGetsAPageWithItsFipTabModesItsSoftButtonsActAndUnpluggedItIsDropped()
+        public void AFipGetsAPageWithItsFipTabModesItsSoftButtonsActAndUnpluggedItIsDropped()
         {
             string serial = NewName("FIP");
             var settings = program.Get<AppSettings>("Settings");
@@ -94,7 +94,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job55_AnX56StickAndThrottleAreLitInTheThemeColour()
+        public void AnX56StickAndThrottleAreLitInTheThemeColour()
         {
             var engine = program.Get<FIPEngine>("FIPEngine");
             int colour = AppSettings.ButtonColor.ToArgb() & 0xFFFFFF;
@@ -122,7 +122,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job56_KeysAndAxesAreBoundThroughTheBindingsMenuADuplicateKeyIsRefusedAndTheBindingsAreSaved()
+        public void KeysAndAxesAreBoundThroughTheBindingsMenuADuplicateKeyIsRefusedAndTheBindingsAreSaved()
         {
             string stick = NewName("Stick");
             SetJoystick(stick, "X=32768");
@@ -200,7 +200,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job57_ABoundKeyButtonAndAxisRunTheirCommandsAndThePanelHearsTheButtonPress()
+        public void ABoundKeyButtonAndAxisRunTheirCommandsAndThePanelHearsTheButtonPress()
         {
             string stick = NewName("Stick");
             SetJoystick(stick, "Y=32768");

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace FSRadio.Tests
 {
-    /// <summary>Tile URLs and layer rules (jobs 29/30) and the tile cache (job 37).</summary>
+    /// <summary>Tile URLs and layer rules and the tile cache.</summary>
     [Collection("Program")]
     public class MapTests
     {
@@ -30,7 +30,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job29_Job30_TileUrlsPutRowAndColumnInEachHostsOrder()
+        public void TileUrlsPutRowAndColumnInEachHostsOrder()
         {
             Assert.Equal("http://server.arcgisonline.com/ArcGIS/rest/services/World_Topo_Map/MapServer/tile/7/9/3", TileUrl(ArcGIS_World_Topo_MapProvider2.Instance, 3, 9, 7));
             // Server letter from (x + 2y) % 3: 3 + 18 = 21, so "a".
@@ -38,7 +38,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job30_AllSevenOpenAIPLayersBecomeOneAndRadarNeedsOwm20()
+        public void AllSevenOpenAIPLayersBecomeOneAndRadarNeedsOwm20()
         {
             var map = Stamen_Toner_MapProvider.Instance;
             OpenAIP_All_MapProvider.Instance.OpenAIPClientIDToken = "T";
@@ -56,7 +56,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job30_RadarAsksForTheLastFinishedTenMinuteSlot()
+        public void RadarAsksForTheLastFinishedTenMinuteSlot()
         {
             OpenWeather_Radar_MapProvider.Instance.OpenWeatherAPIKey = "KEY";
             var url = TileUrl(OpenWeather_Radar_MapProvider.Instance, 1, 0, 5);
@@ -69,7 +69,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job37_PruningDeletesOnlyThisProvidersOldTiles()
+        public void PruningDeletesOnlyThisProvidersOldTiles()
         {
             var dir = Path.Combine(Path.GetTempPath(), "fsradio-tiles-" + Guid.NewGuid().ToString("N"));
             var cs = $"Data Source=\"{Path.Combine(dir, "Data.gmdb")}\";Page Size=32768;Pooling=True";
@@ -91,7 +91,7 @@ namespace FSRadio.Tests
     }
 
     /// <summary>
-    /// The map jobs (24 to 37) through the running program: its own handlers, as a click or the
+    /// The map jobs through the running program: its own handlers, as a click or the
     /// remote panel calls them, checked on the form, in the saved settings and on the panel socket.
     /// </summary>
     [Collection("Program")]
@@ -133,7 +133,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job24_ModeKnobShowsRadioSpotifyAndGps()
+        public void ModeKnobShowsRadioSpotifyAndGps()
         {
             var knob = Get<LibFSRadio.RotatablePictureBox>("btnRadioSelect");
             foreach (var (rotation, panel) in new[] { (60d, "pnlGps"), (0d, "pnlSpotify"), (-60d, "pnlRadio") })
@@ -145,7 +145,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job25_PowerButtonSwitchesTheUnitAndTellsThePanel()
+        public void PowerButtonSwitchesTheUnitAndTellsThePanel()
         {
             using (var panel = new PanelSocket())
             {
@@ -160,7 +160,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job28_ZoomStepsStayWithinTheMapsLimits()
+        public void ZoomStepsStayWithinTheMapsLimits()
         {
             using (var panel = new PanelSocket())
             {
@@ -179,7 +179,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job29_SettingsOkShowsTheChosenBaseMapAndKeepsTheTrafficChoice()
+        public void SettingsOkShowsTheChosenBaseMapAndKeepsTheTrafficChoice()
         {
             Assert.True(f.Form.Settings.ShowAiAircraft);
             f.Call("btnSettings_Click", null, EventArgs.Empty);
@@ -194,7 +194,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job30_OverlaysChosenWithANewKeyShowOnOkAndNeedTheirKey()
+        public void OverlaysChosenWithANewKeyShowOnOkAndNeedTheirKey()
         {
             string[] layers = { "chkOAIPAirports", "chkOAIPAirspaces", "chkOAIPHangGlidings", "chkOAIPHotspots", "chkOAIPNavaids", "chkOAIPObstacles", "chkOAIPReportingPoints" };
             f.Call("btnSettings_Click", null, EventArgs.Empty);
@@ -234,7 +234,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job31_MapClicksAddWaypointsAndDeleteAllClearsThem()
+        public void MapClicksAddWaypointsAndDeleteAllClearsThem()
         {
             using (var panel = new PanelSocket())
             {
@@ -254,7 +254,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job31_ADraggedWaypointIsSavedAndTheEraserRemovesIt()
+        public void ADraggedWaypointIsSavedAndTheEraserRemovesIt()
         {
             AddTwoWaypoints();
             var from = f.Run(() =>
@@ -278,7 +278,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job32_SimFlightPlanIsLoadedOnActivationAndClearedOnDeactivation()
+        public void SimFlightPlanIsLoadedOnActivationAndClearedOnDeactivation()
         {
             f.Run(() => f.Form.Settings.GpsRoute = new GpsRoute());
             var plan = new SIMCONNECT_RECV_EVENT_FILENAME { uEventID = (uint)EVENT_ID.FLIGHTPLANACTIVATED, szFileName = Path.Combine(Root, "stubs/FlightSimulator/sample.PLN") };
@@ -296,7 +296,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job35_PlaceSearchListsBackendPlacesAndPinAddsAWaypoint()
+        public void PlaceSearchListsBackendPlacesAndPinAddsAWaypoint()
         {
             f.Run(() => f.Form.Settings.GpsRoute = new GpsRoute());
             f.Call("LoadGpsRoute");
@@ -312,7 +312,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job36_IndicatorsAndAltitudeUnitFollowSettings()
+        public void IndicatorsAndAltitudeUnitFollowSettings()
         {
             using (var panel = new PanelSocket())
             {
@@ -346,7 +346,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job37_ClearMapTileCacheAndClearArtworkCacheEmptyTheirCaches()
+        public void ClearMapTileCacheAndClearArtworkCacheEmptyTheirCaches()
         {
             var local = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             var cache = $"Data Source=\"{Path.Combine(local, "GMap.NET", "TileDBv5", GMapProvider.LanguageStr, "Data.gmdb")}\";Page Size=32768;Pooling=True";
@@ -442,7 +442,7 @@ namespace FSRadio.Tests
     }
 
     /// <summary>
-    /// The moving map during a flight (jobs 26, 27, 33 and 34), with the simulator stand-in
+    /// The moving map during a flight, with the simulator stand-in
     /// moving the aircraft.
     /// </summary>
     [Collection("Program")]
@@ -479,7 +479,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job26_SimulatorPositionMovesMarkerTrailAndMap()
+        public void SimulatorPositionMovesMarkerTrailAndMap()
         {
             f.Call("FollowFlight");
             Fly(47.31, -122.39);
@@ -492,7 +492,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job27_DraggingStopsFollowingAndRecenterFollowsTheFlightAgain()
+        public void DraggingStopsFollowingAndRecenterFollowsTheFlightAgain()
         {
             f.Call("FollowFlight");
             Fly(47.33, -122.37);
@@ -514,7 +514,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job33_HeadingBugSteersToTheActiveWaypoint()
+        public void HeadingBugSteersToTheActiveWaypoint()
         {
             // The simulator's plan (KSEA first) comes in when the plan is activated again.
             f.Run(() => f.Form.Settings.GpsRoute = new GpsRoute());
@@ -530,7 +530,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job34_ClearTrackEmptiesTheTrailAndTellsThePanel()
+        public void ClearTrackEmptiesTheTrailAndTellsThePanel()
         {
             Fly(47.36, -122.34);
             Fly(47.37, -122.33);

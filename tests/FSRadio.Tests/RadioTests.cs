@@ -15,12 +15,12 @@ using Xunit;
 
 namespace FSRadio.Tests
 {
-    /// <summary>The range rules of the station list (job 1) and the distance-failure effect (job 13).</summary>
+    /// <summary>The range rules of the station list and the distance-failure effect.</summary>
     [Collection("Program")]
     public class RadioTests
     {
         [Fact]
-        public void Job1_Job13_StationIsReceivedOnlyWithinLineOfSight()
+        public void StationIsReceivedOnlyWithinLineOfSight()
         {
             // A station one degree of latitude north: 60 NM.
             double distance = Tools.DistanceBetween(51, 0, 50, 0, DistanceUnit.NauticalMiles);
@@ -33,7 +33,7 @@ namespace FSRadio.Tests
     }
 
     /// <summary>
-    /// The radio jobs 1-14 as the running program does them: stations made on the backend stand-in
+    /// The radio jobs as the running program does them: stations made on the backend stand-in
     /// with test tone streams, played by VLC, driven through the form's own handlers.
     /// </summary>
     [Collection("Program")]
@@ -138,7 +138,7 @@ namespace FSRadio.Tests
         private string[] Favorites() => program.Data("favorites")[Form.Settings.UserId.ToString()]?.Select(t => (string)t).ToArray() ?? new string[0];
 
         [Fact]
-        public void Job1_StationsInRangeAreListedByDistanceWithTheirLogos()
+        public void StationsInRangeAreListedByDistanceWithTheirLogos()
         {
             string logo = Path.Combine(Path.GetTempPath(), "radio-test-logo.png");
             using (var image = new Bitmap(48, 48)) image.Save(logo, ImageFormat.Png);
@@ -162,7 +162,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job2_PlayingAStationPlaysItsStreamShowsItAndRecordsThePlayOfAFlight()
+        public void PlayingAStationPlaysItsStreamShowsItAndRecordsThePlayOfAFlight()
         {
             var station = NewStation("J2 Tone", 321, 1);
             var flight = Form.RestController.AddFlight(Form.ConnectionId);
@@ -182,7 +182,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job3_PlayButtonPausesByMutingAndResumes()
+        public void PlayButtonPausesByMutingAndResumes()
         {
             var station = NewStation("J3 Tone", 331, 1);
             Play(station);
@@ -197,7 +197,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job4_TunerKnobAndHotkeyTuneToTheNextAndPreviousStation()
+        public void TunerKnobAndHotkeyTuneToTheNextAndPreviousStation()
         {
             var first = NewStation("J4 First", 341, 2.01);
             var second = NewStation("J4 Second", 342, 2.02);
@@ -211,7 +211,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job5_RangeKnobFiltersTheListAgain()
+        public void RangeKnobFiltersTheListAgain()
         {
             var far = NewStation("J5 Far", 351, 75, elevation: 8000);
             try
@@ -232,7 +232,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job6_EachVolumeKnobSetsTheVolumeOfVlc()
+        public void EachVolumeKnobSetsTheVolumeOfVlc()
         {
             Play(NewStation("J6 Tone", 361, 1));
             foreach (var (knob, rotation, volume) in new[] { ("btnRadioVolume", 54d, 70), ("btnSpotifyVolume", -54d, 30), ("btnGpsVolume", 27d, 60) })
@@ -243,7 +243,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job6_FileExitKeepsTheVolumeThatWasSetForTheNextStart()
+        public void FileExitKeepsTheVolumeThatWasSetForTheNextStart()
         {
             // The main form as a next start makes it, in a domain of its own (its own configuration and statics), with
             // its devices looked for in an empty folder: the volume is set with the knob, then File > Exit.
@@ -277,7 +277,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job7_FavouriteButtonAndMenuSaveTheFavourite()
+        public void FavouriteButtonAndMenuSaveTheFavourite()
         {
             var playing = NewStation("J7 Playing", 371, 1);
             var other = NewStation("J7 Other", 372, 1.5);
@@ -303,7 +303,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job8_FavouritesListLoadsAndDeletesAfterConfirmation()
+        public void FavouritesListLoadsAndDeletesAfterConfirmation()
         {
             var station = NewStation("J8 Favourite", 381, 1);
             Form.RestController.SaveFavorite(station.stationuuid, true);
@@ -330,7 +330,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job9_EditPanelAddsAndEditsAStationAndCancelLeavesIt()
+        public void EditPanelAddsAndEditsAStationAndCancelLeavesIt()
         {
             void Fill(string field, string text) => Get<TextBox>(field).Text = text;
             var here = program.Run(() => Form.GeoLocation.Latitude.Value);
@@ -374,7 +374,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job10_DeleteRemovesTheStationAfterConfirmation()
+        public void DeleteRemovesTheStationAfterConfirmation()
         {
             var station = NewStation("J10 Doomed", 401, 1);
             Refresh();
@@ -390,7 +390,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job11_ListViewModesAreSavedAndShownAtTheNextStart()
+        public void ListViewModesAreSavedAndShownAtTheNextStart()
         {
             try
             {
@@ -424,7 +424,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job12_NowPlayingPanelOpensTheStationHomepage()
+        public void NowPlayingPanelOpensTheStationHomepage()
         {
             string bin = Path.Combine(Path.GetTempPath(), "radio-test-browser");
             Directory.CreateDirectory(bin);
@@ -450,7 +450,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job13_DistanceEffectMutesAStationBeyondLineOfSight()
+        public void DistanceEffectMutesAStationBeyondLineOfSight()
         {
             // The effect on, as the settings' OK does: the setting and its worker.
             program.Run(() =>
@@ -478,7 +478,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job14_RadioStartsWithAFlightPausesWithTheSimulatorAndStopsWhenTheFlightEnds()
+        public void RadioStartsWithAFlightPausesWithTheSimulatorAndStopsWhenTheFlightEnds()
         {
             var station = NewStation("J14 Last", 441, 1);
             Play(station);
@@ -513,7 +513,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job2_StationThatCannotBeReachedIsDroppedAndNotResumed()
+        public void StationThatCannotBeReachedIsDroppedAndNotResumed()
         {
             // Nothing listens on port 5099: VLC reports an error at once.
             var refused = Form.RestController.UpdateStation(new RadioStation
@@ -536,7 +536,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job2_StationThatNeverAnswersIsDroppedAfterTheTimeout()
+        public void StationThatNeverAnswersIsDroppedAfterTheTimeout()
         {
             // A server that accepts the connection and never answers: the player stays opening.
             var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);

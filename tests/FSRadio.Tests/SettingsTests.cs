@@ -43,7 +43,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job60_SavedSettingsAreReadBackByTheNextRun()
+        public void SavedSettingsAreReadBackByTheNextRun()
         {
             RegistryFixture.Remove("Range");
             Assert.Equal(100, settings.Range);
@@ -56,7 +56,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job61_EmptyCallsignIsBuiltFromTheTailNumberPrefix()
+        public void EmptyCallsignIsBuiltFromTheTailNumberPrefix()
         {
             var form = (FSRadioMain)FormatterServices.GetUninitializedObject(typeof(FSRadioMain));
             typeof(FSRadioMain).GetProperty("TailNumberPrefix").SetValue(form, "C-");
@@ -68,7 +68,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job56_BindingIsStoredAsJsonAndClearedByNull()
+        public void BindingIsStoredAsJsonAndClearedByNull()
         {
             var binding = new JoystickBinding { DeviceType = BindingDeviceType.JoystickPov, JoystickGuid = Guid.NewGuid(), Name = "Stick", ButtonOrKey = 1, Direction = 18000 };
             settings.PlayPauseBinding = binding;
@@ -133,7 +133,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job60_OkSavesAndAppliesTheSettingsCancelDropsThem()
+        public void OkSavesAndAppliesTheSettingsCancelDropsThem()
         {
             Click("btnSettings_Click");
             Assert.True(f.Run(() => Control<GroupBox>("pnlSettings").Visible));
@@ -162,7 +162,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job61_CallsignAndEmailAreSavedUpperAndLowerCaseAndSentToTheBackend()
+        public void CallsignAndEmailAreSavedUpperAndLowerCaseAndSentToTheBackend()
         {
             Assert.True(f.WaitUntil(() => f.Form.ConnectionId != 0));
             Click("btnSettings_Click");
@@ -186,7 +186,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job62_ButtonColourIsSavedAndRecoloursTheWindowAndThePanel()
+        public void ButtonColourIsSavedAndRecoloursTheWindowAndThePanel()
         {
             var green = Color.FromArgb(255, 0, 128, 0);
             Click("btnSettings_Click");
@@ -199,7 +199,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job63_ScaleButtonsAndHotkeysChangeTheRemotePanelScale()
+        public void ScaleButtonsAndHotkeysChangeTheRemotePanelScale()
         {
             Click("btnScaleReset_Click");
             Click("btnScaleUp_Click");
@@ -229,7 +229,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job64_ApiKeysEnableTheLayersThatNeedThem()
+        public void ApiKeysEnableTheLayersThatNeedThem()
         {
             Click("btnSettings_Click");
             var clouds = Control<CheckBox>("chkOWMClouds");
@@ -290,7 +290,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job65_CloseAndMinimiseHideToTheTrayWhoseMenuOpensTheWindowAgain()
+        public void CloseAndMinimiseHideToTheTrayWhoseMenuOpensTheWindowAgain()
         {
             void SysCommand(int command) => f.Run(() =>
             {
@@ -331,7 +331,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job66_HistoryAndStatisticsListTheUsersFlightsAndOpenAgainAfterClosing()
+        public void HistoryAndStatisticsListTheUsersFlightsAndOpenAgainAfterClosing()
         {
             Assert.True(f.WaitUntil(() => f.Form.ConnectionId != 0));
             var rest = f.Form.RestController;
@@ -374,7 +374,7 @@ namespace FSRadio.Tests
         private const string UpdateCab = "TVNDRgAAAACYAAAAAAAAACwAAAAAAAAAAwEBAAIAAAAAAAAAaQAAAAEAAAAbAAAAAAAAAAAAj12HPiAAdXBkYXRlLW5vdGUudHh0AAwAAAAbAAAAAACPXYc+IAB1cGRhdGUtMi50eHQANCx9bScAJwBGU1JhZGlvIHVwZGF0ZSAxLjEgYXBwbGllZApzZWNvbmQgZmlsZQo=";
 
         [Fact]
-        public void Job67_CheckForNewVersionAsksTheBackendAndYesDownloadsTheOfferedFile()
+        public void CheckForNewVersionAsksTheBackendAndYesDownloadsTheOfferedFile()
         {
             var panel = Control<GroupBox>("pnlUpdate");
             // The silent check at start asks the backend too; a check asked while it runs is dropped.
@@ -411,7 +411,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job68_ReadMeShowsTheEmbeddedReadMeLicenseAndAboutOpen()
+        public void ReadMeShowsTheEmbeddedReadMeLicenseAndAboutOpen()
         {
             string readme = Tools.GetEmbededResource("FSRadio", "README.md");
             Assert.Contains("# FSRadio", readme);

@@ -12,7 +12,7 @@ using Xunit;
 namespace FSRadio.Tests
 {
     /// <summary>
-    /// The Spotify jobs 15-23, run through the form's own handlers against the SpotifyAPI.Web stand-in;
+    /// The Spotify jobs, run through the form's own handlers against the SpotifyAPI.Web stand-in;
     /// the service's state is read back through its Web API, as any other client would see it.
     /// </summary>
     [Collection("Program")]
@@ -83,7 +83,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job15_SignInSavesTheTokenShowsAuthorizedAndRefreshesAnExpiredToken()
+        public void SignInSavesTheTokenShowsAuthorizedAndRefreshesAnExpiredToken()
         {
             program.Call("ShowSpotify");
             // New credentials drop the session.
@@ -109,7 +109,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job15_SettingsSavedWithAnEmptyClientIdLeaveSpotifyNotConfigured()
+        public void SettingsSavedWithAnEmptyClientIdLeaveSpotifyNotConfigured()
         {
             SignIn();
             SaveCredentials(string.Empty, "fsr-secret-0001");
@@ -122,7 +122,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job15_TheSignInViewShowsOnlyAfterFiveSecondsOfSigningInAndHidesWhenItEnds()
+        public void TheSignInViewShowsOnlyAfterFiveSecondsOfSigningInAndHidesWhenItEnds()
         {
             SignIn();
             var field = (Func<string, System.Reflection.FieldInfo>)(name => typeof(FSRadioMain).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic));
@@ -152,7 +152,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job16_PlayPauseNextPreviousAndSeekDriveThePlayer()
+        public void PlayPauseNextPreviousAndSeekDriveThePlayer()
         {
             var service = SignIn();
             PlayAlbum(service, Album);
@@ -182,7 +182,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job17_ShuffleAndRepeatButtonsSetThePlayer()
+        public void ShuffleAndRepeatButtonsSetThePlayer()
         {
             var service = SignIn();
             PlayAlbum(service, Album);
@@ -202,7 +202,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job18_LikeButtonSavesAndRemovesTheCurrentTrack()
+        public void LikeButtonSavesAndRemovesTheCurrentTrack()
         {
             var service = SignIn();
             PlayAlbum(service, Album);
@@ -217,7 +217,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job19_TheMonitorShowsTheTrackOutsideAFlightAndHonoursRetryAfter()
+        public void TheMonitorShowsTheTrackOutsideAFlightAndHonoursRetryAfter()
         {
             var service = SignIn();
             Assert.Equal(0, program.Run(() => Form.FlightId));
@@ -242,7 +242,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job20_LibraryRowsPlayFollowAndRefresh()
+        public void LibraryRowsPlayFollowAndRefresh()
         {
             var service = SignIn();
             program.Call("btnRefreshPlaylists_Click", null, EventArgs.Empty);
@@ -295,7 +295,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job21_SearchListsRowsByTypePlaysAndSaves()
+        public void SearchListsRowsByTypePlaysAndSaves()
         {
             var service = SignIn();
             var items = Control<FlowLayoutPanel>("pnlSearchItems");
@@ -339,7 +339,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job22_QueueShowsTheContextAndPlaysAndLikesItsRows()
+        public void QueueShowsTheContextAndPlaysAndLikesItsRows()
         {
             var service = SignIn();
             var playlist = service.GetPlaylist(Playlist);
@@ -369,7 +369,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job23_DoubleClickingADeviceTransfersPlayback()
+        public void DoubleClickingADeviceTransfersPlayback()
         {
             var service = SignIn();
             PlayAlbum(service, Album);

@@ -12,7 +12,7 @@ using Xunit;
 namespace FSRadio.Tests
 {
     /// <summary>
-    /// The simulator, flight and traffic jobs (42 to 53) on the running program, with the simulator stand-in
+    /// The simulator, flight and traffic jobs on the running program, with the simulator stand-in
     /// started on a copy of its sample scenario (user aircraft over Seattle, two AI aircraft).
     /// </summary>
     [Collection("Program")]
@@ -95,7 +95,7 @@ namespace FSRadio.Tests
             program.Run(() => Get<FlickerFreeListBox>("lstActiveFlights").Items.FirstOrDefault(i => string.Equals(i.Callsign, callsign, StringComparison.OrdinalIgnoreCase) && i.AircraftType == type));
 
         [Fact]
-        public void Job45_FlightShareCopyKeepsCallsignAsIdAndPosition()
+        public void FlightShareCopyKeepsCallsignAsIdAndPosition()
         {
             var copy = new FlightShareAircraft2(new FlightShareAircraft { Callsign = "DLH4AB", Latitude = 50.1, Longitude = 8.6, Heading = 270, Altitude = 35000 });
             Assert.Equal("DLH4AB", copy.Id);
@@ -106,7 +106,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job46_VatSimCopyKeepsClientIdAsId()
+        public void VatSimCopyKeepsClientIdAsId()
         {
             var copy = new VatSimAircraft2(new VatSimAircraft { ClientId = 1234567, Callsign = "BAW12", Latitude = 51.5, GroundSpeed = 450 });
             Assert.Equal("1234567", copy.Id);
@@ -116,7 +116,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job42_OtherPilotsFlightIsListedAndFollowedFromTheList()
+        public void OtherPilotsFlightIsListedAndFollowedFromTheList()
         {
             // Flight 1 of the backend's data is another user's (N737SK), playing a station.
             Assert.True(program.WaitUntil(() => Item("N737SK", AircraftType.FSRadioAircraft) != null), "the other pilot's flight is not listed");
@@ -132,7 +132,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job43_AnotherPilotsStationCanBePlayedAndViewedFromItsMarker()
+        public void AnotherPilotsStationCanBePlayedAndViewedFromItsMarker()
         {
             Assert.True(program.WaitUntil(() => program.Form.ActiveFlights.ContainsKey(1)));
             var menu = program.Run(() =>
@@ -145,7 +145,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job44_AiTrafficFromTheSimulatorIsListedAndMoves()
+        public void AiTrafficFromTheSimulatorIsListedAndMoves()
         {
             Assert.True(program.WaitUntil(() => program.Form.AiTraffic.TryGetValue("101", out var ai) && ai.FriendlyName == "Boeing 737-800" && Item("ASA123", AircraftType.AiAircraft) != null, 30000), "no AI traffic");
 
@@ -156,7 +156,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job45_FlightShareTrafficForAdminsSkipsOwnPilot()
+        public void FlightShareTrafficForAdminsSkipsOwnPilot()
         {
             using (var key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\FlightShare"))
             {
@@ -184,7 +184,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job46_VatSimTrafficForAdminsSkipsOwnVatSimId()
+        public void VatSimTrafficForAdminsSkipsOwnVatSimId()
         {
             program.Run(() => program.Form.User.IsAdmin = true);
             program.Call("btnSettings_Click", null, EventArgs.Empty);
@@ -211,7 +211,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job47_NewMessagesShowNewMailWhichOpensTheConversation()
+        public void NewMessagesShowNewMailWhichOpensTheConversation()
         {
             // The backend holds two unread messages from N737SK to this user.
             var userId = program.Run(() => program.Form.Settings.UserId);
@@ -233,7 +233,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job48_SimulatorIsFoundAndItsQuittingNoticed()
+        public void SimulatorIsFoundAndItsQuittingNoticed()
         {
             Assert.True(program.WaitUntil(() => program.Form.IsConnected && Text("lblFlightSimStatus") == "Connected", 30000), "not connected");
             WaitForFlight();
@@ -248,7 +248,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job49_FlightIsLoggedAndEndsOnBatteryCrashAndQuit()
+        public void FlightIsLoggedAndEndsOnBatteryCrashAndQuit()
         {
             WaitForFlight();
             int flightId = program.Form.FlightId, connectionId = Get<int>("ConnectionId");
@@ -278,7 +278,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job50_CockpitReadoutFollowsTheScenario()
+        public void CockpitReadoutFollowsTheScenario()
         {
             WaitForFlight();
             Assert.True(program.WaitUntil(() => Text("lblCom1") == "122.800" && Text("lblCom2") == "118.300" && Text("lblXpdr") == "1200"), "readout not shown");
@@ -306,7 +306,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job51_UserIsLocatedAndRegisteredAtStart()
+        public void UserIsLocatedAndRegisteredAtStart()
         {
             Assert.True(program.WaitUntil(() => Get<int>("ConnectionId") != 0 && program.Form.User != null), "not registered");
             Assert.Contains(program.BackendCalls("location"), c => c.Contains("\"tailprefix\":\"N\""));
@@ -315,7 +315,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job52_KeepAliveEveryFiveSeconds()
+        public void KeepAliveEveryFiveSeconds()
         {
             string call = $"users/keepalive {{\"ConnectionId\":{Get<int>("ConnectionId")}}} -> true";
             int before = program.BackendCalls("users/keepalive").Count(c => c == call);
@@ -324,7 +324,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job53_StartWhenMsfsStartsAddsAndRemovesTheAddOn()
+        public void StartWhenMsfsStartsAddsAndRemovesTheAddOn()
         {
             // An installed Steam edition: its exe.xml lives in the application data folder.
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Microsoft Flight Simulator");

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace FSRadio.Tests
 {
-    /// <summary>The weather panel HTML (job 38) and the spoken weather (job 40).</summary>
+    /// <summary>The weather panel HTML and the spoken weather.</summary>
     [Collection("Program")]
     public class WeatherTests : IClassFixture<RegistryFixture>
     {
@@ -21,7 +21,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job38_MetarPanelEncodesTextsAndSizesTheValueColumn()
+        public void MetarPanelEncodesTextsAndSizesTheValueColumn()
         {
             var metar = new Metar
             {
@@ -44,7 +44,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job38_WeatherReportPanelShowsOnlyRainAmountsAboveZero()
+        public void WeatherReportPanelShowsOnlyRainAmountsAboveZero()
         {
             var report = new WeatherReport
             {
@@ -62,7 +62,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job40_SpeechPrefersTheMetarAndPausesAfterWinds()
+        public void SpeechPrefersTheMetarAndPausesAfterWinds()
         {
             var result = new WeatherResult
             {
@@ -75,7 +75,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job40_WeatherReportSpeechSaysCloudsOnce()
+        public void WeatherReportSpeechSaysCloudsOnce()
         {
             var report = new WeatherReport
             {
@@ -90,7 +90,7 @@ namespace FSRadio.Tests
         }
     }
 
-    /// <summary>Jobs 38 to 41 through the running program, with the backend stand-in's sample reports.</summary>
+    /// <summary>The weather jobs through the running program, with the backend stand-in's sample reports.</summary>
     [Collection("Program")]
     public class WeatherProgramTests
     {
@@ -136,7 +136,7 @@ namespace FSRadio.Tests
         private static string Post(string query) => new WebClient().UploadString("http://127.0.0.1:2112/radio-control.html?" + query, string.Empty);
 
         [Fact]
-        public void Job38_WeatherButtonShowsTheNearestMetarAndTheHotkeyHidesIt()
+        public void WeatherButtonShowsTheNearestMetarAndTheHotkeyHidesIt()
         {
             program.Run(() =>
             {
@@ -162,7 +162,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job38_WithoutAKeyOrTokenThePanelAsksForOne()
+        public void WithoutAKeyOrTokenThePanelAsksForOne()
         {
             program.Form.Settings.AviationWeatherAPIToken = string.Empty;
             AssertPanelShows("Setup Open Weather Maps API or Aviation Weather API in the FSRadio Settings", () => program.Call("ShowWeather", new LatLong(47.45, -122.31)));
@@ -170,7 +170,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job39_MapMenuAndSearchResultShowTheWeatherThere()
+        public void MapMenuAndSearchResultShowTheWeatherThere()
         {
             program.Call("gMapControl1_OnMapClick", new PointLatLng(51.4, -0.4), new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
             AssertPanelShows("text=London+Heathrow+Airport&", () => program.Run(() =>
@@ -191,7 +191,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job40_ReportIsSpokenWhenTextToSpeechIsOnAndStopsOnPanelChange()
+        public void ReportIsSpokenWhenTextToSpeechIsOnAndStopsOnPanelChange()
         {
             var answer = JObject.Parse(Post("action=metar&lat=51.47&lng=-0.45&width=600&play=true"));
             Assert.Equal("Metar", (string)answer["Type"]);
@@ -212,7 +212,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job41_SimulatorWindAndTemperatureGoToTheMarkersAndTheWeatherEvent()
+        public void SimulatorWindAndTemperatureGoToTheMarkersAndTheWeatherEvent()
         {
             Assert.True(program.WaitUntil(() => program.Form.ConnectionId != 0));
             var data = new FLIGHT_DATA

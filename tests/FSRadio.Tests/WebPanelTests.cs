@@ -11,7 +11,7 @@ using Xunit;
 namespace FSRadio.Tests
 {
     /// <summary>
-    /// The remote panel (job 58) and its push socket (job 59), as the running program serves them on
+    /// The remote panel and its push socket, as the running program serves them on
     /// 127.0.0.1:2112 and ws://127.0.0.1:2113/.
     /// </summary>
     [Collection("Program")]
@@ -38,7 +38,7 @@ namespace FSRadio.Tests
         private static JToken Control(string query) => JToken.Parse(Request("/radio-control.html?" + query, true).Text);
 
         [Fact]
-        public void Job58_ThePanelPagesScriptsAndImagesAreServedFilledIn()
+        public void ThePanelPagesScriptsAndImagesAreServedFilledIn()
         {
             var index = Request("/index.html");
             Assert.StartsWith("text/html", index.Type);
@@ -71,7 +71,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job58_RadioControlActionsAnswerWithTheJsonTheControllerBuilds()
+        public void RadioControlActionsAnswerWithTheJsonTheControllerBuilds()
         {
             var stations = (JArray)Control("action=getstations");
             Assert.NotEmpty(stations);
@@ -104,7 +104,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job58_OnlyAnAdminGetsTheTrafficTogglesAndTheirScripts()
+        public void OnlyAnAdminGetsTheTrafficTogglesAndTheirScripts()
         {
             try
             {
@@ -166,7 +166,7 @@ namespace FSRadio.Tests
         }
 
         [Fact]
-        public void Job59_ASocketClientGetsTheSnapshotAndItsMessagesChangeTheProgram()
+        public void ASocketClientGetsTheSnapshotAndItsMessagesChangeTheProgram()
         {
             using (var panel = Connect())
             using (var other = Connect())
