@@ -193,10 +193,10 @@ namespace FSRadio
 
         /// <summary>
         /// Builds an HTML table in which every text is drawn as an image by the local endpoint on
-        /// port 2112, in AppSettings.ButtonColor. Returns an empty string when info is null. When
-        /// width is above 0, the label and value rows get width 294 if fullHtml is set and width
-        /// minus 294 otherwise (800 gives 506). The title, summary and raw rows always get the full
-        /// width.
+        /// port FSRadioMain.ServerPort, in AppSettings.ButtonColor. Returns an empty string when
+        /// info is null. When width is above 0, the label and value rows get width 294 if fullHtml
+        /// is set and width minus 294 otherwise (800 gives 506). The title, summary and raw rows
+        /// always get the full width.
         /// </summary>
         public string ToString(bool fullHtml, int width)
         {
@@ -205,10 +205,9 @@ namespace FSRadio
             if (this.info != null)
             {
                 // Each text is URL-encoded so that spaces, ampersands and other reserved
-                // characters stay inside the text parameter. Port 2112 is written out in every URL
-                // of this method, so changing it means changing all of them.
+                // characters stay inside the text parameter.
                 output = string.Format("<table style=\"max-width: 100%;\"><tr><td colspan=\"2\" align=\"center\" style=\"text-align: center;\"><img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=18pt&bold=true&center=true{3}\" /></td></tr>",
-                                            2112,
+                                            FSRadioMain.ServerPort,
                                             HttpUtility.UrlEncode(this.info.name),
                                             HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)),
                                             width > 0 ? string.Format("&width={0}", width) : string.Empty);
@@ -219,15 +218,15 @@ namespace FSRadio
                 // The icon name becomes a .png file name on the same endpoint. With no icon, this
                 // column shows only the temperature.
                 if (!string.IsNullOrEmpty(this.icon))
-                    output += string.Format("<img width=\"100\" src=\"http://127.0.0.1:{0}/getIcon.html?name={1}.png\" /><br />", 2112, this.icon);
+                    output += string.Format("<img width=\"100\" src=\"http://127.0.0.1:{0}/getIcon.html?name={1}.png\" /><br />", FSRadioMain.ServerPort, this.icon);
 
                 // The translated temperature text is used when present. Otherwise both temperature
                 // and units must be set: 6.1 with unit C gives 6&deg;C, and the ampersand of the
                 // entity is encoded along with the rest of the text.
                 if (this.translate != null && !string.IsNullOrEmpty(this.translate.temperature))
-                    output += string.Format("<img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=18pt\" />", 2112, HttpUtility.UrlEncode(this.translate.temperature), HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)));
+                    output += string.Format("<img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=18pt\" />", FSRadioMain.ServerPort, HttpUtility.UrlEncode(this.translate.temperature), HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)));
                 else if (this.temperature != null && this.units != null)
-                    output += string.Format("<img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=18pt\" />", 2112, HttpUtility.UrlEncode(string.Format("{0:N0}&deg;{1}", this.temperature.value, this.units.temperature)), HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)));
+                    output += string.Format("<img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=18pt\" />", FSRadioMain.ServerPort, HttpUtility.UrlEncode(string.Format("{0:N0}&deg;{1}", this.temperature.value, this.units.temperature)), HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)));
 
                 output += "</td>";
 
@@ -240,7 +239,7 @@ namespace FSRadio
 
                 // Column 2, row 1: time
                 output += string.Format("<tr><td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{0}/getText.html?text={4}&color={2}&size=12pt&bold=true\" /></td><td valign=\"top\"><img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=12pt{3}\" /></td></tr>", 
-                                            2112,
+                                            FSRadioMain.ServerPort,
                                             HttpUtility.UrlEncode(string.Format("{0} Z", this.time.dt.ToString("yyyy-MM-dd HH:mm"))),
                                             HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)),
                                             width > 0 ? string.Format("&width={0}", (fullHtml ? 294 : (width - 294))) : string.Empty,
@@ -254,7 +253,7 @@ namespace FSRadio
                 {
                     if (! string.IsNullOrEmpty(this.translate.clouds))
                         output += string.Format("<tr><td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{0}/getText.html?text={4}&color={2}&size=12pt&bold=true\" /></td><td valign=\"top\"><img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=12pt{3}\" /></td></tr>",
-                                                2112,
+                                                FSRadioMain.ServerPort,
                                                 HttpUtility.UrlEncode(this.translate.clouds),
                                                 HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)),
                                                 width > 0 ? string.Format("&width={0}", (fullHtml ? 294 : (width - 294))) : string.Empty,
@@ -262,7 +261,7 @@ namespace FSRadio
 
                     if (! string.IsNullOrEmpty(this.translate.visibility))
                         output += string.Format("<tr><td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{0}/getText.html?text={4}&color={2}&size=12pt&bold=true\" /></td><td valign=\"top\"><img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=12pt{3}\" /></td></tr>",
-                                                2112,
+                                                FSRadioMain.ServerPort,
                                                 HttpUtility.UrlEncode(this.translate.visibility),
                                                 HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)),
                                                 width > 0 ? string.Format("&width={0}", (fullHtml ? 294 : (width - 294))) : string.Empty,
@@ -270,7 +269,7 @@ namespace FSRadio
 
                     if (! string.IsNullOrEmpty(this.translate.altimeter))
                         output += string.Format("<tr><td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{0}/getText.html?text={4}&color={2}&size=12pt&bold=true\" /></td><td valign=\"top\"><img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=12pt{3}\" /></td></tr>",
-                                                2112,
+                                                FSRadioMain.ServerPort,
                                                 HttpUtility.UrlEncode(this.translate.altimeter),
                                                 HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)),
                                                 width > 0 ? string.Format("&width={0}", (fullHtml ? 294 : (width - 294))) : string.Empty,
@@ -278,7 +277,7 @@ namespace FSRadio
 
                     if (!string.IsNullOrEmpty(this.translate.dewpoint))
                         output += string.Format("<tr><td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{0}/getText.html?text={4}&color={2}&size=12pt&bold=true\" /></td><td valign=\"top\"><img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=12pt{3}\" /></td></tr>",
-                                                2112,
+                                                FSRadioMain.ServerPort,
                                                 HttpUtility.UrlEncode(this.translate.dewpoint),
                                                 HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)),
                                                 width > 0 ? string.Format("&width={0}", (fullHtml ? 294 : (width - 294))) : string.Empty,
@@ -287,7 +286,7 @@ namespace FSRadio
 
                 // Column 2: humidity
                 output += string.Format("<tr><td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{0}/getText.html?text={4}&color={2}&size=12pt&bold=true\" /></td><td valign=\"top\"><img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=12pt{3}\" /></td></tr>",
-                                            2112,
+                                            FSRadioMain.ServerPort,
                                             HttpUtility.UrlEncode(string.Format("{0:N0}%", (this.relative_humidity * 100))),
                                             HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)),
                                             width > 0 ? string.Format("&width={0}", (fullHtml ? 294 : (width - 294))) : string.Empty,
@@ -299,7 +298,7 @@ namespace FSRadio
                 // from the other rows.
                 if (this.translate != null && ! string.IsNullOrEmpty(this.translate.wind))
                     output += string.Format("<tr><td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{0}/getText.html?text={5}&color={1}&size=12pt&bold=true\" /></td><td valign=\"top\"><table cellpadding=\"0\" cellspacing=\"0\"><tr><td><img src=\"http://127.0.0.1:{0}/getIcon.html?name=arrow.png&color={1}\" style=\"transform: rotate({2}deg);\" /></td><td><img src=\"http://127.0.0.1:{0}/getText.html?text={3}&color={1}&size=12pt{4}\" /></td></tr></table></td></tr>",
-                                            2112,
+                                            FSRadioMain.ServerPort,
                                             HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)),
                                             this.ValidRotation(this.wind_direction.value - 180),
                                             HttpUtility.UrlEncode(this.translate.wind),
@@ -315,14 +314,14 @@ namespace FSRadio
 
                 // Row 2: summary
                 output += string.Format("<tr><td colspan=\"2\" style=\"width: 100%;\"><img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=12pt{3}\" /></td></tr>",
-                                            2112,
+                                            FSRadioMain.ServerPort,
                                             HttpUtility.UrlEncode(this.summary),
                                             HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)),
                                             width > 0 ? string.Format("&width={0}", width) : string.Empty);
 
                 // Row 3: Raw METAR
                 output += string.Format("<tr><td colspan=\"2\" style=\"padding-top: 20px;\"><img src=\"http://127.0.0.1:{0}/getText.html?text={1}&color={2}&size=12pt{3}\" /></td></tr>",
-                                            2112,
+                                            FSRadioMain.ServerPort,
                                             HttpUtility.UrlEncode(this.raw),
                                             HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor)),
                                             width > 0 ? string.Format("&width={0}", width) : string.Empty);
