@@ -171,7 +171,7 @@ namespace FSRadio {
 
 							double distance;
 							
-							distance = Tools.DistanceBetween(flightData.PLANE_LATITUDE, flightData.PLANE_LONGITUDE, waypointsOverlay.Markers[0].Position.Lat, waypointsOverlay.Markers[0].Position.Lng, DistanceUnit.NauticalMiles); ;
+							distance = Tools.DistanceBetween(flightData.PLANE_LATITUDE, flightData.PLANE_LONGITUDE, waypointsOverlay.Markers[0].Position.Lat, waypointsOverlay.Markers[0].Position.Lng, DistanceUnit.NauticalMiles);
 							
 							// N0 rounds for display. Example: 271.6° and 12.4 NM show as "272°"
 							// and "12 NM".

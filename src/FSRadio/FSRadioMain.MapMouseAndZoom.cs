@@ -408,7 +408,7 @@ namespace FSRadio {
             {
                 try
                 {
-                    Invoke(new DoubleBoolPropertySetDelegate(SetZoom), new object[] { zoom, sendNotification }); ;
+                    Invoke(new DoubleBoolPropertySetDelegate(SetZoom), new object[] { zoom, sendNotification });
                 }
                 catch (Exception ex)
                 {

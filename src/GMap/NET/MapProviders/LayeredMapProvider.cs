@@ -118,9 +118,9 @@ namespace GMap.NET.MapProviders
             _overlays = overlays.ToArray();
         }
 
-        static void AddIf(List<GMapProvider> overlays, bool flag, GMapProvider layer, string key)
+        static void AddIf(List<GMapProvider> overlays, bool shown, GMapProvider layer, string key)
         {
-            if (flag && !string.IsNullOrEmpty(key))
+            if (shown && !string.IsNullOrEmpty(key))
             {
                 overlays.Add(layer);
             }
