@@ -301,7 +301,7 @@ namespace FSRadio
                 // restart it.
                 if (lstRadio.Items[index].Selected == false)
                 {
-                    RadioStation tunedRadio = ((RadioListViewItem)((object)lstRadio.Items[index])).RadioStation;
+                    RadioStation tunedRadio = ((RadioListViewItem)lstRadio.Items[index]).RadioStation;
                     if (tunedRadio != null)
                     {
                         // Moves the knob without raising its rotation event, so the knob handler
@@ -350,7 +350,7 @@ namespace FSRadio
 
             if (newIndex < lstRadio.Items.Count)
             {
-                RadioStation tunedRadio = ((RadioListViewItem)((object)lstRadio.Items[newIndex])).RadioStation;
+                RadioStation tunedRadio = ((RadioListViewItem)lstRadio.Items[newIndex]).RadioStation;
                 if (tunedRadio != null)
                 {
                     lstRadio.Items[newIndex].Selected = true;
@@ -470,8 +470,8 @@ namespace FSRadio
 
         private void lstPlaylists_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            var playlist = ((SpotifyListViewItem)(object)lstPlaylists.SelectedItems[0]).SpotifyItem;
-            var itemType = ((SpotifyListViewItem)(object)lstPlaylists.SelectedItems[0]).SpotifyItemType;
+            var playlist = ((SpotifyListViewItem)lstPlaylists.SelectedItems[0]).SpotifyItem;
+            var itemType = ((SpotifyListViewItem)lstPlaylists.SelectedItems[0]).SpotifyItemType;
 
             switch (itemType)
             {
@@ -542,7 +542,7 @@ namespace FSRadio
             {
                 e.Handled = true;
                 e.SuppressKeyPress = true;
-                this.ShowPlaylistsContextMenu(((SpotifyListViewItem)(object)lstPlaylists.FocusedItem).SpotifyItem);
+                this.ShowPlaylistsContextMenu(((SpotifyListViewItem)lstPlaylists.FocusedItem).SpotifyItem);
             }
         }
 
@@ -557,12 +557,12 @@ namespace FSRadio
                 var item = (SpotifyListViewItem)hit.Item;
                 if (item != null && item.SpotifyItemType == SpotifyItemType.Playlist)
                 {
-                    SimplePlaylist playlist = hit.Location == ListViewHitTestLocations.None ? null : (SimplePlaylist)(object)((SpotifyListViewItem)(object)hit.Item).SpotifyItem;
+                    SimplePlaylist playlist = hit.Location == ListViewHitTestLocations.None ? null : (SimplePlaylist)((SpotifyListViewItem)hit.Item).SpotifyItem;
                     this.ShowPlaylistsContextMenu(playlist);
                 }
                 else if (item != null && item.SpotifyItemType == SpotifyItemType.Album)
                 {
-                    FullAlbum album = hit.Location == ListViewHitTestLocations.None ? null : (FullAlbum)(object)((SpotifyListViewItem)(object)hit.Item).SpotifyItem;
+                    FullAlbum album = hit.Location == ListViewHitTestLocations.None ? null : (FullAlbum)((SpotifyListViewItem)hit.Item).SpotifyItem;
                     this.ShowPlaylistsContextMenu(album);
                 }else if (item != null && item.SpotifyItemType == SpotifyItemType.Liked)
                 {

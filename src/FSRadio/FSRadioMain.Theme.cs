@@ -210,7 +210,7 @@ namespace FSRadio
                     // The provider is unchanged, so only overlays were toggled. Its overlays are
                     // refreshed first, then the tiles are reloaded so they are drawn with the new
                     // overlay set.
-                    OverlayProvider provider = (object)gMapControl1.MapProvider as OverlayProvider;
+                    OverlayProvider provider = gMapControl1.MapProvider as OverlayProvider;
 
                     if (provider != null)
                     {
