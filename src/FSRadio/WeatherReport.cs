@@ -189,23 +189,23 @@ namespace FSRadio
             // ColorTranslator.ToHtml can return "#RRGGBB". Unencoded, the '#' would end the query
             // and drop the remaining parameters.
             var color = HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor));
-            // All text is drawn as images by the local server on port 2112. Each value therefore
-            // goes into a getText.html query and must be URL-encoded.
+            // All text is drawn as images by the local server on FSRadioMain.ServerPort. Each value
+            // therefore goes into a getText.html query and must be URL-encoded.
             _return = $"<table style=\"max-width: 100%;\">" +
                         $"<tr>" +
-                        $"<td colspan=\"2\" align=\"center\" style=\"text-align: center;\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode(name)}&color={color}&size=18pt&bold=true&center=true{(width > 0 ? "&width=" + width.ToString() : string.Empty)}\" /></td>" +
+                        $"<td colspan=\"2\" align=\"center\" style=\"text-align: center;\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode(name)}&color={color}&size=18pt&bold=true&center=true{(width > 0 ? "&width=" + width.ToString() : string.Empty)}\" /></td>" +
                         $"</tr>";
             _return += $"<tr>";
             _return += $"<td align=\"center\" style=\"width: 150px; font-size: 18pt;\">";
             if (this.weather != null && !string.IsNullOrEmpty(weather.icon))
             {
-                _return += $"<img width=\"100\" src=\"http://127.0.0.1:2112/getIcon.html?name={weather.icon}.png\" /><br />";
+                _return += $"<img width=\"100\" src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getIcon.html?name={weather.icon}.png\" /><br />";
             }
             if (main != null)
             {
                 // The degree entity is encoded with the text, so its '&' does not start a new
                 // query parameter.
-                _return += $"<img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode($"{main.temp:N0}&deg;{(AppSettings.AltitudeScale == "Feet" ? "F" : "C")}")}&color={HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor))}&size=18pt\" />";
+                _return += $"<img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode($"{main.temp:N0}&deg;{(AppSettings.AltitudeScale == "Feet" ? "F" : "C")}")}&color={HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor))}&size=18pt\" />";
             }
             _return += $"</td>";
             _return += $"<td style=\"padding-left: 20px; width: calc(100% - 180px);\">";
@@ -213,41 +213,41 @@ namespace FSRadio
             // The time row shows createTime, not the report's dt field. Value cells get width 294
             // in full HTML, or width - 294 otherwise, and only when width > 0.
             _return = _return + $"<tr>" +
-                    $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("Time:")}&color={color}&size=12pt&bold=true\" /></td>" +
-                    $"<td valign=\"top\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode($"{createTime.ToString("yyyy-MM-dd HH:mm")} Z")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
+                    $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("Time:")}&color={color}&size=12pt&bold=true\" /></td>" +
+                    $"<td valign=\"top\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode($"{createTime.ToString("yyyy-MM-dd HH:mm")} Z")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
                     $"</tr>";
             if (clouds != null)
             {
                 _return = _return + $"<tr>" +
-                        $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("Clouds:")}&color={color}&size=12pt&bold=true\" /></td>" +
-                        $"<td valign=\"top\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode($"{clouds.all}%")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
+                        $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("Clouds:")}&color={color}&size=12pt&bold=true\" /></td>" +
+                        $"<td valign=\"top\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode($"{clouds.all}%")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
                         $"</tr>";
             }
             if (main != null)
             {
                 _return = _return + $"<tr>" +
-                        $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("Altimeter:")}&color={color}&size=12pt&bold=true\" /></td>" +
-                        $"<td valign=\"top\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode($"{main.pressure / 33.86389:N2} inHg ({main.pressure} hPa)")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
+                        $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("Altimeter:")}&color={color}&size=12pt&bold=true\" /></td>" +
+                        $"<td valign=\"top\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode($"{main.pressure / 33.86389:N2} inHg ({main.pressure} hPa)")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
                         $"</tr>";
                 _return = _return + $"<tr>" +
-                        $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("Relative Humidity:")}&color={color}&size=12pt&bold=true\" /></td>" +
-                        $"<td valign=\"top\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode($"{main.humidity}%")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
+                        $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("Relative Humidity:")}&color={color}&size=12pt&bold=true\" /></td>" +
+                        $"<td valign=\"top\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode($"{main.humidity}%")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
                         $"</tr>";
             }
             // Same truncation as in Speech. Example: 10500 m shows "6sm (10km)".
             _return = _return + $"<tr>" +
-                        $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("Visibility:")}&color={color}&size=12pt&bold=true\" /></td>" +
-                        $"<td valign=\"top\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode($"{visibility / 1000 / 1.609344:N0}sm ({visibility / 1000:N0}km)")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
+                        $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("Visibility:")}&color={color}&size=12pt&bold=true\" /></td>" +
+                        $"<td valign=\"top\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode($"{visibility / 1000 / 1.609344:N0}sm ({visibility / 1000:N0}km)")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
                         $"</tr>";
             if (wind != null)
             {
                 _return = _return + $"<tr>" +
-                            $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("Winds:")}&color={color}&size=12pt&bold=true\" /></td>" +
+                            $"<td valign=\"top\" align=\"right\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("Winds:")}&color={color}&size=12pt&bold=true\" /></td>" +
                             $"<td valign=\"top\">" +
                                 $"<table>" +
                                     $"<tr>" +
-                                        $"<td><img src=\"http://127.0.0.1:2112/getIcon.html?name=arrow.png&color={color}\" style=\"transform: rotate({ValidRotation(wind.deg - 180)}deg);\" /></td>" +
-                                        $"<td><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode($"{Tools.GetHeadingText(wind.deg)}-{wind.deg} at {wind.speed:N0}{(AppSettings.AltitudeScale == "Feet" ? "mph" : "m/s")}{(wind.gust > 0 ? $" gusting to {wind.gust:N0}{(AppSettings.AltitudeScale == "Feet" ? "mph" : "m/s")}" : string.Empty)}")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
+                                        $"<td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getIcon.html?name=arrow.png&color={color}\" style=\"transform: rotate({ValidRotation(wind.deg - 180)}deg);\" /></td>" +
+                                        $"<td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode($"{Tools.GetHeadingText(wind.deg)}-{wind.deg} at {wind.speed:N0}{(AppSettings.AltitudeScale == "Feet" ? "mph" : "m/s")}{(wind.gust > 0 ? $" gusting to {wind.gust:N0}{(AppSettings.AltitudeScale == "Feet" ? "mph" : "m/s")}" : string.Empty)}")}&color={color}&size=12pt{(width > 0 ? $"&width={(fullHtml ? 294 : width - 294)}" : string.Empty)}\" /></td>" +
                                     $"</tr>" +
                                 $"</table>" +
                             $"</td>" +
@@ -262,19 +262,19 @@ namespace FSRadio
             if (rain != null)
             {
                 _return += $"<tr>" +
-                    $"<td colspan=\"2\" style=\"padding-left: 20px\"><table><tr><td><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("Rain:")}&color={color}&size=12pt&bold=true\" /></td><td><table>";
+                    $"<td colspan=\"2\" style=\"padding-left: 20px\"><table><tr><td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("Rain:")}&color={color}&size=12pt&bold=true\" /></td><td><table>";
                 if (rain._1h > 0)
                 {
                     _return = _return + $"<tr>" +
-                        $"<td><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("1H")}&color={color}&size=12pt&bold=true\" /></td>" +
-                        $"<td><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode($"{rain._1h:N1}{(AppSettings.AltitudeScale == "Feet" ? "in" : "cm")}")}&color={color}&size=12pt\" /></td>" +
+                        $"<td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("1H")}&color={color}&size=12pt&bold=true\" /></td>" +
+                        $"<td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode($"{rain._1h:N1}{(AppSettings.AltitudeScale == "Feet" ? "in" : "cm")}")}&color={color}&size=12pt\" /></td>" +
                         $"</tr>";
                 }
                 if (rain._3h > 0)
                 {
                     _return = _return + $"<tr>" +
-                        $"<td><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("3H")}&color={color}&size=12pt&bold=true\" /></td>" +
-                        $"<td><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode($"{rain._3h:N1}{(AppSettings.AltitudeScale == "Feet" ? "in" : "cm")}")}&color={color}&size=12pt\" /></td>" +
+                        $"<td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("3H")}&color={color}&size=12pt&bold=true\" /></td>" +
+                        $"<td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode($"{rain._3h:N1}{(AppSettings.AltitudeScale == "Feet" ? "in" : "cm")}")}&color={color}&size=12pt\" /></td>" +
                         $"</tr>";
                 }
                 _return += $"</table></td></tr></table></td></tr>";
@@ -283,19 +283,19 @@ namespace FSRadio
             if (snow != null)
             {
                 _return += $"<tr>" +
-                    $"<td colspan=\"2\" style=\"padding-left: 20px\"><table><tr><td><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("Snow:")}&color={color}&size=12pt&bold=true\" /></td><td><table>";
+                    $"<td colspan=\"2\" style=\"padding-left: 20px\"><table><tr><td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("Snow:")}&color={color}&size=12pt&bold=true\" /></td><td><table>";
                 if (snow._1h > 0)
                 {
                     _return = _return + $"<tr>" +
-                        $"<td><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("1H")}&color={color}&size=12pt&bold=true\" /></td>" +
-                        $"<td><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode($"{snow._1h:N1}{(AppSettings.AltitudeScale == "Feet" ? "in" : "cm")}")}&color={color}&size=12pt\" /></td>" +
+                        $"<td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("1H")}&color={color}&size=12pt&bold=true\" /></td>" +
+                        $"<td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode($"{snow._1h:N1}{(AppSettings.AltitudeScale == "Feet" ? "in" : "cm")}")}&color={color}&size=12pt\" /></td>" +
                         $"</tr>";
                 }
                 if (snow._3h > 0)
                 {
                     _return = _return + $"<tr>" +
-                        $"<td><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode("3H")}&color={color}&size=12pt&bold=true\" /></td>" +
-                        $"<td><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode($"{snow._3h:N1}{(AppSettings.AltitudeScale == "Feet" ? "in" : "cm")}")}&color={color}&size=12pt\" /></td>" +
+                        $"<td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode("3H")}&color={color}&size=12pt&bold=true\" /></td>" +
+                        $"<td><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode($"{snow._3h:N1}{(AppSettings.AltitudeScale == "Feet" ? "in" : "cm")}")}&color={color}&size=12pt\" /></td>" +
                         $"</tr>";
                 }
                 _return += $"</table></td></tr></table></td></tr>";
@@ -337,7 +337,7 @@ namespace FSRadio
                 speech += $"{clouds.all}% Cloudiness";
             }
             _return += $"<tr>" +
-                        $"<td colspan=\"2\" style=\"width: 100%;\"><img src=\"http://127.0.0.1:2112/getText.html?text={HttpUtility.UrlEncode(speech)}&color={HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor))}&size=12pt{(width > 0 ? "&width=" + width.ToString() : string.Empty)}\" /></td>" +
+                        $"<td colspan=\"2\" style=\"width: 100%;\"><img src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getText.html?text={HttpUtility.UrlEncode(speech)}&color={HttpUtility.UrlEncode(ColorTranslator.ToHtml(AppSettings.ButtonColor))}&size=12pt{(width > 0 ? "&width=" + width.ToString() : string.Empty)}\" /></td>" +
                         $"</tr>";
             _return += $"</table>";
             return _return;
