@@ -35,8 +35,6 @@ namespace FSRadio
         /// </summary>
         private const int RADIOTIMEOUT = 10000;
 
-        private const int COLORTOLERANCE = 160;
-
         private const string SETNEWKEYORBUTTON = "Set New Key or Button";
         private const string SETNEWAXIS = "Set New Axis";
         private const string NOSIGNAL = "No Signal";

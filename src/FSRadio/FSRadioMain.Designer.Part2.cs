@@ -352,7 +352,7 @@ namespace FSRadio
             label82.Text = "Open AIP Client ID Token:";
             linkOpenAIP.AutoSize = true;
             linkOpenAIP.LinkColor = Color.Cyan;
-            linkOpenAIP.Location = new Point(527, COLORTOLERANCE);
+            linkOpenAIP.Location = new Point(527, 160);
             linkOpenAIP.Name = "linkOpenAIP";
             linkOpenAIP.Size = new Size(117, 13);
             linkOpenAIP.TabIndex = 28;
@@ -824,7 +824,7 @@ namespace FSRadio
             btnSetPowerKey3.Location = new Point(383, 474);
             btnSetPowerKey3.Name = "btnSetPowerKey3";
             btnSetPowerKey3.Size = new Size(130, 23);
-            btnSetPowerKey3.TabIndex = COLORTOLERANCE;
+            btnSetPowerKey3.TabIndex = 160;
             btnSetPowerKey3.Text = SETNEWKEYORBUTTON;
             btnSetPowerKey3.UseVisualStyleBackColor = true;
             btnSetPowerKey3.Click += btnSetPowerKey3_Click;

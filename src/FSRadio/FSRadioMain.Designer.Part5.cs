@@ -733,7 +733,7 @@ namespace FSRadio {
             numLongitude.Maximum = new Decimal(new int[] { int.MaxValue, 0, 0, 0 });
             numLongitude.Minimum = new Decimal(new int[] { int.MinValue, 0, 0, int.MinValue });
             numLongitude.Name = "numLongitude";
-            numLongitude.Size = new Size(COLORTOLERANCE, 20);
+            numLongitude.Size = new Size(160, 20);
             numLongitude.TabIndex = 33;
             numLongitude.Text = "0.00000000000000";
             numLongitude.Value = new Decimal(new int[] { 0, 0, 0, 917504 });
@@ -758,7 +758,7 @@ namespace FSRadio {
             numLatitude.Maximum = new Decimal(new int[] { int.MaxValue, 0, 0, 0 });
             numLatitude.Minimum = new Decimal(new int[] { int.MinValue, 0, 0, int.MinValue });
             numLatitude.Name = "numLatitude";
-            numLatitude.Size = new Size(COLORTOLERANCE, 20);
+            numLatitude.Size = new Size(160, 20);
             numLatitude.TabIndex = 31;
             numLatitude.Text = "0.00000000000000";
             numLatitude.Value = new Decimal(new int[] { 0, 0, 0, 917504 });
@@ -794,7 +794,7 @@ namespace FSRadio {
             numBitRate.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             numBitRate.Increment = new Decimal(new int[] { 32, 0, 0, 0 });
             numBitRate.Location = new Point(495, 255);
-            numBitRate.Maximum = new Decimal(new int[] { RADIOTIMEOUT, 0, 0, 0 });
+            numBitRate.Maximum = new Decimal(new int[] { 10000, 0, 0, 0 });
             numBitRate.Name = "numBitRate";
             numBitRate.Size = new Size(71, 20);
             numBitRate.TabIndex = 28;

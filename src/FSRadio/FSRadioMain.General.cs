@@ -45,7 +45,7 @@ namespace FSRadio {
 				}
 				// The third argument is the window message SimConnect posts to this form's handle
 				// when data is waiting.
-				MicrosoftSimConnect = new SimConnect("FSRadio", Handle, 0x0402, null, 0);
+				MicrosoftSimConnect = new SimConnect("FSRadio", Handle, WM_USER_SIMCONNECT, null, 0);
 				MicrosoftSimConnect.OnRecvOpen += MicrosoftSimConnect_OnRecvOpen;
 				MicrosoftSimConnect.OnRecvQuit += MicrosoftSimConnect_OnRecvQuit;
 				MicrosoftSimConnect.OnRecvEvent += MicrosoftSimConnect_OnRecvEvent;
