@@ -169,12 +169,14 @@ namespace FSRadio.Tests
             program.Call("btnPlay_MouseUp", null, null);
             Assert.True(service.GetPlayback().IsPlaying);
 
-            // The seek bar resumes the same track at the position let go at.
+            // The seek bar resumes the same track at the position let go at. It is pressed and
+            // released as a user does, as the monitor moves a bar that is not held.
             program.Run(() =>
             {
                 var bar = (MyScrollBar)ProgramFixture.Get(Form, "scrollPosition");
-                bar.Value = 150000;
-                ProgramFixture.Call(Form, "scrollPosition_ValueChanged", bar, EventArgs.Empty);
+                var at = new MouseEventArgs(MouseButtons.Left, 1, (int)Math.Ceiling(150000.0 * bar.Width / bar.Maximum), 5, 0);
+                ProgramFixture.Call(bar, "OnMouseDown", at);
+                ProgramFixture.Call(bar, "OnMouseUp", at);
             });
             var playback = service.GetPlayback();
             Assert.Equal(tracks[0].Id, playback.Item.Id);
