@@ -336,9 +336,9 @@ namespace FSRadio.Tests
             Assert.True(f.WaitUntil(() => f.Form.ConnectionId != 0));
             var rest = f.Form.RestController;
             // An aircraft of the test's own: other tests' flights count in All aircraft too.
-            var flight = rest.AddFlightWithAircraft(f.Form.ConnectionId, "J66", "Test");
-            rest.AddFlightData(f.Form.ConnectionId, flight.FlightId, 47.0, -122.0, 3000, 110, 100, 0, "J66", "Test");
-            rest.AddFlightData(f.Form.ConnectionId, flight.FlightId, 48.0, -122.0, 3000, 110, 100, 0, "J66", "Test");
+            var flight = rest.AddFlightWithAircraft(f.Form.ConnectionId, "STATS1", "Test");
+            rest.AddFlightData(f.Form.ConnectionId, flight.FlightId, 47.0, -122.0, 3000, 110, 100, 0, "STATS1", "Test");
+            rest.AddFlightData(f.Form.ConnectionId, flight.FlightId, 48.0, -122.0, 3000, 110, 100, 0, "STATS1", "Test");
 
             // From the tray menu.
             Click("statisticsToolStripMenuItem1_Click");
@@ -347,7 +347,7 @@ namespace FSRadio.Tests
             Assert.True(f.WaitUntil(() => statistics.Visible && Rows(statistics).Items.Count >= 2));
             var rows = f.Run(() => Rows(statistics).Items.Cast<ListViewItem>().Select(r => r.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(i => i.Text).ToArray()).ToList());
             Assert.Equal("All aircraft", rows[0][0]);
-            var own = rows.Single(r => r[0] == "J66");
+            var own = rows.Single(r => r[0] == "STATS1");
             Assert.Equal("1", own[1]);
             Assert.Equal(60, double.Parse(own[3]), 0);
             // Closed by the user and opened again from the menu.
