@@ -49,9 +49,9 @@ namespace FSRadio
 
             if (cookieString != null)
             {
-                // Each match is one name=value pair ending in a semicolon, with no commas,
-                // semicolons or spaces inside either part.
-                Match match = Regex.Match(cookieString, @"([^,; ]+?)=([^,; ]+?);");
+                // Each match is the leading name=value pair of one cookie, at the start or after
+                // a comma, with no commas, semicolons or spaces inside either part.
+                Match match = Regex.Match(cookieString, @"(?:^|,)\s*([^,; =]+)=([^,; ]*)");
 
                 while (match.Success)
                 {
