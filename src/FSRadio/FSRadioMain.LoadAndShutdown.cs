@@ -53,11 +53,14 @@ namespace FSRadio
                         {
                             Flight = flight;
 
-                            btnPowerRadio.Enabled =
-                            btnPowerSpotify.Enabled =
-                            btnPowerGps.Enabled =
-                                (BatteryMaster && IsRunning && !Crashed) || !IsConnected;
-                            airplaneMarker.Position = new GMap.NET.PointLatLng((double)GeoLocation.Latitude, (double)GeoLocation.Longitude);
+                            Invoke((MethodInvoker)delegate
+                            {
+                                btnPowerRadio.Enabled =
+                                btnPowerSpotify.Enabled =
+                                btnPowerGps.Enabled =
+                                    (BatteryMaster && IsRunning && !Crashed) || !IsConnected;
+                                airplaneMarker.Position = new GMap.NET.PointLatLng((double)GeoLocation.Latitude, (double)GeoLocation.Longitude);
+                            });
                             FollowFlightType = AircraftType.Self;
                             FollowFlightId = FlightId.ToString();
                             // When the server does not know the engine type, the one reported by
@@ -214,7 +217,7 @@ namespace FSRadio
 
             btnRadioLink2.Text = btnRadioLink.Text = string.Format(btnRadioLink.Text, ServerPort);
 
-            btnGpsLink3.Text = btnGpsLink2.Text = btnGpsLink.Text = string.Format(btnRadioLink.Text, ServerPort);
+            btnGpsLink3.Text = btnGpsLink2.Text = btnGpsLink.Text = string.Format(btnGpsLink.Text, ServerPort);
 
             Token = Properties.Settings.Default.Token;
             // An expired token is left for the Spotify timer to refresh. With a valid token, the
