@@ -559,11 +559,11 @@ namespace FSRadio {
                 CurrentEditStation.favicon = tbFavicon.Text;
                 CurrentEditStation.tags = tbTags.Text;
                 CurrentEditStation.bitrate = (int)numBitRate.Value;
-                CurrentEditStation.codec = lstCodec.SelectedItem.ToString();
+                CurrentEditStation.codec = lstCodec.SelectedItem != null ? lstCodec.SelectedItem.ToString() : CurrentEditStation.codec;
                 CurrentEditStation.hls = chkHls.Checked;
                 CurrentEditStation.geo_lat = (double)numLatitude.Value;
                 CurrentEditStation.geo_long = (double)numLongitude.Value;
-                CurrentEditStation.elevation = AppSettings.AltitudeScale.Equals("Feet") ? (double)numElevation.Value : ((double)numElevation.Value / 3.2808399);
+                CurrentEditStation.elevation = AppSettings.AltitudeScale.Equals("Feet") ? (double)numElevation.Value : ((double)numElevation.Value * 3.2808399);
 
                 // UpdateStation returns the stored station, or null on failure. With null the
                 // lists stay untouched, but the edit panel still closes.
@@ -597,7 +597,7 @@ namespace FSRadio {
                             var altItem = GetRadioItem(CurrentEditStation);
 
                             if (altItem != null)
-                                UpdateItem(view, altItem, doImageLoad, sort);
+                                UpdateItem(lstRadio, altItem, doImageLoad, sort);
                         }
                     }
 

@@ -346,6 +346,7 @@ namespace FSRadio.Tests
                 Fill("tbStreamUrl", "http://127.0.0.1:5091/stream/tone/391");
                 ProgramFixture.Get(Form, "numLatitude").GetType().GetProperty("Value").SetValue(ProgramFixture.Get(Form, "numLatitude"), (decimal)(here + 0.05));
                 ProgramFixture.Get(Form, "numLongitude").GetType().GetProperty("Value").SetValue(ProgramFixture.Get(Form, "numLongitude"), (decimal)Form.GeoLocation.Longitude.Value);
+                ProgramFixture.Get(Form, "numElevation").GetType().GetProperty("Value").SetValue(ProgramFixture.Get(Form, "numElevation"), 1000m);
                 Assert.True(Get<Button>("btnSaveStation").Enabled);
                 Call("btnSaveStation_Click", null, EventArgs.Empty);
             });
@@ -365,8 +366,23 @@ namespace FSRadio.Tests
                     Call(button, null, EventArgs.Empty);
                 });
             }
-            Edit("j9 kitsap radio", "btnSaveStation_Click");
+            // Shown in metres, an elevation left as it was is saved in feet as it was; so is a codec that the list lacks.
+            program.Run(() => station.codec = "FLAC");
+            double Elevation() => (double)program.Data("stations").First(s => (string)s["stationuuid"] == station.stationuuid)["elevation"];
+            var elevation = Elevation();
+            var scale = AppSettings.AltitudeScale;
+            AppSettings.AltitudeScale = "Meters";
+            try
+            {
+                Edit("j9 kitsap radio", "btnSaveStation_Click");
+            }
+            finally
+            {
+                AppSettings.AltitudeScale = scale;
+            }
             Assert.Equal("J9 Kitsap Radio", (string)program.Data("stations").First(s => (string)s["stationuuid"] == station.stationuuid)["name"]);
+            Assert.InRange(Elevation(), elevation - 0.01, elevation + 0.01);
+            Assert.Equal("FLAC", (string)program.Data("stations").First(s => (string)s["stationuuid"] == station.stationuuid)["codec"]);
             Assert.Equal("J9 Kitsap Radio", station.name);
             Edit("j9 cancelled", "btnCancelEdit_Click");
             Assert.Equal("J9 Kitsap Radio", (string)program.Data("stations").First(s => (string)s["stationuuid"] == station.stationuuid)["name"]);
