@@ -241,7 +241,7 @@ namespace FSRadio
             double rot = rotation;
             if (rot > 180)
             {
-                rot = 360 - rotation;
+                rot = rotation - 360;
             }
             return (int)(50d * rot / btnSpotifyVolume.MaxDegrees) + 50;
         }
