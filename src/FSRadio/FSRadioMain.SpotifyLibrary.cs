@@ -279,9 +279,14 @@ namespace FSRadio
                                 }
                                 savedTracks = SpotifyAPI.GetNextPage<SpotifyAPI.Web.Models.SavedTrack>(savedTracks);
                             }
+                            else
+                            {
+                                break;
+                            }
                         }
                         catch (Exception)
                         {
+                            break;
                         }
                     } while (IsFillingQueue);
                 }
