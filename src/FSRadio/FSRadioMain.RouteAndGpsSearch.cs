@@ -618,8 +618,18 @@ namespace FSRadio
         {
             try
             {
-                // Reading Result from a cancelled or failed run throws, and the catch then skips
-                // both branches.
+                // Reading Result from a cancelled or failed run throws, so such a run only clears
+                // the loading state and shows the list again.
+                if (e.Cancelled || e.Error != null)
+                {
+                    Invoke((MethodInvoker) delegate
+                    {
+                        SetLoading(false);
+                        pnlSearchGpsItems.Visible = true;
+                    });
+                    return;
+                }
+
                 var response = e.Result as GpsSearchResponse;
                 if (!response.SendNotification)
                 {
