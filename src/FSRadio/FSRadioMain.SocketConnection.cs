@@ -87,9 +87,12 @@ namespace FSRadio
             // Doubled braces are literal CSS braces for string.Format. {0} is the button colour in
             // HTML form, used for both text and links.
             webWeather.NavigateToString(string.Format("<html><head><title>Weather</title><style>body {{ width: 100%; height: 100%; overflow: hidden; padding: 20px; background-color: black; font: 8.25pt Microsoft Sans Serif; color: {0}; }} a {{ color: {0}; }}</style></head><body></body></html>", System.Drawing.ColorTranslator.ToHtml(AppSettings.ButtonColor)));
-            // The worker fetches weather for latLong in the background. RunWorkerAsync throws
-            // InvalidOperationException if the worker is still busy with a previous request.
-            getWeatherBackgroundWorker.RunWorkerAsync(latLong);
+            // The worker fetches weather for latLong in the background. A request made while it
+            // is still busy with a previous one is dropped.
+            if (!getWeatherBackgroundWorker.IsBusy)
+            {
+                getWeatherBackgroundWorker.RunWorkerAsync(latLong);
+            }
 
             btnWeather.Checked = true;
             pnlWeather.Visible = true;
