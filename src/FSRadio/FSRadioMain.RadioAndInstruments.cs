@@ -102,9 +102,9 @@ namespace FSRadio
                         RadioStatus.radio.station.distance = Tools.DistanceBetween(RadioStatus.radio.station.geo_lat, RadioStatus.radio.station.geo_long, GeoLocation.Latitude.Value, GeoLocation.Longitude.Value, DistanceUnit.NauticalMiles);
                         // Muted when the station is farther than 1.2 times the line-of-sight
                         // range; Math.Max(1d, 1.2) is always 1.2. For example, a line of sight of
-                        // 100 nautical miles mutes beyond 120. The result replaces the mute value
-                        // the caller passed in.
-                        mute = RadioStatus.radio.station.distance > Tools.LineofSight(RadioStatus.radio.station.elevation, Altitude) * Math.Max(1d, 1.2);
+                        // 100 nautical miles mutes beyond 120. A mute requested by the caller is
+                        // kept.
+                        mute = mute || RadioStatus.radio.station.distance > Tools.LineofSight(RadioStatus.radio.station.elevation, Altitude) * Math.Max(1d, 1.2);
                     }
 
                     // MutePlayer is called only on a real change, while playing (or when
@@ -136,28 +136,32 @@ namespace FSRadio
                 }
                 catch (Exception) { }
 
-                this.Invoke((MethodInvoker)delegate 
+                try
                 {
-                    SendRadioStatus();
-                    if (!IsBuffering)
+                    this.Invoke((MethodInvoker)delegate 
                     {
-                        if (mute && !IsPlayerPaused)
+                        SendRadioStatus();
+                        if (!IsBuffering)
                         {
-                            pnlMetaRadio.Description = NOSIGNAL;
+                            if (mute && !IsPlayerPaused)
+                            {
+                                pnlMetaRadio.Description = NOSIGNAL;
+                            }
+                            else
+                            {
+                                // Builds "country - city, statecode" and adds ", state" only when the
+                                // state differs from the country and the city or the state code is
+                                // missing. For example, "United States", "Austin", "TX" gives "United
+                                // States - Austin, TX". An empty city with state "Texas" gives "United
+                                // States, Texas".
+                                pnlMetaRadio.Description = RadioStatus.radio.station != null ? string.Format("{0}{1}{2}", RadioStatus.radio.station.country, !string.IsNullOrEmpty(RadioStatus.radio.station.city) ? " - " + RadioStatus.radio.station.city + (!string.IsNullOrEmpty(RadioStatus.radio.station.statecode) ? ", " + RadioStatus.radio.station.statecode : string.Empty) : string.Empty, !string.IsNullOrEmpty(RadioStatus.radio.station.state) && !RadioStatus.radio.station.state.Equals(RadioStatus.radio.station.country) && (string.IsNullOrEmpty(RadioStatus.radio.station.city) || string.IsNullOrEmpty(RadioStatus.radio.station.statecode)) ? ", " + RadioStatus.radio.station.state : string.Empty) : string.Empty;
+                            }
                         }
-                        else
-                        {
-                            // Builds "country - city, statecode" and adds ", state" only when the
-                            // state differs from the country and the city or the state code is
-                            // missing. For example, "United States", "Austin", "TX" gives "United
-                            // States - Austin, TX". An empty city with state "Texas" gives "United
-                            // States, Texas".
-                            pnlMetaRadio.Description = RadioStatus.radio.station != null ? string.Format("{0}{1}{2}", RadioStatus.radio.station.country, !string.IsNullOrEmpty(RadioStatus.radio.station.city) ? " - " + RadioStatus.radio.station.city + (!string.IsNullOrEmpty(RadioStatus.radio.station.statecode) ? ", " + RadioStatus.radio.station.statecode : string.Empty) : string.Empty, !string.IsNullOrEmpty(RadioStatus.radio.station.state) && !RadioStatus.radio.station.state.Equals(RadioStatus.radio.station.country) && (string.IsNullOrEmpty(RadioStatus.radio.station.city) || string.IsNullOrEmpty(RadioStatus.radio.station.statecode)) ? ", " + RadioStatus.radio.station.state : string.Empty) : string.Empty;
-                        }
-                    }
 
-                    SetMetaGps();
-                });
+                        SetMetaGps();
+                    });
+                }
+                catch (Exception) { }
             });
         }
 
