@@ -140,7 +140,7 @@ namespace FSRadio
                     // fails, the next ArtworkURL event with the same value tries again.
                     if (this.RadioStatus.radio.station.favicon != favicon)
                     {
-                        var image = Tools.DownloadImageFromUrl(this.RadioStatus.radio.station.favicon, this.RadioStatus.radio.station.stationuuid, ArtworkType.RadioStation, this.RadioStatus.radio.station.homepage);
+                        var image = Tools.DownloadImageFromUrl(favicon, this.RadioStatus.radio.station.stationuuid, ArtworkType.RadioStation, this.RadioStatus.radio.station.homepage);
                         if (image != null)
                         {
                             this.RadioStatus.radio.station.favicon = favicon;
