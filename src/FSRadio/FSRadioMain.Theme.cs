@@ -753,7 +753,7 @@ namespace FSRadio
                         if (lp.Location != null)
                         {
                             // Don't update if the position hasn't changed
-                            if (!this.GeoLocation.Equals(new LatLong(lp.Location.longitude, lp.Location.longitude)))
+                            if (!this.GeoLocation.Equals(new LatLong(lp.Location.latitude, lp.Location.longitude)))
                             {
                                 // This is the actual location of the plane, and cannot be updated by any external software
                                 this.PhysicalGeoLocation.Latitude.Value = lp.Location.latitude;
