@@ -120,9 +120,9 @@ namespace FSRadio
                         waypointsOverlay.Routes.Remove(match);
                     }
 
-                    // The new first leg takes its colour from the deleted waypoint's Active flag,
-                    // and the waypoint after the deleted one becomes active.
-                    if (waypointsOverlay.Routes.Count > 0)
+                    // When the deleted waypoint was active, the new first leg takes its colour from
+                    // its Active flag, and the waypoint after the deleted one becomes active.
+                    if (waypointsOverlay.Routes.Count > 0 && waypoint.Active)
                     {
                         waypointsOverlay.Routes[0].Stroke = new Pen(waypoint.Active ? Color.Magenta : Color.Gray, 2);
 
