@@ -91,7 +91,7 @@ namespace FSRadio
                             catch (Exception) { }
 
                             // Now process the flights
-                            foreach (var flight in flights.Values.OrderBy(a => Tools.DistanceBetween(a.FlightData.Latitude, a.FlightData.Longitude, GeoLocation.Latitude.Value, GeoLocation.Longitude.Value, DistanceUnit.NauticalMiles)))
+                            foreach (var flight in flights.Values.Where(a => a != null && a.FlightData != null).OrderBy(a => Tools.DistanceBetween(a.FlightData.Latitude, a.FlightData.Longitude, GeoLocation.Latitude.Value, GeoLocation.Longitude.Value, DistanceUnit.NauticalMiles)))
                             {
                                 // Flights are handled nearest to GeoLocation first, so new list
                                 // items are inserted in ascending distance.

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
@@ -129,6 +130,19 @@ namespace FSRadio.Tests
             // Its menu offers Follow, Listen, Message and Block for another pilot.
             program.Call("activeFlightsContextMenuStrip_Opening", null, new CancelEventArgs());
             Assert.True(program.Run(() => Get<ToolStripMenuItem>("listenToolStripMenuItem").Enabled && Get<ToolStripMenuItem>("messageToolStripMenuItem").Enabled && Get<ToolStripMenuItem>("blockToolStripMenuItem").Enabled));
+
+            // A pilot whose flight has sent no position yet is left off the list, and keeps no other pilot off it.
+            using (var client = new WebClient())
+            {
+                JToken Send(string route, JObject body) => JToken.Parse(client.UploadString("http://127.0.0.1:5091/" + route, body.ToString()));
+                JObject Pilot(string callsign) => new JObject { ["ConnectionId"] = Send("users/add", new JObject { ["UserId"] = Guid.NewGuid().ToString(), ["Callsign"] = callsign, ["Latitude"] = 47.5, ["Longitude"] = -122.3 }) };
+                Send("flights/add", Pilot("N1NEW"));
+                var flight = Pilot("N2NEW");
+                flight["FlightId"] = Send("flights/add", flight)["FlightId"];
+                Send("flights/data", new JObject(flight) { ["Latitude"] = 47.5, ["Longitude"] = -122.3, ["Altitude"] = 3000, ["AirspeedTrue"] = 120, ["AirspeedIndicated"] = 110, ["Heading"] = 90 });
+            }
+            Assert.True(program.WaitUntil(() => Item("N2NEW", AircraftType.FSRadioAircraft) != null), "a flight without a position kept the others off the list");
+            Assert.Null(Item("N1NEW", AircraftType.FSRadioAircraft));
         }
 
         [Fact]
