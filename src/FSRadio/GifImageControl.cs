@@ -129,6 +129,8 @@ namespace FSRadio
                         // two loops never run at once.
                         if(!AnimationBackgroundWorker.IsBusy)
                             AnimationBackgroundWorker.RunWorkerAsync();
+                        else
+                            stopAnimation = false;
                     }
 
                     return true;
@@ -145,53 +147,58 @@ namespace FSRadio
         /// </summary>
         private Bitmap GetFrame(int index)
         {
-            if(!cache.ContainsKey(index))
+            lock(cache)
             {
-                Bitmap bmp = new Bitmap(Size.Width, Size.Height, PixelFormat.Format32bppArgb);
-
-                using(Graphics gfx = Graphics.FromImage(bmp))
+                if(Size.Width <= 0 || Size.Height <= 0)
+                    return null;
+                if(!cache.ContainsKey(index))
                 {
-                    using(var brush = new SolidBrush(this.BackColor))
+                    Bitmap bmp = new Bitmap(Size.Width, Size.Height, PixelFormat.Format32bppArgb);
+
+                    using(Graphics gfx = Graphics.FromImage(bmp))
                     {
-                        gfx.FillRectangle(brush, 0, 0, Size.Width, Size.Height);
-                        Image activeFrameImage = gifInfo.Frames[index].Image;
-
-                        var wRatio = (double)bmp.Width / (double)activeFrameImage.Width;
-                        var hRatio = (double)bmp.Height / (double)activeFrameImage.Height;
-
-                        // The smaller ratio keeps the whole frame visible, e.g. a 100x50 frame in
-                        // a 200x200 control scales by 2 to 200x100 and is centred 50 pixels down.
-                        var ratio = Math.Min(wRatio, hRatio);
-
-                        int width = (int)(activeFrameImage.Width * ratio);
-                        int height = (int)(activeFrameImage.Height * ratio);
-
-                        gfx.CompositingMode = CompositingMode.SourceCopy;
-                        gfx.CompositingQuality = CompositingQuality.HighQuality;
-                        gfx.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                        gfx.SmoothingMode = SmoothingMode.HighQuality;
-                        gfx.PixelOffsetMode = PixelOffsetMode.HighQuality;
-
-                        using(var wrapMode = new ImageAttributes())
+                        using(var brush = new SolidBrush(this.BackColor))
                         {
-                            // Flipped tiling stops edge pixels from blending with transparent
-                            // borders during bicubic scaling.
-                            wrapMode.SetWrapMode(WrapMode.TileFlipXY);
+                            gfx.FillRectangle(brush, 0, 0, Size.Width, Size.Height);
+                            Image activeFrameImage = gifInfo.Frames[index].Image;
 
-                            gfx.DrawImage(activeFrameImage, new Rectangle((Size.Width - width) / 2, (Size.Height - height) / 2, width, height),
-                                      0, 0, activeFrameImage.Width, activeFrameImage.Height, GraphicsUnit.Pixel, wrapMode);
+                            var wRatio = (double)bmp.Width / (double)activeFrameImage.Width;
+                            var hRatio = (double)bmp.Height / (double)activeFrameImage.Height;
+
+                            // The smaller ratio keeps the whole frame visible, e.g. a 100x50 frame in
+                            // a 200x200 control scales by 2 to 200x100 and is centred 50 pixels down.
+                            var ratio = Math.Min(wRatio, hRatio);
+
+                            int width = (int)(activeFrameImage.Width * ratio);
+                            int height = (int)(activeFrameImage.Height * ratio);
+
+                            gfx.CompositingMode = CompositingMode.SourceCopy;
+                            gfx.CompositingQuality = CompositingQuality.HighQuality;
+                            gfx.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                            gfx.SmoothingMode = SmoothingMode.HighQuality;
+                            gfx.PixelOffsetMode = PixelOffsetMode.HighQuality;
+
+                            using(var wrapMode = new ImageAttributes())
+                            {
+                                // Flipped tiling stops edge pixels from blending with transparent
+                                // borders during bicubic scaling.
+                                wrapMode.SetWrapMode(WrapMode.TileFlipXY);
+
+                                gfx.DrawImage(activeFrameImage, new Rectangle((Size.Width - width) / 2, (Size.Height - height) / 2, width, height),
+                                          0, 0, activeFrameImage.Width, activeFrameImage.Height, GraphicsUnit.Pixel, wrapMode);
+                            }
                         }
                     }
+
+                    // The returned tinted bitmap replaces the rendered one and is what the cache owns
+                    // and later disposes.
+                    bmp = ImageHelper.ChangeToColor(bmp, AppSettings.ButtonColor, 160);
+                    cache.Add(index, bmp);
+                    return bmp;
                 }
 
-                // The returned tinted bitmap replaces the rendered one and is what the cache owns
-                // and later disposes.
-                bmp = ImageHelper.ChangeToColor(bmp, AppSettings.ButtonColor, 160);
-                cache.Add(index, bmp);
-                return bmp;
+                return cache[index];
             }
-
-            return cache[index];
         }
 
         private void AnimationBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
@@ -319,16 +326,21 @@ namespace FSRadio
         protected override void OnSizeChanged(EventArgs e) {
             base.OnSizeChanged(e);
             ClearCache();
+            CurrentFrame = gifInfo != null ? GetFrame(0) : null;
+            Invalidate();
         }
 
         private void ClearCache()
         {
             // Dispose and clear cached bitmaps
-            foreach(var kv in cache)
+            lock(cache)
             {
-                kv.Value.Dispose();
+                foreach(var kv in cache)
+                {
+                    kv.Value.Dispose();
+                }
+                cache.Clear();
             }
-            cache.Clear();
         }
     } // end class GifImageControl
 } // end namespace FSRadio
