@@ -132,7 +132,7 @@ namespace FSRadio
                     // hPa to inHg. Example: 1013 / 33.86389 gives 29.91.
                     speech += $"Altimeter {Tools.ToSpeech(main.pressure / 33.86389, 2)}. ";
                 }
-                if (this.weather != null)
+                if (weather != null)
                 {
                     speech += weather.description;
                 }
@@ -141,7 +141,7 @@ namespace FSRadio
                     // Avoids saying "clouds" twice when the description already contains it, a
                     // case-sensitive check. Example: "broken clouds, 75% cloudiness". The
                     // comma-only branch relies on line 139 adding the space.
-                    if ((this.weather != null && !weather.description.Contains("clouds")) || this.weather == null)
+                    if ((weather != null && !weather.description.Contains("clouds")) || weather == null)
                     {
                         if (!string.IsNullOrEmpty(speech)) { speech += ", "; }
                         speech += "clouds";
@@ -197,7 +197,7 @@ namespace FSRadio
                         $"</tr>";
             _return += $"<tr>";
             _return += $"<td align=\"center\" style=\"width: 150px; font-size: 18pt;\">";
-            if (this.weather != null && !string.IsNullOrEmpty(weather.icon))
+            if (weather != null && !string.IsNullOrEmpty(weather.icon))
             {
                 _return += $"<img width=\"100\" src=\"http://127.0.0.1:{FSRadioMain.ServerPort}/getIcon.html?name={weather.icon}.png\" /><br />";
             }
@@ -317,14 +317,14 @@ namespace FSRadio
                 speech += ", ";
                 speech += $"Alt {main.pressure / 33.86389:N2} inHg";
             }
-            if (this.weather != null)
+            if (weather != null)
             {
                 if (!string.IsNullOrEmpty(speech)) { speech += ", "; }
                 speech += weather.description;
             }
             if (clouds != null)
             {
-                if ((this.weather != null && !weather.description.Contains("clouds")) || this.weather == null)
+                if ((weather != null && !weather.description.Contains("clouds")) || weather == null)
                 {
                     if (!string.IsNullOrEmpty(speech)) { speech += ", "; }
                     speech += "clouds";
