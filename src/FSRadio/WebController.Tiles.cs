@@ -299,8 +299,9 @@ namespace FSRadio
                 string ds = string.Format("Data Source=\"{0}\";Page Size=32768;Pooling=True", db);
 
                 int db_id = 0;                
+                bool cacheable = provider != null && !(type.StartsWith("stamen-") && !string.IsNullOrEmpty(param));
 
-                if(provider != null)
+                if(cacheable)
                 {
                     db_id = provider.DbId;          
 
@@ -314,7 +315,7 @@ namespace FSRadio
                 PureImage img = Tools.GetTileImageUsingHttp(provider, string.Format("{0}{1}", url, path));
                 if (img != null)
                 {
-                    if (provider != null)
+                    if (cacheable)
                     {
                         Tools.PutImageToCache(ds, img.Data.ToArray(), db_id, x, y, z);
                     }
