@@ -2,6 +2,7 @@ using LibVLCSharp.Shared;
 using Newtonsoft.Json;
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -69,7 +70,7 @@ namespace FSRadio {
           // player's current text.
           FSRadioMain.Instance.RadioStatus.radio.status = FSRadioMain.Instance.IsBuffering ? FSRadioMain.Instance.RadioStatus.radio.status : FSRadioMain.Instance.GetPlayerStatusText();
           FSRadioMain.Instance.RadioStatus.radio.playstate = FSRadioMain.Instance.GetPlayerStatus();
-          FSRadioMain.Instance.RadioStatus.radio.maxrange = Tools.LineofSight(0, FSRadioMain.Instance.Altitude);
+          FSRadioMain.Instance.RadioStatus.radio.maxrange = FSRadioMain.Instance.RadioStatus.radio.station != null ? Tools.LineofSight(FSRadioMain.Instance.RadioStatus.radio.station.elevation, FSRadioMain.Instance.Altitude) : Tools.LineofSight(0, FSRadioMain.Instance.Altitude);
         }
         // These flags are copied on every poll, so the JSON always reflects the current
         // connection, run and crash state.
@@ -236,8 +237,8 @@ namespace FSRadio {
       result = result.Replace("\"{ShowFlightShare}\"", FSRadioMain.Instance.Settings.ShowFlightShareAircraft.ToString().ToLower());
       result = result.Replace("\"{ShowAiTraffic}\"", FSRadioMain.Instance.Settings.ShowAiAircraft.ToString().ToLower());
       // The map starts at the physical position, not at GeoLocation.
-      result = result.Replace("\"{Latitude}\"", FSRadioMain.Instance.PhysicalGeoLocation.Latitude.Value.ToString());
-      result = result.Replace("\"{Longitude}\"", FSRadioMain.Instance.PhysicalGeoLocation.Longitude.Value.ToString());
+      result = result.Replace("\"{Latitude}\"", FSRadioMain.Instance.PhysicalGeoLocation.Latitude.Value.ToString(CultureInfo.InvariantCulture));
+      result = result.Replace("\"{Longitude}\"", FSRadioMain.Instance.PhysicalGeoLocation.Longitude.Value.ToString(CultureInfo.InvariantCulture));
       result = result.Replace("\"{Zoom}\"", ((int)FSRadioMain.Instance.Settings.GpsZoom).ToString());
       result = result.Replace("\"{MinZoom}\"", FSRadioMain.Instance.GetMinZoom().ToString());
       result = result.Replace("\"{MaxZoom}\"", FSRadioMain.Instance.GetMaxZoom().ToString());
