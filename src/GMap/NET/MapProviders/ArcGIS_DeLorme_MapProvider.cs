@@ -54,8 +54,8 @@ namespace GMap.NET.MapProviders
         public bool OpenWeatherRadar { get; set; }
 
         /// <summary>
-        /// Built lazily on first read. AddOverlay and RemoveOverlay need this read, or
-        /// RefreshOverlays, to have run first.
+        /// Built lazily on first read. AddOverlay and RemoveOverlay build it through this
+        /// property when it is still empty.
         /// </summary>
         public override GMapProvider[] Overlays
         {
@@ -147,7 +147,7 @@ namespace GMap.NET.MapProviders
         {
             // A duplicate is ignored. A new array replaces the old one, so callers holding the
             // previous array don't see the change.
-            var overLays = _overlays.ToList();
+            var overLays = Overlays.ToList();
 
             if (!overLays.Contains(overlay))
             {
@@ -158,7 +158,7 @@ namespace GMap.NET.MapProviders
 
         public void RemoveOverlay(GMapProvider overlay)
         {
-            var overLays = _overlays.ToList();
+            var overLays = Overlays.ToList();
             if (overLays.Contains(overlay))
             {
                 overLays.Remove(overlay);
