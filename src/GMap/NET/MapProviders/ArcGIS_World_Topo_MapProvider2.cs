@@ -206,7 +206,7 @@ namespace GMap.NET.MapProviders
         /// </summary>
         public void AddOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
             if (!overlays.Contains(overlay))
             {
                 overlays.Add(overlay);
