@@ -258,7 +258,7 @@ namespace GMap.NET.MapProviders
         {
             // The copy, check and reassign steps are not atomic. Concurrent callers can lose each
             // other's changes.
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
 
             // Adding a layer that is already present does nothing, so each layer appears in the
             // list at most once.
