@@ -157,7 +157,7 @@ namespace GMap.NET.MapProviders
 
         public void AddOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> _overlaysTmp = this._overlays.ToList();
+            List<GMapProvider> _overlaysTmp = this.Overlays.ToList();
             // Adding an overlay that is already present does nothing. When the list changes, a new
             // array replaces the old one instead of being edited in place.
             if (!_overlaysTmp.Contains(overlay))
@@ -169,7 +169,7 @@ namespace GMap.NET.MapProviders
 
         public void RemoveOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> _overlaysTmp = this._overlays.ToList();
+            List<GMapProvider> _overlaysTmp = this.Overlays.ToList();
             // Removing an overlay that is absent leaves the current array untouched.
             if (_overlaysTmp.Contains(overlay))
             {
