@@ -272,7 +272,7 @@ namespace GMap.NET.MapProviders
         {
             // The copy and reassign steps are not synchronized, so concurrent edits can overwrite
             // each other.
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
 
             // A duplicate add does nothing. Each layer appears at most once.
             if (!(overlays.Contains(overlay)))
@@ -284,7 +284,7 @@ namespace GMap.NET.MapProviders
 
         public void RemoveOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
 
             // Removing a layer that is absent changes nothing.
             if (overlays.Contains(overlay))
