@@ -159,7 +159,7 @@ namespace GMap.NET.MapProviders
 
         public void AddOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> _overlaysTmp = this._overlays.ToList();
+            List<GMapProvider> _overlaysTmp = this.Overlays.ToList();
             // The Contains check keeps AddOverlay from adding a duplicate. A fresh array is
             // assigned rather than modified in place, so readers holding the old array do not see
             // it change.
@@ -172,7 +172,7 @@ namespace GMap.NET.MapProviders
 
         public void RemoveOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> _overlaysTmp = this._overlays.ToList();
+            List<GMapProvider> _overlaysTmp = this.Overlays.ToList();
             if (_overlaysTmp.Contains(overlay))
             {
                 _overlaysTmp.Remove(overlay);
