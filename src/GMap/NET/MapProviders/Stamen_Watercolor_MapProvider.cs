@@ -282,7 +282,7 @@ namespace GMap.NET.MapProviders
         {
             // The copy and reassign steps are not synchronized, so concurrent edits can overwrite
             // each other.
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
 
             // A duplicate add does nothing. Each layer appears at most once.
             if (!(overlays.Contains(overlay)))
