@@ -195,9 +195,9 @@ namespace GMap.NET.MapProviders
 
         public void AddOverlay(GMapProvider overlay)
         {
-            // Overlays must have been built first, because ToList throws on a null array. Adding
-            // an overlay already present changes nothing.
-            List<GMapProvider> overlays = _overlays.ToList();
+            // Overlays builds the array when it is still empty. Adding an overlay already present
+            // changes nothing.
+            List<GMapProvider> overlays = Overlays.ToList();
 
             if (!overlays.Contains(overlay))
             {
@@ -211,7 +211,7 @@ namespace GMap.NET.MapProviders
 
         public void RemoveOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
 
             if (overlays.Contains(overlay))
             {

@@ -209,7 +209,7 @@ namespace GMap.NET.MapProviders
         /// </summary>
         public void AddOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
             if (!overlays.Contains(overlay))
             {
                 overlays.Add(overlay);
@@ -222,7 +222,7 @@ namespace GMap.NET.MapProviders
         /// </summary>
         public void RemoveOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
             if (overlays.Contains(overlay))
             {
                 overlays.Remove(overlay);

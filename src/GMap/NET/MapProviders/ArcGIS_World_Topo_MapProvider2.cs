@@ -216,7 +216,7 @@ namespace GMap.NET.MapProviders
 
         public void RemoveOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
             if (overlays.Contains(overlay))
             {
                 overlays.Remove(overlay);

@@ -271,7 +271,7 @@ namespace GMap.NET.MapProviders
 
         public void RemoveOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
 
             // Removing a layer that is absent does nothing and leaves the array reference
             // unchanged.

@@ -294,7 +294,7 @@ namespace GMap.NET.MapProviders
 
         public void RemoveOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
 
             // Removing a layer that is absent leaves the list untouched.
             if (overlays.Contains(overlay))

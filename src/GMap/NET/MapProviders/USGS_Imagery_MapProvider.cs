@@ -161,7 +161,7 @@ namespace GMap.NET.MapProviders
 
         public void AddOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> _overlaysTmp = this._overlays.ToList();
+            List<GMapProvider> _overlaysTmp = this.Overlays.ToList();
             // The Contains test prevents duplicates, and the array is swapped rather than edited
             // so existing readers keep a stable copy.
             if (!_overlaysTmp.Contains(overlay))
@@ -173,7 +173,7 @@ namespace GMap.NET.MapProviders
 
         public void RemoveOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> _overlaysTmp = this._overlays.ToList();
+            List<GMapProvider> _overlaysTmp = this.Overlays.ToList();
             // Removal of an overlay not in the list is a no-op.
             if (_overlaysTmp.Contains(overlay))
             {

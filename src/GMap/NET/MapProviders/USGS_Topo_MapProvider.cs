@@ -198,9 +198,9 @@ namespace GMap.NET.MapProviders
 
         public void AddOverlay(GMapProvider overlay)
         {
-            // Requires Overlays to have been read or RefreshOverlays called first. ToList throws
-            // on a null array. A duplicate add leaves the array untouched.
-            List<GMapProvider> overlays = _overlays.ToList();
+            // Overlays builds the array when it is still empty. A duplicate add leaves the array
+            // untouched.
+            List<GMapProvider> overlays = Overlays.ToList();
 
             if (!overlays.Contains(overlay))
             {
@@ -214,7 +214,7 @@ namespace GMap.NET.MapProviders
 
         public void RemoveOverlay(GMapProvider overlay)
         {
-            List<GMapProvider> overlays = _overlays.ToList();
+            List<GMapProvider> overlays = Overlays.ToList();
 
             if (overlays.Contains(overlay))
             {
