@@ -137,10 +137,13 @@ namespace FSRadio.Tests
                 program.Call("timerSpotify_Tick", null, EventArgs.Empty);
                 Assert.False(program.Run(() => view.Visible));
 
-                program.Run(() => field("webViewShowTime").SetValue(Form, (DateTime?)DateTime.Now.AddSeconds(-6)));
-                program.Call("timerSpotify_Tick", null, EventArgs.Empty);
-                Assert.True(program.Run(() => view.Visible));
-                Assert.False(program.Run(() => ((Control)ProgramFixture.Get(Form, "btnRadioSelect")).Enabled));
+                // In one go on the UI thread: the program's own 100 ms tick closes the view again, as the token is valid.
+                Assert.Equal(new[] { true, false }, program.Run(() =>
+                {
+                    field("webViewShowTime").SetValue(Form, (DateTime?)DateTime.Now.AddSeconds(-6));
+                    ProgramFixture.Call(Form, "timerSpotify_Tick", null, EventArgs.Empty);
+                    return new[] { view.Visible, ((Control)ProgramFixture.Get(Form, "btnRadioSelect")).Enabled };
+                }));
             }
             finally
             {
