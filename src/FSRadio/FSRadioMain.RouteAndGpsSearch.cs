@@ -618,20 +618,10 @@ namespace FSRadio
         {
             try
             {
-                // Reading Result from a cancelled or failed run throws, so such a run only clears
-                // the loading state and shows the list again.
-                if (e.Cancelled || e.Error != null)
-                {
-                    Invoke((MethodInvoker) delegate
-                    {
-                        SetLoading(false);
-                        pnlSearchGpsItems.Visible = true;
-                    });
-                    return;
-                }
-
-                var response = e.Result as GpsSearchResponse;
-                if (!response.SendNotification)
+                // Reading Result from a cancelled or failed run throws, so such a run has no
+                // response and only clears the loading state and shows the list again.
+                var response = e.Cancelled || e.Error != null ? null : e.Result as GpsSearchResponse;
+                if (response == null || !response.SendNotification)
                 {
                     Invoke((MethodInvoker) delegate
                     {
