@@ -49,7 +49,6 @@ namespace FSRadio {
         FSRadioMain.Instance.RadioStatus.userId = FSRadioMain.Instance.Settings.UserId.ToString();
         if (FSRadioMain.Instance.RadioStatus.radio.station != null) {
           FSRadioMain.Instance.RadioStatus.radio.station.distance = Tools.DistanceBetween(FSRadioMain.Instance.GeoLocation.Latitude.Value, FSRadioMain.Instance.GeoLocation.Longitude.Value, FSRadioMain.Instance.RadioStatus.radio.station.geo_lat, FSRadioMain.Instance.RadioStatus.radio.station.geo_long, DistanceUnit.NauticalMiles);
-          FSRadioMain.Instance.RadioStatus.radio.maxrange = Tools.LineofSight(FSRadioMain.Instance.RadioStatus.radio.station.elevation, FSRadioMain.Instance.Altitude);
         }
         if (FSRadioMain.Instance.RadioStatus.spotify != null) {
           // Null context fields become empty strings, so the JSON carries "" rather than null for
@@ -70,7 +69,7 @@ namespace FSRadio {
           // player's current text.
           FSRadioMain.Instance.RadioStatus.radio.status = FSRadioMain.Instance.IsBuffering ? FSRadioMain.Instance.RadioStatus.radio.status : FSRadioMain.Instance.GetPlayerStatusText();
           FSRadioMain.Instance.RadioStatus.radio.playstate = FSRadioMain.Instance.GetPlayerStatus();
-          FSRadioMain.Instance.RadioStatus.radio.maxrange = FSRadioMain.Instance.RadioStatus.radio.station != null ? Tools.LineofSight(FSRadioMain.Instance.RadioStatus.radio.station.elevation, FSRadioMain.Instance.Altitude) : Tools.LineofSight(0, FSRadioMain.Instance.Altitude);
+          FSRadioMain.Instance.RadioStatus.radio.maxrange = Tools.LineofSight(FSRadioMain.Instance.RadioStatus.radio.station != null ? FSRadioMain.Instance.RadioStatus.radio.station.elevation : 0, FSRadioMain.Instance.Altitude);
         }
         // These flags are copied on every poll, so the JSON always reflects the current
         // connection, run and crash state.
