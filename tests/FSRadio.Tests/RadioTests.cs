@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using LibFSRadio;
 using LibVLCSharp.Shared;
 using Microsoft.FlightSimulator.SimConnect;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace FSRadio.Tests
@@ -368,8 +369,8 @@ namespace FSRadio.Tests
             }
             // Shown in metres, an elevation left as it was is saved in feet as it was; so is a codec that the list lacks.
             program.Run(() => station.codec = "FLAC");
-            double Elevation() => (double)program.Data("stations").First(s => (string)s["stationuuid"] == station.stationuuid)["elevation"];
-            var elevation = Elevation();
+            JToken Saved() => program.Data("stations").First(s => (string)s["stationuuid"] == station.stationuuid);
+            var elevation = (double)Saved()["elevation"];
             var scale = AppSettings.AltitudeScale;
             AppSettings.AltitudeScale = "Meters";
             try
@@ -381,8 +382,8 @@ namespace FSRadio.Tests
                 AppSettings.AltitudeScale = scale;
             }
             Assert.Equal("J9 Kitsap Radio", (string)program.Data("stations").First(s => (string)s["stationuuid"] == station.stationuuid)["name"]);
-            Assert.InRange(Elevation(), elevation - 0.01, elevation + 0.01);
-            Assert.Equal("FLAC", (string)program.Data("stations").First(s => (string)s["stationuuid"] == station.stationuuid)["codec"]);
+            Assert.InRange((double)Saved()["elevation"], elevation - 0.01, elevation + 0.01);
+            Assert.Equal("FLAC", (string)Saved()["codec"]);
             Assert.Equal("J9 Kitsap Radio", station.name);
             Edit("j9 cancelled", "btnCancelEdit_Click");
             Assert.Equal("J9 Kitsap Radio", (string)program.Data("stations").First(s => (string)s["stationuuid"] == station.stationuuid)["name"]);
