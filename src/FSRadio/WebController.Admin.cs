@@ -321,7 +321,7 @@ namespace FSRadio
                 builder.AppendLine("\tif (type !== 'flightshare') {");
             }
             builder.AppendLine("\t\tif (aircraft.FriendlyName !== null && aircraft.FriendlyName !== '') {");
-            builder.AppendLine("\t\t\thtml += \"<span class='aircraftName'>\" + (aircraft.FriendlyName !== null ? aircraft.FriendlyName : '').toUpperCase() + \"</span>\" +");
+            builder.AppendLine("\t\t\thtml += \"<span class='aircraftName'>\" + (aircraft.FriendlyName !== null ? aircraft.FriendlyName : '').toUpperCase().replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;') + \"</span>\" +");
             builder.AppendLine("\t\t\t'<br>';");
             builder.AppendLine("\t\t}");
             builder.AppendLine("\t\tvar altitude = (gpsHandler.altitudeScale === \"Feet\" ? aircraft.Altitude : Math.round(aircraft.Altitude / 3.28084)) + (gpsHandler.altitudeScale === \"Feet\" ? \" FT\" : \" M\");");
