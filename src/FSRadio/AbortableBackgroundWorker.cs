@@ -63,10 +63,11 @@ namespace FSRadio
             Args = argument;
             CancelationPending = false;
             // Captured on the calling thread so progress and completion later run on that thread;
-            // from a thread without a context they run on the worker thread.
+            // from a thread without a context they run on a background thread.
             _syncContext = SynchronizationContext.Current;
 
             IsBusy = true;
+            RunWorkerCompletedEventArgs completedArgs = null;
 
             _runner.Start(async token =>
             {
@@ -102,20 +103,22 @@ namespace FSRadio
                 }
                 finally
                 {
-                    // 先IsBusy=false，再触发完成事件
-                    IsBusy = false;
-
-                    var completed = RunWorkerCompleted;
-                    if (completed != null)
-                    {
-                        var args = new RunWorkerCompletedEventArgs(result, error, cancelled);
-                        PostToContext(() => completed(this, args));
-                    }
+                    completedArgs = new RunWorkerCompletedEventArgs(result, error, cancelled);
                 }
 
                 // 让这个 Task 也能被 await（TaskRunner.StopAsync 会等这个）
                 await Task.FromResult(0);
-            });
+            }).ContinueWith(_ =>
+            {
+                // Task 结束后才IsBusy=false，再触发完成事件，这样完成事件里也能再次启动
+                IsBusy = false;
+
+                var completed = RunWorkerCompleted;
+                if (completed != null && completedArgs != null)
+                {
+                    PostToContext(() => completed(this, completedArgs));
+                }
+            }, TaskScheduler.Default);
         }
 
         /// <summary>

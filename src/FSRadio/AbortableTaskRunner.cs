@@ -33,7 +33,7 @@ namespace FSRadio
         /// work 参数：接收 CancellationToken，返回一个 Task。
         /// 你的业务循环可检查 token.IsCancellationRequested 以配合停止。
         /// </summary>
-        public void Start(Func<CancellationToken, Task> work)
+        public Task Start(Func<CancellationToken, Task> work)
         {
             if (work == null) throw new ArgumentNullException("work");
             if (IsRunning) throw new InvalidOperationException("Task is already running.");
@@ -51,6 +51,7 @@ namespace FSRadio
                     TaskScheduler.Default
                 )
                 .Unwrap();
+            return _task;
         }
 
         /// <summary>

@@ -160,6 +160,14 @@ namespace FSRadio.Tests
             string cache = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FSRadio", "Artwork", "RadioStation");
             Assert.True(File.Exists(Path.Combine(cache, near.stationuuid + ".png")));
             Assert.False(File.Exists(Path.Combine(cache, far.stationuuid + ".png")));
+
+            // A logo worker started again from its completion, before its task has ended, runs again.
+            var worker = new AbortableBackgroundWorker();
+            int runs = 0;
+            worker.DoWork += (s, e) => runs++;
+            worker.RunWorkerCompleted += (s, e) => { if (runs == 1) worker.RunWorkerAsync(); };
+            Task.Run(() => worker.RunWorkerAsync()).Wait();
+            Assert.True(SpinWait.SpinUntil(() => runs == 2 && !worker.IsBusy, 5000));
         }
 
         [Fact]
