@@ -506,10 +506,10 @@ namespace FSRadio
             }
             else
             {
-                // A full refresh runs only when the track id changed, the play state changed, or
+                // A full refresh runs only when the track URI changed, the play state changed, or
                 // the context appeared, vanished or changed URI. Otherwise only the position below
                 // is updated.
-                if (playing != null && playing.Item != null && ((RadioStatus.spotify.track == null || !RadioStatus.spotify.track.uri.Equals(playing.Item.Id)) || playStateChange || (playing.Context == null && !string.IsNullOrEmpty(RadioStatus.spotify.contexturi)) || (playing.Context != null && RadioStatus.spotify.contexturi != playing.Context.Uri)))
+                if (playing != null && playing.Item != null && ((RadioStatus.spotify.track == null || !RadioStatus.spotify.track.uri.Equals(playing.Item.Uri)) || playStateChange || (playing.Context == null && !string.IsNullOrEmpty(RadioStatus.spotify.contexturi)) || (playing.Context != null && RadioStatus.spotify.contexturi != playing.Context.Uri)))
                 {
                     RadioStatus.spotify.contexturi = playing.Context != null ? playing.Context.Uri : string.Empty;
                     // Only one id is checked, so liked is read from the first result and is false

@@ -231,8 +231,11 @@ namespace FSRadio.Tests
             var meta = Control<MetaPanel>("pnlMetaSpotify");
             Assert.True(program.WaitUntil(() => meta.Title == track.Name && meta.Description == track.Artists[0].Name && meta.Tags.StartsWith(track.Album.Name)));
             Assert.Equal(track.Album.Images[0].Url, program.Run(() => Form.RadioStatus.spotify.track.favicon));
-            int position = program.Run(() => Form.RadioStatus.spotify.track.progressms);
+            var shown = program.Run(() => Form.RadioStatus.spotify.track);
+            int position = shown.progressms;
             Assert.True(program.WaitUntil(() => Form.RadioStatus.spotify.track.progressms >= position + 4000, 12000));
+            // The same track playing on is not fetched and built again at each poll.
+            Assert.Same(shown, program.Run(() => Form.RadioStatus.spotify.track));
 
             // After a rate-limited reply the monitor asks nothing until Retry-After has passed and shows the wait.
             program.Run(() =>
