@@ -128,9 +128,8 @@ namespace FSRadio
             // users the stored values stay untouched.
             if (User.IsAdmin)
             {
-                // Empty text stores 0. Any other text must parse as Int32, because Convert.ToInt32
-                // throws FormatException and the rest of the save then does not run.
-                Settings.VatSimID = Convert.ToInt32(tbVatSimId.Text.Length > 0 ? tbVatSimId.Text : "0");
+                // Empty text, or text that is not an Int32, stores 0.
+                Settings.VatSimID = int.TryParse(tbVatSimId.Text, out int vatSimId) ? vatSimId : 0;
 
                 if (Settings.ShowFlightShareAircraft != chkShowFlightShareAircraft.Checked)
                 {

@@ -217,11 +217,18 @@ namespace FSRadio.Tests
             finally
             {
                 program.Call("btnSettings_Click", null, EventArgs.Empty);
-                program.Run(() => Get<CheckBox>("chkShowVatSimAircraft").Checked = false);
+                program.Run(() =>
+                {
+                    Get<CheckBox>("chkShowVatSimAircraft").Checked = false;
+                    // An ID pasted with its label is no number: it stores none and the save goes on.
+                    Get<TextBox>("tbVatSimId").Text = "CID 1234567";
+                });
                 program.Call("btnSaveSettings_Click", null, EventArgs.Empty);
                 program.Run(() => program.Form.User.IsAdmin = false);
             }
             Assert.False(program.Run(() => Get<TextBox>("tbVatSimId").Enabled));
+            Assert.Equal(0, program.Run(() => program.Form.Settings.VatSimID));
+            Assert.False(new AppSettings(null).ShowVatSimAircraft);
         }
 
         [Fact]
