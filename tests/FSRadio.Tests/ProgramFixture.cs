@@ -88,6 +88,12 @@ namespace FSRadio.Tests
             }
             // The tests start and stop simulators; the program stays up when one quits.
             Run(() => Form.Settings.ShutDownWithMSFS = false);
+            // The panel's server is started, not awaited, in the form's Load; the tests begin once it takes connections.
+            for (var watch = Stopwatch.StartNew(); watch.ElapsedMilliseconds < 20000; Thread.Sleep(100))
+            {
+                try { using (new System.Net.Sockets.TcpClient("127.0.0.1", 2112)) break; }
+                catch (System.Net.Sockets.SocketException) { }
+            }
         }
 
         /// <summary>Runs the code on the form's UI thread.</summary>
