@@ -89,11 +89,11 @@ namespace FSRadio.Tests
             // The tests start and stop simulators; the program stays up when one quits.
             Run(() => Form.Settings.ShutDownWithMSFS = false);
             // The panel's server is started, not awaited, in the form's Load; the tests begin once it takes connections.
-            for (var watch = Stopwatch.StartNew(); watch.ElapsedMilliseconds < 20000; Thread.Sleep(100))
+            WaitUntil(() =>
             {
-                try { using (new System.Net.Sockets.TcpClient("127.0.0.1", 2112)) break; }
-                catch (System.Net.Sockets.SocketException) { }
-            }
+                try { using (new System.Net.Sockets.TcpClient("127.0.0.1", FSRadioMain.ServerPort)) return true; }
+                catch (System.Net.Sockets.SocketException) { return false; }
+            });
         }
 
         /// <summary>Runs the code on the form's UI thread.</summary>
