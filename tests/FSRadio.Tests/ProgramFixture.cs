@@ -89,11 +89,12 @@ namespace FSRadio.Tests
             // The tests start and stop simulators; the program stays up when one quits.
             Run(() => Form.Settings.ShutDownWithMSFS = false);
             // The panel's server is started, not awaited, in the form's Load; the tests begin once it takes connections.
-            WaitUntil(() =>
+            // The check stays off the UI thread: the form may re-create its handle while it starts, and Invoke fails then.
+            for (var watch = Stopwatch.StartNew(); watch.ElapsedMilliseconds < 20000; Thread.Sleep(100))
             {
-                try { using (new System.Net.Sockets.TcpClient("127.0.0.1", FSRadioMain.ServerPort)) return true; }
-                catch (System.Net.Sockets.SocketException) { return false; }
-            });
+                try { using (new System.Net.Sockets.TcpClient("127.0.0.1", FSRadioMain.ServerPort)) break; }
+                catch (System.Net.Sockets.SocketException) { }
+            }
         }
 
         /// <summary>Runs the code on the form's UI thread.</summary>
